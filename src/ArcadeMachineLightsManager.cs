@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or methods in this file.
+/// </summary>
+public class ArcadeMachineLightsManager : MonoBehaviour {
+}
