@@ -110,7 +110,7 @@ public class Array2DString_Manager
         }
     }
 
-    public bool ArrayLoad(string path, bool Append, int FirstColumn = 0)
+    public bool ArrayLoad(string path, bool Append = true, int FirstColumn = 0)
     {
         string strFile = GlobalSetting.strSettingPath + path;
         if (!File.Exists(strFile)) return false;
@@ -206,7 +206,7 @@ public class Array2DString_Manager
         return true;
     }
 
-    public int ArraySave(string path, int FirstColumn, int NumberOfColumn, bool Append)
+    public int ArraySave(string path, int FirstColumn = 0, int NumberOfColumn = 0, bool Append = false)
     {
         StreamWriter sw;
 

@@ -197,11 +197,11 @@ public class DeathManager : ChronosEffectedBehaviour, IArrowHitable, IArrowNewor
             JuiceEffects.instance.SlowMo(0.5f, 0.1f);
         }
         if (arrow.onShot != null) {
-            arrow.onShot();
+            arrow.onShot.Invoke();
         }
         arrow.ignoreTarget = transform;
         if (deflectedBy.onDeflect != null) {
-            deflectedBy.onDeflect();
+            deflectedBy.onDeflect.Invoke();
         }
         // Both the shooter and the deflector are credited. The shooter gets an arrow hit and this
         // player gets a deflect.
@@ -266,7 +266,7 @@ public class DeathManager : ChronosEffectedBehaviour, IArrowHitable, IArrowNewor
                     StatsManager.instance.RemoveDeathManager(this);
                 }
                 if (onDeath != null) {
-                    onDeath();
+                    onDeath.Invoke();
                 }
                 // canDie is cleared before Destroy so any further hits in the same frame do
                 // nothing.
@@ -304,7 +304,7 @@ public class DeathManager : ChronosEffectedBehaviour, IArrowHitable, IArrowNewor
                         killerPlayer.lastPlayerKilled = playerNumber;
 
                         if (killerPlayer.onKill != null) {
-                            killerPlayer.onKill();
+                            killerPlayer.onKill.Invoke();
                         }
 
                     }
@@ -543,7 +543,7 @@ public class DeathManager : ChronosEffectedBehaviour, IArrowHitable, IArrowNewor
                 currentArmourLayer = i + 1;
             } else {
                 if (triggerEvents && onArmourLoss != null && oldLayers != 0) {
-                    onArmourLoss();
+                    onArmourLoss.Invoke();
                     if (armourLayers[i].spawnOnLoss != null) {
                         armourLayers[i].spawnOnLoss.SpawnObject();
                     }

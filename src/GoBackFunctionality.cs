@@ -162,9 +162,9 @@ public class GoBackFunctionality : StateMachineBehaviour {
         Message message = new Message(LocalizationDictionary.GetTextFromKey("backToTitle"),
             Message.Location.Middle,
             Message.InteractFunction.Choice,
-            deleteOnSceneLoad: false,
-            noText: LocalizationDictionary.GetTextFromKey("no"),
-            yesText: LocalizationDictionary.GetTextFromKey("yes"));
+            false,
+            LocalizationDictionary.GetTextFromKey("no"),
+            LocalizationDictionary.GetTextFromKey("yes"));
 
 
         // The prompt's result decides whether to go back.

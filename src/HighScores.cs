@@ -278,7 +278,7 @@ public class HighScoreManager : MonoBehaviour {
         string[] names = null;
 
         // A table is rebuilt from disk only when both arrays load; otherwise defaults are used.
-        if (PersistantData.GameData_GetFloatArray(GetSaveDataIdentifier(_levelName, _numberOfPlayers), out scores) && PersistantData.GameData_GetStringArray(GetSaveDataIdentifier(_levelName, _numberOfPlayers), out names))
+        if (PersistantData.GameData_GetFloatArray(GetSaveDataIdentifier(_levelName, _numberOfPlayers), ref scores) && PersistantData.GameData_GetStringArray(GetSaveDataIdentifier(_levelName, _numberOfPlayers), ref names))
         {
             levelName = _levelName;
             numberOfPlayersPlaying = _numberOfPlayers;

@@ -40,7 +40,7 @@ public class Message
 	/// <summary>
 	/// Timed or until-next messages take no input.
 	/// </summary>
-	public Message(string msg, Location loc, Duration dur, bool dial)
+	public Message(string msg, Location loc, Duration dur, bool dial = false)
 	{
 		this.message = msg;
 

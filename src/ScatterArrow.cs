@@ -79,7 +79,7 @@ public class ScatterArrow : ArrowMovement
                 arrowMovement.enabled = true;
 
                 if (arrowMovement.onShot != null)
-                    arrowMovement.onShot();
+                    arrowMovement.onShot.Invoke();
 
                 if(i > 0)
                 {

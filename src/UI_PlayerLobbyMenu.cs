@@ -229,7 +229,7 @@ public class UI_PlayerLobbyMenu : MonoBehaviour {
                 // Leaves the whole menu when any panel is at its base state, so a held cancel in a
                 // deeper panel state does not exit.
                 foreach (CustomizationUI_PlayerPanel panel in CustomizationMenu.playerPanels) {
-                    if(panel.GetCurrentGUIState() == CustomizationUI_PlayerPanel.State.Base)
+                    if(panel.GetCurrentGUIState() == CustomizationUI_PlayerPanel.GUIState.SelectingElement)
                     {
                         ExitMenuSystem();
                         break;

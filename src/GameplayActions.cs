@@ -1,0 +1,15 @@
+/// <summary>
+/// The player actions an EventOnActionPressed can listen for.
+/// </summary>
+public enum GameplayActions
+{
+    AimAndShoot,
+    Cancel,
+    Confirm,
+    Dash,
+    Interact,
+    Jump,
+    Menu,
+    Move,
+    Taunt
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that reacts when a flopping player lands on it.
+/// </summary>
+public interface IFlopHitable
+{
+    void FlopHit(PlayerFlopController floppedBy);
+}

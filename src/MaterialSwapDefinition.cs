@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// One group of renderers whose material a PlayerDependantMaterialSwapper changes together.
+/// </summary>
+[System.Serializable]
+public struct MaterialSwapDefinition
+{
+    public Renderer[] targetRenderers;
+}

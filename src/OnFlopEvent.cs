@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised by PlayerFlopController when a player flops.
+/// </summary>
+public delegate void OnFlopEvent();

@@ -1,0 +1,43 @@
+// Stand-in for Unity's Application: paths set by the host, Quit ends the run.
+using System;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public static class Application
+    {
+        public static string streamingAssetsPath { get; internal set; }
+        public static string persistentDataPath { get; internal set; }
+        public static string dataPath { get; internal set; }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        internal static bool s_QuitRequested;
+        internal static string s_LastOpenedURL;
+
+        public static void Quit()
+        {
+            s_QuitRequested = true;
+            Debug.Log("Application.Quit()");
+        }
+
+        public static void OpenURL(string url)
+        {
+            s_LastOpenedURL = url;
+            Debug.Log("Application.OpenURL(" + url + ")");
+        }
+
+        [Obsolete("Use SceneManager.LoadScene")]
+        public static void LoadLevel(int index)
+        {
+            SceneManagement.SceneManager.LoadScene(index);
+        }
+
+        [Obsolete("Use SceneManager.LoadScene")]
+        public static void LoadLevel(string name)
+        {
+            SceneManagement.SceneManager.LoadScene(name);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for Unity's Behaviour: a component that can be enabled and disabled.
+using System;
+
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value)
+                    return;
+                m_Enabled = value;
+                PlayerLoop.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return m_Enabled && !m_Destroyed && gameObject != null && gameObject.activeInHierarchy; }
+        }
+    }
+}
