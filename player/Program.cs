@@ -1,0 +1,111 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The start: sets the paths, creates the first scene's objects and runs frames at 60 a game second,
+/// reading typed commands from standard input (see the README).
+/// </summary>
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        bool arcadeMachine = false;
+        string dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--arcade-machine")
+                arcadeMachine = true;
+            else if (args[i] == "--data" && i + 1 < args.Length)
+                dataDir = args[++i];
+            else
+            {
+                Console.Error.WriteLine("usage: player [--arcade-machine] [--data DIR]");
+                return 2;
+            }
+        }
+
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets", "StreamingAssets"), dataDir);
+        EngineHost.echo = Console.Out;
+        SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[scene] " + scene.name);
+        FirstScene.Build(arcadeMachine);
+        EngineHost.RunFrame();
+
+        string line;
+        while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
+        {
+            if (!Run(line.Trim()))
+                break;
+        }
+        return 0;
+    }
+
+    static string RepoRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (dir != null && !File.Exists(Path.Combine(dir, "Game.sln")))
+            dir = Path.GetDirectoryName(dir);
+        return dir ?? Directory.GetCurrentDirectory();
+    }
+
+    /// <summary>Runs one typed command; false to stop.</summary>
+    static bool Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return true;
+        try
+        {
+            switch (words[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    break;
+                case "frames":
+                    EngineHost.RunFrames(int.Parse(words[1]));
+                    break;
+                case "press":
+                    EngineHost.SetKey(Key(words[1]), true);
+                    EngineHost.RunFrame();
+                    break;
+                case "release":
+                    EngineHost.SetKey(Key(words[1]), false);
+                    EngineHost.RunFrame();
+                    break;
+                case "tap":
+                    EngineHost.SetKey(Key(words[1]), true);
+                    EngineHost.RunFrame();
+                    EngineHost.SetKey(Key(words[1]), false);
+                    EngineHost.RunFrame();
+                    break;
+                case "mouse":
+                    EngineHost.SetMousePosition(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                    break;
+                case "click":
+                    EngineHost.SetKey(KeyCode.Mouse0, true);
+                    EngineHost.RunFrame();
+                    EngineHost.SetKey(KeyCode.Mouse0, false);
+                    EngineHost.RunFrame();
+                    break;
+                default:
+                    Console.WriteLine("? unknown command: " + words[0]);
+                    break;
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        {
+            Console.WriteLine("? " + e.Message);
+        }
+        return true;
+    }
+
+    static KeyCode Key(string name)
+    {
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+}
