@@ -8,7 +8,7 @@ using FMODUnity;
 /// <summary>
 /// Class to handle instantiating a preview of bomb locations and instantiating a delayed explosion.
 /// </summary>
-public class DropBomb : MonoBehaviour
+public class DropBomb : UnityEngine.MonoBehaviour
 {
 
     /// <summary>

@@ -1,0 +1,11 @@
+// Part of the FMOD stand-in (no FMOD counterpart): clears RuntimeManager's statics when the engine resets.
+namespace UnityEngine
+{
+    internal static partial class PlayerLoop
+    {
+        static partial void ResetFMOD()
+        {
+            FMODUnity.RuntimeManager.Reset();
+        }
+    }
+}
