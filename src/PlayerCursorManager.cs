@@ -23,8 +23,14 @@ public class PlayerCursorManager : MonoBehaviour
             || Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1);
         lastMousePosition = Input.mousePosition;
 
-        InputDevice pad = InputManager.ActiveDevice;
-        bool padUsed = pad != InputDevice.Null && pad.LastInputTick == InputManager.CurrentTick;
+        // The shared joystick listener reads whichever pad was used last.
+        bool padUsed = false;
+        PlayerActions pad = PlayerInputManager.joystickListener;
+        if (pad != null)
+        {
+            foreach (PlayerAction action in pad.Actions)
+                padUsed |= action.IsPressed;
+        }
 
         if (mouseUsed)
             showCursor = true;

@@ -112,7 +112,11 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.m_Type0) == null || (required.m_Type0 != typeof(Transform) && typeof(Transform).IsAssignableFrom(required.m_Type0) && !required.m_Type0.IsInstanceOfType(m_Transform)))
+                    AddComponent(required.m_Type0);
             Component c = (Component)Activator.CreateInstance(componentType, true);
+            InstanceCloner.FillSerializedDefaults(c, 0);
             if (c is Transform)
             {
                 ReplaceTransform((Transform)c);

@@ -25,6 +25,7 @@ namespace UnityEngine
                 ScriptableObject copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
                 Dictionary<object, object> soMap = new Dictionary<object, object>(new RefComparer()) { { so, copy } };
                 CopyFields(so, copy, soMap);
+                FillSerializedDefaults(copy, 0);
                 copy.name = so.name + "(Clone)";
                 return copy;
             }
@@ -36,7 +37,10 @@ namespace UnityEngine
             {
                 Component from = pair.Key as Component;
                 if (from != null)
+                {
                     CopyFields(from, (Component)pair.Value, map);
+                    FillSerializedDefaults(pair.Value, 0);
+                }
             }
             root.name = source.name + "(Clone)";
 
@@ -149,6 +153,35 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
                 return Serializable(t.GetGenericArguments()[0]);
             return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
+        }
+
+        /// <summary>
+        /// What Unity's serializer does for a new script: serialized fields left null get an empty string,
+        /// an empty array or list, or a new instance of their [Serializable] class.
+        /// </summary>
+        internal static void FillSerializedDefaults(object obj, int depth)
+        {
+            if (IsStub(obj.GetType()) || depth > 7)
+                return;
+            foreach (FieldInfo f in Fields(obj.GetType()))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(obj) != null || !Serializable(t) || typeof(Object).IsAssignableFrom(t) || t.IsValueType)
+                    continue;
+                object made;
+                if (t == typeof(string))
+                    made = "";
+                else if (t.IsArray)
+                    made = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                {
+                    made = Activator.CreateInstance(t, true);
+                    FillSerializedDefaults(made, depth + 1);
+                }
+                else
+                    continue;
+                f.SetValue(obj, made);
+            }
         }
 
         static object CopyValue(object v, Dictionary<object, object> map, bool stub, int depth)

@@ -19,6 +19,7 @@ namespace UnityEngine
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
+            InstanceCloner.FillSerializedDefaults(so, 0);
             PlayerLoop.Call(so, "Awake");
             PlayerLoop.Call(so, "OnEnable");
             return so;
