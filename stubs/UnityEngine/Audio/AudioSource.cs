@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         float m_Pitch = 1f;
+        float m_Volume = 1f;
         bool m_Loop;
 
         [NonSerialized] bool m_Playing;
@@ -18,6 +19,7 @@ namespace UnityEngine
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
+        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 
         public bool isPlaying
