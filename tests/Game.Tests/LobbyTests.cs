@@ -28,6 +28,7 @@ public abstract class LobbyTest : EngineTest
         File.WriteAllText(Path.Combine(assets, "Resources", "Arrow Heads Player.json"),
             "{ \"name\": \"Arrow Heads Player\", \"components\": [ { \"type\": \"PhotonView\", \"fields\": { \"ObservedComponents\": " +
             "[ { \"path\": \"\", \"component\": \"ArrowHeadsPlayer\" } ] } }, { \"type\": \"ArrowHeadsPlayer\" } ] }");
+        WriteResources(Path.Combine(assets, "Resources"));
         EngineHost.SetPaths(Path.Combine(assets, "StreamingAssets"), Path.Combine(dataDir, "user"));
 
         // Game statics that outlive a test.
@@ -52,6 +53,7 @@ public abstract class LobbyTest : EngineTest
         pm.AddComponent<PhotonView>();
         pm.AddComponent<PlayerManager>();
         Kept("PlayerInputManager").AddComponent<PlayerInputManager>();
+        Kept("StatsManager").AddComponent<StatsManager>();
         GameObject es = Kept("EventSystem");
         es.AddComponent<EventSystem>();
         es.AddComponent<InControlInputModule>();
@@ -88,12 +90,17 @@ public abstract class LobbyTest : EngineTest
             GameObject drop = Child(ui, "Drop Out Button");
             UI_ButtonGenericFunctions generic = drop.AddComponent<UI_ButtonGenericFunctions>();
             drop.AddComponent<Button>().onClick.AddListener(generic.DropOutPlayer);
+            BuildLobby();
         });
         UnityEngine.SceneManagement.SceneManager.LoadScene("Player Lobby");
         EngineHost.RunFrames(3);
     }
 
     public override void Dispose() { File.WriteAllLines("/tmp/lobby-" + GetType().Name + ".log", EngineHost.log); base.Dispose(); }
+    protected virtual void WriteResources(string folder) { }
+
+    protected virtual void BuildLobby() { }
+
     protected static GameObject Kept(string name)
     {
         GameObject go = new GameObject(name);
@@ -124,6 +131,16 @@ public abstract class LobbyTest : EngineTest
         EngineHost.RunFrames(3);
     }
 
+    protected static VirtualPad PressPad(int n)
+    {
+        VirtualPad pad = VirtualPad.Attach(n);
+        pad.SetButton(InputControlType.Action1, true);
+        EngineHost.RunFrame();
+        pad.SetButton(InputControlType.Action1, false);
+        EngineHost.RunFrames(3);
+        return pad;
+    }
+
     protected static PlayerSlot Slot(int i)
     {
         return PlayerManager.instance.PlayerSlots[i];
@@ -138,11 +155,7 @@ public class PlayerJoinTests : LobbyTest
     {
         Assert.True(PhotonNetwork.inRoom);
         Tap(KeyCode.Space);
-        VirtualPad pad = VirtualPad.Attach(1);
-        pad.SetButton(InputControlType.Action1, true);
-        EngineHost.RunFrame();
-        pad.SetButton(InputControlType.Action1, false);
-        EngineHost.RunFrames(3);
+        VirtualPad pad = PressPad(1);
 
         Assert.Equal(2, PlayerManager.instance.LocalPlayers.Count);
         Assert.Same(PlayerInputManager.keyboardListener, Slot(0).m_ArrowHeadsPlayerLink.m_PlayerActions);
@@ -203,15 +216,5 @@ public class PlayerJoinTests : LobbyTest
         Assert.Equal(4, PlayerManager.instance.LocalPlayers.Count);
         Assert.Equal(4, PlayerManager.numberOfPlayersPlaying);
         Assert.Empty(EngineHost.exceptions);
-    }
-
-    static VirtualPad PressPad(int n)
-    {
-        VirtualPad pad = VirtualPad.Attach(n);
-        pad.SetButton(InputControlType.Action1, true);
-        EngineHost.RunFrame();
-        pad.SetButton(InputControlType.Action1, false);
-        EngineHost.RunFrames(3);
-        return pad;
     }
 }

@@ -1,0 +1,167 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// J12: in the player lobby a joined player opens the lobby menu with Start, picks Customize, browses, buys and
+/// equips with the menu keys; closing the menu saves the profile and dresses the character.
+/// </summary>
+public class CustomizationTests : LobbyTest
+{
+    protected GameObject lobbyMenu;
+    protected CustomizationUI_PlayerPanel[] panels = new CustomizationUI_PlayerPanel[4];
+    protected PlayerColorProfile red;
+
+    protected override void WriteResources(string folder)
+    {
+        const string icons = "\"icons\": [null, null, null, null]";
+        string entry = "{ \"ID\": {0}, \"itemCost\": {1}, " + icons + ", \"{2}\": {3} }";
+        string skin = "{ \"scriptableObject\": \"CharacterSkin\", \"name\": \"{0} Skin\", \"fields\": { \"baseCharacter\": { \"resource\": \"{0} Character\" } } }";
+        string arrow = "{ \"scriptableObject\": \"CharacterArrow\", \"name\": \"{0} Arrow\" }";
+        File.WriteAllText(Path.Combine(folder, "CustomizationDictionary.json"),
+            "{ \"scriptableObject\": \"CustomizationDictionary\", \"fields\": { \"skinMasterList\": [ " +
+            Fill(entry, "0", "0", "skin", Fill(skin, "Classic")) + ", " + Fill(entry, "1", "200", "skin", Fill(skin, "Punk")) +
+            " ], \"bowMasterList\": [ " + Fill(entry, "0", "0", "bow", "{ \"resource\": \"Classic Bow\" }") +
+            " ], \"arrowMasterList\": [ " + Fill(entry, "0", "0", "arrow", Fill(arrow, "Red")) + ", " + Fill(entry, "3", "500", "arrow", Fill(arrow, "Gold")) + " ] } }");
+        foreach (string name in new[] { "Classic", "Punk" })
+            File.WriteAllText(Path.Combine(folder, name + " Character.json"),
+                "{ \"components\": [ { \"type\": \"CharacterMap\", \"fields\": { \"objectsOnRig\": { \"bowObject\": { \"path\": \"Bow\" }, " +
+                "\"armourObject\": { \"path\": \"Armour\" }, \"arrowsAttachedToRig\": [], \"arrowsInQuiver\": [] } } } ], " +
+                "\"children\": [ { \"name\": \"Bow\" }, { \"name\": \"Armour\" } ] }");
+        File.WriteAllText(Path.Combine(folder, "Classic Bow.json"), "{ \"components\": [ { \"type\": \"CharacterBow\", \"fields\": { \"bowStringDrawers\": [] } } ] }");
+    }
+
+    static string Fill(string format, params string[] values)
+    {
+        for (int i = 0; i < values.Length; i++)
+            format = format.Replace("{" + i + "}", values[i]);
+        return format;
+    }
+
+    protected override void BuildLobby()
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+
+        // The characters' look and colours.
+        red = ScriptableObject.CreateInstance<PlayerColorProfile>();
+        red.playerCircleBase = new Sprite { name = "Red Circle" };
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject c = Slot(i).m_Character.gameObject;
+            c.GetComponent<DeathManager>().armourLayers = new DeathManager.ArmourLayer[] { new DeathManager.ArmourLayer { gameObject = Child(c, "Armour") } };
+            c.AddComponent<CustomizationApplication>();
+            SetPlayerColors colors = c.AddComponent<SetPlayerColors>();
+            colors.player1ColorProfile = red;
+            colors.playerCircleTarget = Child(c, "Circle").AddComponent<Image>();
+            colors.playerReticleTarget = Child(c, "Reticle").AddComponent<Image>();
+            colors.playerReticleChargedTarget = Child(c, "Reticle Charged").AddComponent<Image>();
+        }
+
+        GameObject menuObject = new GameObject("Customization Menu");
+        menuObject.SetActive(false);
+        CustomizationUI_MenuManager menu = menuObject.AddComponent<CustomizationUI_MenuManager>();
+        menu.menuRootObject = Child(menuObject, "Root");
+        GameObject previewCamera = Child(menuObject, "Preview Camera");
+        menu.previewCamera = previewCamera.AddComponent<CustomizationUI_PreviewCamera>();
+        menu.previewCamera.characterPreviewPositions = new Transform[4];
+        menu.playerPanels = panels;
+        for (int i = 0; i < 4; i++)
+        {
+            menu.previewCamera.characterPreviewPositions[i] = Child(previewCamera, "Spot " + i).transform;
+            GameObject p = Child(menu.menuRootObject, "Panel " + i);
+            CustomizationUI_PlayerPanel panel = panels[i] = p.AddComponent<CustomizationUI_PlayerPanel>();
+            panel.playerNameDisplay = Child(p, "Name").AddComponent<Text>();
+            panel.playerMoneyDisplay = Child(p, "Money").AddComponent<Text>();
+            panel.elementPanel = Child(p, "Elements").AddComponent<CustomizationUI_ElementSelection>();
+            panel.elementPanel.UIRootObject = panel.elementPanel.gameObject;
+            CustomizationUI_ItemSelection items = panel.itemPanel = Child(p, "Items").AddComponent<CustomizationUI_ItemSelection>();
+            items.UIRootObject = items.gameObject;
+            items.itemImage = Child(items.gameObject, "Icon").AddComponent<Image>();
+            items.itemNameDisplay = Child(items.gameObject, "Item Name").AddComponent<Text>();
+            items.leftArrow = Child(items.gameObject, "Left").AddComponent<Image>();
+            items.rightArrow = Child(items.gameObject, "Right").AddComponent<Image>();
+            items.itemEquippedIcon = Child(items.gameObject, "Equipped");
+            items.lockPanel = Child(items.gameObject, "Lock");
+            items.lockedItemValueDisplay = Child(items.lockPanel, "Price").AddComponent<Text>();
+            panel.characterPreview = Child(p, "Preview").AddComponent<CustomizationUI_CharacterPreview>();
+            panel.characterPreview.previewCharacter = Child(panel.characterPreview.gameObject, "Model").AddComponent<CustomizationApplication>();
+        }
+        menuObject.SetActive(true);
+
+        lobbyMenu = new GameObject("Lobby Menu");
+        lobbyMenu.SetActive(false);
+        UI_PlayerLobbyMenu lobby = lobbyMenu.AddComponent<UI_PlayerLobbyMenu>();
+        lobby.PlayerLobbyMenu = Child(lobbyMenu, "Menu");
+        lobby.PreviousMatchResults = Child(lobbyMenu, "Results");
+        lobby.CustomizationMenu = menu;
+        GameObject customize = Child(lobby.PlayerLobbyMenu, "Customize");
+        customize.AddComponent<Button>().onClick.AddListener(lobby.EnableCustomizationMenu);
+        lobby.firstSelectedButton = customize;
+        lobbyMenu.SetActive(true);
+    }
+
+    [Fact]
+    public void PlayerBuysASkinAndWearsIt()
+    {
+        // Seeds earned in an earlier session.
+        PersistantData.StoreInt(0, SaveDataStorageType.GameData, "customization money", 300);
+        PersistantData.SaveData(0, SaveDataStorageType.GameData, null);
+        Tap(KeyCode.Space);
+        Tap(KeyCode.Return);
+        Assert.True(lobbyMenu.transform.Find("Menu").gameObject.activeSelf);
+        Assert.False(GameFlow.animator.GetBool("CanPlayersJoin"));
+        Assert.True(UIScreen.Click("Customize"));
+        EngineHost.RunFrames(2);
+        CustomizationUI_PlayerPanel panel = panels[0];
+        Assert.True(panel.gameObject.activeInHierarchy);
+        Assert.Equal(Slot(0).m_ArrowHeadsPlayerLink.m_PlayerName, panel.playerNameDisplay.text);
+        Assert.Equal("300", panel.playerMoneyDisplay.text);
+
+        // Skins: step to the second one, locked at 200 seeds, and buy it.
+        Tap(KeyCode.Space);
+        Tap(KeyCode.D);
+        Assert.Equal("PUNK SKIN", panel.itemPanel.itemNameDisplay.text);
+        Assert.True(panel.itemPanel.lockPanel.activeSelf);
+        Assert.Equal("200", panel.itemPanel.lockedItemValueDisplay.text);
+        Tap(KeyCode.Space);
+        Assert.Equal("100", panel.playerMoneyDisplay.text);
+        Assert.False(panel.itemPanel.lockPanel.activeSelf);
+        Assert.Contains("event:/Store/Purchase", FMODUnity.RuntimeManager.startedEvents);
+        Assert.Contains(UnityEngine.Analytics.Analytics.sentEvents, e => e.Key == "CustomizationPurchased");
+
+        // Arrows: the gold one costs more than is left, so it stays locked and unequipped.
+        Tap(KeyCode.Escape);
+        Tap(KeyCode.S);
+        Tap(KeyCode.S);
+        Tap(KeyCode.Space);
+        Tap(KeyCode.D);
+        Tap(KeyCode.Space);
+        Assert.Equal("100", panel.playerMoneyDisplay.text);
+        Assert.True(panel.itemPanel.lockPanel.activeSelf);
+
+        // Start closes the menu: the loadout (skin 1, bow 0, arrow 0) is saved and worn.
+        Tap(KeyCode.Return);
+        Assert.False(panel.gameObject.activeInHierarchy);
+        Assert.True(GameFlow.animator.GetBool("CanPlayersJoin"));
+        Assert.Equal(1, Slot(0).m_ArrowHeadsPlayerLink.customizationCode);
+        Assert.Equal(1, Slot(0).m_ArrowHeadsPlayer.CustomizationCode);
+        CustomizationApplication look = Slot(0).m_Character.GetComponent<CustomizationApplication>();
+        Assert.StartsWith("Punk Character", look.currentCharacter.name);
+        Assert.Same(red.playerCircleBase, Slot(0).m_Character.transform.Find("Circle").GetComponent<Image>().sprite);
+
+        PersistantData.InitializeSaveData(null);
+        int money = 0, code = 0;
+        int[] skins = new int[0];
+        PersistantData.GetInt(0, SaveDataStorageType.GameData, "customization money", ref money);
+        PersistantData.GetInt(0, SaveDataStorageType.GameData, "last custom code", ref code);
+        PersistantData.GetIntArray(0, SaveDataStorageType.GameData, "owned skins", ref skins);
+        Assert.Equal(100, money);
+        Assert.Equal(1, code);
+        Assert.Equal(new[] { 0, 1 }, skins);
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
