@@ -4,13 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>
-/// J12: in the player lobby a joined player opens the lobby menu with Start, picks Customize, browses, buys and
-/// equips with the menu keys; closing the menu saves the profile and dresses the character.
-/// </summary>
-public class CustomizationTests : LobbyTest
+/// <summary>The lobby with a main camera, dressable characters, the customization panels and the lobby menu.</summary>
+public abstract class CustomizationLobbyTest : LobbyTest
 {
     protected GameObject lobbyMenu;
+    protected CustomizationUI_MenuManager menu;
     protected CustomizationUI_PlayerPanel[] panels = new CustomizationUI_PlayerPanel[4];
     protected PlayerColorProfile red;
 
@@ -63,7 +61,7 @@ public class CustomizationTests : LobbyTest
 
         GameObject menuObject = new GameObject("Customization Menu");
         menuObject.SetActive(false);
-        CustomizationUI_MenuManager menu = menuObject.AddComponent<CustomizationUI_MenuManager>();
+        menu = menuObject.AddComponent<CustomizationUI_MenuManager>();
         menu.menuRootObject = Child(menuObject, "Root");
         GameObject previewCamera = Child(menuObject, "Preview Camera");
         menu.previewCamera = previewCamera.AddComponent<CustomizationUI_PreviewCamera>();
@@ -104,6 +102,14 @@ public class CustomizationTests : LobbyTest
         lobbyMenu.SetActive(true);
     }
 
+}
+
+/// <summary>
+/// J12: in the player lobby a joined player opens the lobby menu with Start, picks Customize, browses, buys and
+/// equips with the menu keys; closing the menu saves the profile and dresses the character.
+/// </summary>
+public class CustomizationTests : CustomizationLobbyTest
+{
     [Fact]
     public void PlayerBuysASkinAndWearsIt()
     {

@@ -43,6 +43,7 @@ public abstract class LobbyTest : EngineTest
         foreach (string p in new[] { "CanPlayersJoin", "isPlayerLobby", "isArenaMode", "isArcadeMode", "isMap", "isArcadeMachine", "StartMatch" })
             flow.AddParameter(p, AnimatorControllerParameterType.Bool).defaultBool = p == "CanPlayersJoin" || p == "isPlayerLobby" || p == "isArenaMode";
         flow.AddState("Player Lobby");
+        AddFlowStates(flow);
         GameObject gameFlow = Kept("GameFlow");
         gameFlow.AddComponent<Animator>().runtimeAnimatorController = flow;
         gameFlow.AddComponent<PhotonView>();
@@ -96,10 +97,11 @@ public abstract class LobbyTest : EngineTest
         EngineHost.RunFrames(3);
     }
 
-    public override void Dispose() { File.WriteAllLines("/tmp/lobby-" + GetType().Name + ".log", EngineHost.log); base.Dispose(); }
     protected virtual void WriteResources(string folder) { }
 
     protected virtual void BuildLobby() { }
+
+    protected virtual void AddFlowStates(RuntimeAnimatorController flow) { }
 
     protected static GameObject Kept(string name)
     {

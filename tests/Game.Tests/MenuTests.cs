@@ -1,0 +1,108 @@
+using Chronos;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// J27: the main menu's game mode buttons and customization, the lobby's start button and countdown, the GameFlow
+/// states that fade and take the pause menu away, and the social links.
+/// </summary>
+public class MenuTests : CustomizationLobbyTest
+{
+    GameObject mainMenu, pauseMenu;
+    UI_GameMode_InfoDisplay info;
+    PressCommandToStart countdown;
+
+    protected override void BuildLobby()
+    {
+        base.BuildLobby();
+        mainMenu = Child(ui, "Main Menu");
+        GameObject infoObject = Child(mainMenu, "Mode Info");
+        infoObject.AddComponent<Image>();
+        info = infoObject.AddComponent<UI_GameMode_InfoDisplay>();
+        info.m_PlayerRequirement = Child(infoObject, "Requirement").AddComponent<Text>();
+        info.m_Goal = Child(infoObject, "Goal").AddComponent<Text>();
+        foreach (string mode in new[] { "Arcade", "Arena", "Settings" })
+            Child(mainMenu, "Button - " + mode).AddComponent<Button>();
+        UI_MainMenu_Manager manager = Child(ui, "Main Menu Manager").AddComponent<UI_MainMenu_Manager>();
+        manager.MainMenuCanvas = mainMenu;
+        manager.CustomizationMenu = menu;
+        Child(mainMenu, "Button - Customize").AddComponent<Button>().onClick.AddListener(manager.EnableCustomizationMenu);
+        SocialMediaLinks links = mainMenu.AddComponent<SocialMediaLinks>();
+        Child(mainMenu, "Facebook").AddComponent<Button>().onClick.AddListener(links.OpenFacebookPage);
+
+        GameObject start = Child(ui, "Start Button");
+        UI_LobbyStartButton startButton = start.AddComponent<UI_LobbyStartButton>();
+        startButton.hostOnlyImage = Child(start, "Host Only");
+        start.AddComponent<Button>().onClick.AddListener(startButton.StartGame);
+        countdown = Child(ui, "Countdown").AddComponent<PressCommandToStart>();
+        countdown.countdown = Child(countdown.gameObject, "Text").AddComponent<Text>();
+        countdown.bar = new[] { Child(countdown.gameObject, "Bar").AddComponent<RectTransform>() };
+        countdown.abort = new[] { Child(countdown.gameObject, "Abort").AddComponent<RectTransform>() };
+
+        pauseMenu = Child(ui, "Pause Menu");
+        pauseMenu.AddComponent<CanvasPauseMenu>();
+        Fader fader = Child(ui, "Fader").AddComponent<Fader>();
+        fader.myGraphic = fader.gameObject.AddComponent<Image>();
+    }
+
+    protected override void AddFlowStates(RuntimeAnimatorController flow)
+    {
+        flow.AddParameter("FadeComplete", AnimatorControllerParameterType.Trigger);
+        Fade fade = ScriptableObject.CreateInstance<Fade>();
+        fade.onEnter = true;
+        fade.onEnterBecome = Fader.FadeStates.Opaque;
+        fade.animatorWaitForFadeComplete = true;
+        flow.AddState("Fade Out", 1f, fade);
+        flow.AddState("Map Intro", 1f, ScriptableObject.CreateInstance<DisablePauseOnStateEnter>());
+        flow.AddTransition("Fade Out", "Map Intro").AddCondition(AnimatorConditionMode.If, 0f, "FadeComplete");
+    }
+
+    [Fact]
+    public void MenusShowModesStartTheMatchFadeAndPause()
+    {
+        string Loc(string key) => LocalizationDictionary.GetTextFromKey(key);
+        Assert.True(UIScreen.Click("Button - Arena"));
+        EngineHost.RunSeconds(1);
+        Assert.Equal(Loc("arenaPlayerReq"), info.m_PlayerRequirement.text);
+        Assert.Equal(Loc("fightFriends"), info.m_Goal.text);
+        Assert.True(UIScreen.Click("Facebook"));
+        Assert.Contains("Application.OpenURL(https://facebook.com/examplegamestudio)", EngineHost.log);
+
+        // Customize from the main menu (a scene without the lobby menu); Start let go by a player leaves it.
+        lobbyMenu.SetActive(false);
+        Tap(KeyCode.Space);
+        Assert.True(UIScreen.Click("Button - Customize"));
+        EngineHost.RunFrame();
+        Assert.False(mainMenu.activeSelf);
+        Assert.True(panels[0].gameObject.activeSelf);
+        Tap(KeyCode.Return);
+        Assert.True(mainMenu.activeSelf);
+        Assert.False(panels[0].gameObject.activeSelf);
+        lobbyMenu.SetActive(true);
+
+        // Arena needs two players; then the countdown runs until the host presses Interact.
+        Assert.True(UIScreen.Click("Start Button"));
+        EngineHost.RunFrame();
+        Assert.Equal(Loc("notEnoughPlayers"), MessageDisplayer.CurrentMessage.message);
+        Assert.False(GameFlow.animator.GetBool("StartMatch"));
+        PressPad(1);
+        Assert.True(UIScreen.Click("Start Button"));
+        EngineHost.RunFrame();
+        Assert.True(GameFlow.animator.GetBool("StartMatch"));
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(Loc("startingIn") + "... 4", countdown.countdown.text);
+        Assert.True(countdown.abort[0].gameObject.activeSelf);
+        Assert.False(ui.transform.Find("Start Button/Host Only").gameObject.activeSelf);
+        Tap(KeyCode.E);
+        Assert.False(GameFlow.animator.GetBool("StartMatch"));
+        Assert.False(countdown.countdown.gameObject.activeSelf);
+
+        // A state that fades to black waits for the fade, then moves on; the map intro takes the pause menu away.
+        GameFlow.animator.Play("Fade Out");
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(GameFlow.animator.GetCurrentAnimatorStateInfo(0).IsName("Map Intro"));
+        Assert.False(pauseMenu.activeSelf);
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
