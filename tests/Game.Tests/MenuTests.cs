@@ -106,3 +106,48 @@ public class MenuTests : CustomizationLobbyTest
         Assert.Empty(EngineHost.exceptions);
     }
 }
+
+/// <summary>J27, cabinet lobby: the arcade lobby counts down and then lets the match start; map buttons slide.</summary>
+public class ArcadeLobbyMenuTests : EngineTest
+{
+    [Fact]
+    public void ArcadeLobbyCountsDownThenPlayersAreReadyAndMapButtonsSlide()
+    {
+        RuntimeAnimatorController flow = new RuntimeAnimatorController();
+        flow.AddParameter("PlayersReady", AnimatorControllerParameterType.Bool);
+        flow.AddState("Arcade Lobby");
+        GameObject gameFlow = new GameObject("GameFlow");
+        gameFlow.AddComponent<Animator>().runtimeAnimatorController = flow;
+        gameFlow.AddComponent<GameFlow>();
+        GameObject lobby = new GameObject("Arcade Lobby");
+        Text text = new GameObject("Text").AddComponent<Text>();
+        text.transform.SetParent(lobby.transform, false);
+        lobby.AddComponent<PlayerLobbyArcade>();
+
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+        MapSlider slider = new GameObject("Maps").AddComponent<MapSlider>();
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject map = new GameObject("Map " + i);
+            map.AddComponent<Image>();
+            map.AddComponent<Button>();
+            map.AddComponent<MapSliderButton>();
+            slider.mapButtons.Add((RectTransform)map.transform);
+            slider.mapButtonPositionIndex.Add(i);
+        }
+        for (int i = 0; i < 5; i++)
+            slider.possibleMapButtonPositions.Add(new Vector2(i * 100f, 0f));
+        EngineHost.RunFrames(2);
+        Assert.Equal("GAME WILL START IN ... 9", text.text);
+        Assert.True(UIScreen.Click("Map 0"));
+        EngineHost.RunFrame();
+        Assert.Equal(new Vector2(200f, 0f), slider.mapButtons[0].anchoredPosition);
+        Assert.Equal(new Vector2(400f, 0f), slider.mapButtons[2].anchoredPosition);
+
+        EngineHost.RunSeconds(9.5f);
+        Assert.False(GameFlow.animator.GetBool("PlayersReady"));
+        EngineHost.RunSeconds(1f);
+        Assert.True(GameFlow.animator.GetBool("PlayersReady"));
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
