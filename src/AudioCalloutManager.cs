@@ -94,7 +94,7 @@ public class AudioCalloutManager : MonoBehaviour{
 		if(powerUp.ToString() == "Fire") {
 			PlayCommentator ("event:/Commentator/Arena Power Ups/Fire Arrow/", playerNumber);
 		}
-		if(powerUp.ToString() == "Armour") {
+		if(powerUp.ToString() == "Armor") {
 			PlayCommentator ("event:/Commentator/Arena Power Ups/Armour/", playerNumber);
 		}
 		if(powerUp.ToString() == "BearTrap") {
