@@ -112,6 +112,11 @@ public class MusicManager : MonoBehaviour
 
                 hitOrMiss = CheckIfComingFromOwnScene(PlayTitleScreen);
                 
+                if (!hitOrMiss)
+                {
+                    PlayTitleScreen.start();
+                }
+
                 break;
 
 

@@ -189,4 +189,30 @@ public class CalloutAudioTests : EngineTest
         Assert.True(RuntimeManager.IsPlaying(title));
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void CabinetMusicReturnsToTheTitleTrack()
+    {
+        GameObject music = new GameObject("Music");
+        music.AddComponent<DontDestroyThisGameObjectOnLoad>();
+        music.AddComponent<MusicManager>();
+        EngineHost.RunFrame();
+        const string title = "event:/Music/AH - Title Screen A";
+        const string lobby = "event:/Music/AH - Title Screen - Player Lobby";
+        const string skyFall = "event:/Music/AH - Sky Fall 1";
+        Assert.True(RuntimeManager.IsPlaying(title));
+
+        string[] scenes = { "PlayerLobby-Console", "SkyMap", "PostMatchLobby-inDev-Arena-AM", "TitleScreen" };
+        foreach (string scene in scenes)
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            EngineHost.RunFrame();
+            if (scene == "SkyMap")
+                Assert.False(RuntimeManager.IsPlaying(title) || RuntimeManager.IsPlaying(lobby));
+        }
+        Assert.False(RuntimeManager.IsPlaying(skyFall));
+        Assert.True(RuntimeManager.IsPlaying(title));
+        Assert.Equal(2, Started(title));
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
