@@ -27,8 +27,7 @@ public class AudioWeaponTrailImpact : MonoBehaviour
     private ArrowMovement m_arrowMovement;
 
     /// <summary>
-    /// This flips on every shot rather than being set, so it is true only after an odd number of
-    /// onShot calls. Impacts stop the trail only while it is true.
+    /// Set by the first shot; impacts stop the trail only once it is true.
     /// </summary>
     bool hasFired = false;
 
@@ -126,7 +125,7 @@ public class AudioWeaponTrailImpact : MonoBehaviour
     void PlayBombTrail()
     {
         bombTrail.start();
-        hasFired = !hasFired;
+        hasFired = true;
         
     }
 
@@ -146,7 +145,7 @@ public class AudioWeaponTrailImpact : MonoBehaviour
     void PlayTeslaTrail()
     {
         teslaTrail.start();
-        hasFired = !hasFired;
+        hasFired = true;
     }
 
     void PlayTeslaImpact()
@@ -164,7 +163,7 @@ public class AudioWeaponTrailImpact : MonoBehaviour
     void PlayFireTrail()
     {
         fireTrail.start();
-        hasFired = !hasFired;
+        hasFired = true;
     }
 
     void PlayFireImpact()
@@ -182,7 +181,7 @@ public class AudioWeaponTrailImpact : MonoBehaviour
     void PlayRocketTrail()
     {
         rocketTrail.start();
-        hasFired = !hasFired;
+        hasFired = true;
     }
 
     void PlayRocketImpact()

@@ -215,4 +215,26 @@ public class CalloutAudioTests : EngineTest
         Assert.Equal(2, Started(title));
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void ProjectileTrailStopsOnEveryImpact()
+    {
+        GameObject rocket = new GameObject("Rocket Arrow");
+        rocket.SetActive(false);
+        rocket.AddComponent<Chronos.Timeline>();
+        ArrowMovement arrow = rocket.AddComponent<ArrowMovement>();
+        rocket.AddComponent<AudioWeaponTrailImpact>().arrowType = AudioWeaponTrailImpact.ArrowType.Rocket;
+        rocket.SetActive(true);
+        EngineHost.RunFrame();
+        const string trail = "event:/Power Ups/Rocket_Thruster";
+
+        // Shot, deflected back (shot again), then it hits.
+        arrow.onShot.Invoke();
+        arrow.onShot.Invoke();
+        Assert.True(RuntimeManager.IsPlaying(trail));
+        arrow.onHit.Invoke();
+        Assert.False(RuntimeManager.IsPlaying(trail));
+        Assert.True(RuntimeManager.IsPlaying("event:/Power Ups/Rocket_Explosion"));
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
