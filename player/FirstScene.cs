@@ -1,27 +1,149 @@
+using Chronos;
+using InControl;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// The objects that the game's first scene holds: the managers that the scripts reach through their
 /// instance fields, GameObject.Find names and the GameFlow animator, with the inspector values their code needs.
+/// The managers sit under one "_Managers" object kept across scene loads; the prefabs that the check scripts
+/// spawn ("_TimeKeeper", "_NetworkingManager", "_InControl") keep themselves.
 /// </summary>
 public static class FirstScene
 {
     public static void Build(bool arcadeMachine)
     {
-        TimeKeeperCheck timeKeeperCheck = Manager<TimeKeeperCheck>("TimeKeeperCheck", false);
-        timeKeeperCheck.timekeeperPrefab = EngineHost.CreatePrefab("TimeKeeper");
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+
+        GameObject managers = new GameObject("_Managers");
+        managers.AddComponent<DontDestroyThisGameObjectOnLoad>();
+        managers.AddComponent<DestroySecondaryInstances>();
+
+        // GameFlow first: the others read GameFlow.animator when they wake.
+        GameObject gameFlow = Child(managers, "GameFlow", false);
+        gameFlow.AddComponent<Animator>().runtimeAnimatorController = GameFlowController(arcadeMachine);
+        gameFlow.AddComponent<PhotonView>();
+        gameFlow.AddComponent<GameFlow>();
+        if (!arcadeMachine)
+            gameFlow.AddComponent<ArcadeMachineCheck>();
+        gameFlow.SetActive(true);
+
+        TimeKeeperCheck timeKeeperCheck = Manager<TimeKeeperCheck>(managers, "TimeKeeperCheck");
+        GameObject timeKeeper = EngineHost.CreatePrefab("TimeKeeper");
+        timeKeeper.AddComponent<DontDestroyThisGameObjectOnLoad>();
+        timeKeeper.AddComponent<DestroyIfSingletonExists>();
+        timeKeeper.AddComponent<Timekeeper>();
+        timeKeeper.AddComponent<GlobalClock>().key = "Root";
+        GlobalClock players = timeKeeper.AddComponent<GlobalClock>();
+        players.key = "Players";
+        players.parent = timeKeeper.GetComponent<GlobalClock>();
+        timeKeeperCheck.timekeeperPrefab = timeKeeper;
         timeKeeperCheck.gameObject.SetActive(true);
 
-        NetworkingManagerCheck networkingCheck = Manager<NetworkingManagerCheck>("NetworkingManagerCheck", false);
-        networkingCheck.networkingManagerPrefab = EngineHost.CreatePrefab("NetworkingManager");
+        NetworkingManagerCheck networkingCheck = Manager<NetworkingManagerCheck>(managers, "NetworkingManagerCheck");
+        GameObject networkingManager = EngineHost.CreatePrefab("NetworkingManager");
+        networkingManager.AddComponent<DontDestroyThisGameObjectOnLoad>();
+        networkingManager.AddComponent<NetworkingConnector>();
+        networkingCheck.networkingManagerPrefab = networkingManager;
         networkingCheck.gameObject.SetActive(true);
+
+        if (!arcadeMachine)
+            Manager<PlatformManager>(managers, "PlatformManager").gameObject.SetActive(true);
+        Manager<ArrowHeadsSceneManager>(managers, "ArrowHeadsSceneManager").gameObject.SetActive(true);
+        PlayerManager playerManager = Manager<PlayerManager>(managers, "PlayerManager");
+        playerManager.gameObject.AddComponent<PhotonView>();
+        playerManager.gameObject.SetActive(true);
+        Manager<PlayerInputManager>(managers, "PlayerInputManager").gameObject.SetActive(true);
+        StatsManager stats = Manager<StatsManager>(managers, "StatsManager");
+        stats.gameObject.AddComponent<PhotonView>();
+        stats.gameObject.SetActive(true);
+        Manager<MusicManager>(managers, "MusicManager").gameObject.SetActive(true);
+        Manager<AudioCalloutManager>(managers, "AudioCalloutManager").gameObject.SetActive(true);
+        Manager<AudioMasterVolumeControl>(managers, "AudioMasterVolumeControl").gameObject.SetActive(true);
+        JuiceEffects juice = Manager<JuiceEffects>(managers, "JuiceEffects");
+        juice.sceneCamera = camera;
+        juice.gameObject.SetActive(true);
+
+        InputControllersCheck inputCheck = Manager<InputControllersCheck>(managers, "InputControllersCheck");
+        GameObject inControl = EngineHost.CreatePrefab("InControl");
+        inControl.AddComponent<InControlManager>();
+        inControl.AddComponent<SubmitCancelSystem>();
+        if (!arcadeMachine)
+            inControl.AddComponent<PlayerCursorManager>();
+        inputCheck.inControlPrefab = inControl;
+        inputCheck.gameObject.SetActive(true);
+
+        GameObject eventSystem = Child(managers, "_EventSystem", true);
+        eventSystem.AddComponent<EventSystem>();
+        eventSystem.AddComponent<InControlInputModule>();
+
+        if (arcadeMachine)
+        {
+            Manager<ArcadeMachineCommunication>(managers, "ArcadeMachineCommunication").gameObject.SetActive(true);
+            Manager<CommandButtonListener>(managers, "CommandButtonListener").gameObject.SetActive(true);
+        }
+
+        // The canvases: messages at the top and in the middle, and the loading screen (which hides itself).
+        GameObject canvas = new GameObject("Canvas - Messages", typeof(RectTransform));
+        canvas.AddComponent<DontDestroyThisGameObjectOnLoad>();
+        canvas.AddComponent<Canvas>();
+        MessageDisplayFor(canvas, "Message Top", Message.Location.Top);
+        MessageDisplayFor(canvas, "Message Middle", Message.Location.Middle);
+
+        GameObject loading = new GameObject("Canvas_LoadingScreen", typeof(RectTransform));
+        loading.AddComponent<DontDestroyThisGameObjectOnLoad>();
+        loading.AddComponent<Canvas>();
+        loading.AddComponent<Canvas_LoadingScreen>();
     }
 
-    /// <summary>A scene object holding one manager; inactive ones wait for their inspector values.</summary>
-    static T Manager<T>(string name, bool active) where T : Component
+    /// <summary>The GameFlow controller from Assets/Resources/GameFlow.json; while it is missing, a minimal one.</summary>
+    static RuntimeAnimatorController GameFlowController(bool arcadeMachine)
+    {
+        RuntimeAnimatorController controller = Resources.Load<RuntimeAnimatorController>("GameFlow");
+        if (controller != null)
+            return controller;
+        controller = new RuntimeAnimatorController();
+        foreach (string name in new[] { "isArcadeMachine", "isArenaMode", "isArcadeMode", "isPlayerLobby", "isMap", "isOnline",
+            "CanPlayersJoin", "StartMatch", "CommandButtonPressed", "CommandButtonReleased" })
+            controller.AddParameter(name, AnimatorControllerParameterType.Bool).defaultBool = name == "CanPlayersJoin" || (arcadeMachine && name == "isArcadeMachine");
+        foreach (string name in new[] { "Proceed", "SceneActivated", "GoBack", "FadeComplete", "AM-Backend" })
+            controller.AddParameter(name, AnimatorControllerParameterType.Trigger);
+        controller.AddState("Boot", 1f, ScriptableObject.CreateInstance<InitializeSaveData>(), ScriptableObject.CreateInstance<CommandLineChecker>());
+        controller.AddState("To Choose Game Mode");
+        controller.AddState("Testing Arena Mode");
+        controller.AddState("Player Lobby");
+        controller.AddState("AM Backend Interface");
+        controller.AddTransition("Boot", "To Choose Game Mode").AddCondition(AnimatorConditionMode.If, 0f, "Proceed");
+        return controller;
+    }
+
+    static void MessageDisplayFor(GameObject canvas, string name, Message.Location location)
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform));
+        go.SetActive(false);
+        go.transform.SetParent(canvas.transform, false);
+        GameObject text = new GameObject("Text", typeof(RectTransform));
+        text.transform.SetParent(go.transform, false);
+        MessageDisplay display = go.AddComponent<MessageDisplay>();
+        display.m_Location = location;
+        display.Texts = new Text[] { text.AddComponent<Text>() };
+        go.SetActive(true);
+    }
+
+    static GameObject Child(GameObject parent, string name, bool active)
     {
         GameObject go = new GameObject(name);
         go.SetActive(active);
-        return go.AddComponent<T>();
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>A scene object holding one manager; it stays inactive until its inspector values are in.</summary>
+    static T Manager<T>(GameObject parent, string name) where T : Component
+    {
+        return Child(parent, name, false).AddComponent<T>();
     }
 }

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
 /// The start: sets the paths, creates the first scene's objects and runs frames at 60 a game second,
@@ -20,9 +21,11 @@ public static class Program
                 arcadeMachine = true;
             else if (args[i] == "--data" && i + 1 < args.Length)
                 dataDir = args[++i];
+            else if (args[i] == "+connect_lobby" && i + 1 < args.Length)
+                i++; // Steam's invite launch: the game's CommandLineChecker reads it from the command line
             else
             {
-                Console.Error.WriteLine("usage: player [--arcade-machine] [--data DIR]");
+                Console.Error.WriteLine("usage: player [--arcade-machine] [--data DIR] [+connect_lobby LOBBY_ID]");
                 return 2;
             }
         }
@@ -33,12 +36,14 @@ public static class Program
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[scene] " + scene.name);
         FirstScene.Build(arcadeMachine);
         EngineHost.RunFrame();
+        PrintChangedTexts();
 
         string line;
         while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
         {
             if (!Run(line.Trim()))
                 break;
+            PrintChangedTexts();
         }
         return 0;
     }
@@ -87,9 +92,31 @@ public static class Program
                     EngineHost.SetMousePosition(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
                     break;
                 case "click":
+                    if (words.Length > 1)
+                    {
+                        // A person's click on the UI object of this name or path.
+                        if (!UIScreen.Click(line.Substring(line.IndexOf(' ') + 1).Trim()))
+                            Console.WriteLine("? nothing to click: " + words[1]);
+                        EngineHost.RunFrame();
+                        break;
+                    }
                     EngineHost.SetKey(KeyCode.Mouse0, true);
                     EngineHost.RunFrame();
                     EngineHost.SetKey(KeyCode.Mouse0, false);
+                    EngineHost.RunFrame();
+                    break;
+                case "submit":
+                    if (!UIScreen.Submit())
+                        Console.WriteLine("? nothing selected");
+                    EngineHost.RunFrame();
+                    break;
+                case "pad":
+                    if (!InControl.VirtualPad.HostCommand(int.Parse(words[1]), words[2], words.Length > 3 ? float.Parse(words[3], CultureInfo.InvariantCulture) : 1f))
+                        Console.WriteLine("? unknown pad control: " + words[2]);
+                    EngineHost.RunFrame();
+                    break;
+                case "panel":
+                    UnityUSB.UnityUSBPanel.Set(int.Parse(words[1]), checked((byte)ParseNumber(words[2])));
                     EngineHost.RunFrame();
                     break;
                 default:
@@ -97,11 +124,26 @@ public static class Program
                     break;
             }
         }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
         {
             Console.WriteLine("? " + e.Message);
         }
         return true;
+    }
+
+    /// <summary>Decimal, or hexadecimal with 0x.</summary>
+    static int ParseNumber(string text)
+    {
+        if (text.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
+            return int.Parse(text.Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+        return int.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Each UI text whose content changed since the last look.</summary>
+    static void PrintChangedTexts()
+    {
+        foreach (string text in UIScreen.TakeChangedTexts())
+            Console.WriteLine("[ui] " + text);
     }
 
     static KeyCode Key(string name)
