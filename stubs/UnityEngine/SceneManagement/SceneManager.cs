@@ -188,9 +188,22 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Additive)
                 activeHandle = previous;
             else if (activeSceneChanged != null)
-                activeSceneChanged(old, scene);
+                Raise(() => activeSceneChanged(old, scene));
             if (sceneLoaded != null)
-                sceneLoaded(scene, mode);
+                Raise(() => sceneLoaded(scene, mode));
+        }
+
+        /// <summary>A script's exception in a scene event is logged and the load goes on, as in Unity.</summary>
+        static void Raise(Action raise)
+        {
+            try
+            {
+                raise();
+            }
+            catch (Exception e)
+            {
+                PlayerLoop.ReportException(e);
+            }
         }
     }
 }
