@@ -35,15 +35,13 @@ public static class Program
         EngineHost.echo = Console.Out;
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[scene] " + scene.name);
         FirstScene.Build(arcadeMachine);
-        EngineHost.RunFrame();
-        PrintChangedTexts();
+        Frames(1);
 
         string line;
         while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
         {
             if (!Run(line.Trim()))
                 break;
-            PrintChangedTexts();
         }
         return 0;
     }
@@ -69,24 +67,24 @@ public static class Program
                 case "quit":
                     return false;
                 case "wait":
-                    EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    Frames((int)Math.Ceiling(float.Parse(words[1], CultureInfo.InvariantCulture) * EngineHost.FramesPerSecond - 1e-4));
                     break;
                 case "frames":
-                    EngineHost.RunFrames(int.Parse(words[1]));
+                    Frames(int.Parse(words[1]));
                     break;
                 case "press":
                     EngineHost.SetKey(Key(words[1]), true);
-                    EngineHost.RunFrame();
+                    Frames(1);
                     break;
                 case "release":
                     EngineHost.SetKey(Key(words[1]), false);
-                    EngineHost.RunFrame();
+                    Frames(1);
                     break;
                 case "tap":
                     EngineHost.SetKey(Key(words[1]), true);
-                    EngineHost.RunFrame();
+                    Frames(1);
                     EngineHost.SetKey(Key(words[1]), false);
-                    EngineHost.RunFrame();
+                    Frames(1);
                     break;
                 case "mouse":
                     EngineHost.SetMousePosition(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
@@ -97,27 +95,27 @@ public static class Program
                         // A person's click on the UI object of this name or path.
                         if (!UIScreen.Click(line.Substring(line.IndexOf(' ') + 1).Trim()))
                             Console.WriteLine("? nothing to click: " + words[1]);
-                        EngineHost.RunFrame();
+                        Frames(1);
                         break;
                     }
                     EngineHost.SetKey(KeyCode.Mouse0, true);
-                    EngineHost.RunFrame();
+                    Frames(1);
                     EngineHost.SetKey(KeyCode.Mouse0, false);
-                    EngineHost.RunFrame();
+                    Frames(1);
                     break;
                 case "submit":
                     if (!UIScreen.Submit())
                         Console.WriteLine("? nothing selected");
-                    EngineHost.RunFrame();
+                    Frames(1);
                     break;
                 case "pad":
                     if (!InControl.VirtualPad.HostCommand(int.Parse(words[1]), words[2], words.Length > 3 ? float.Parse(words[3], CultureInfo.InvariantCulture) : 1f))
                         Console.WriteLine("? unknown pad control: " + words[2]);
-                    EngineHost.RunFrame();
+                    Frames(1);
                     break;
                 case "panel":
                     UnityUSB.UnityUSBPanel.Set(int.Parse(words[1]), checked((byte)ParseNumber(words[2])));
-                    EngineHost.RunFrame();
+                    Frames(1);
                     break;
                 default:
                     Console.WriteLine("? unknown command: " + words[0]);
@@ -137,6 +135,16 @@ public static class Program
         if (text.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
             return int.Parse(text.Substring(2), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
         return int.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Runs frames, printing after each one the UI texts that changed in it.</summary>
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count && !EngineHost.quitRequested; i++)
+        {
+            EngineHost.RunFrame();
+            PrintChangedTexts();
+        }
     }
 
     /// <summary>Each UI text whose content changed since the last look.</summary>
