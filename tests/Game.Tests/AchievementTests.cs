@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using Steamworks;
 using UnityEngine;
@@ -18,7 +17,7 @@ public class AchievementTests : EngineTest
 
     /// <summary>
     /// The save data, customization profiles and achievement sets are static and load once a session;
-    /// each test starts a new session. The player prefab comes from this test's own Resources folder.
+    /// each test starts a new session.
     /// </summary>
     public AchievementTests()
     {
@@ -34,13 +33,6 @@ public class AchievementTests : EngineTest
         GameFlow.isMap = GameFlow.isPlayerLobby = false;
         Analytics.sentEvents.Clear();
         UnityAnalyticsHeatmap.HeatmapEvent.sentEvents.Clear();
-
-        string assets = Path.Combine(dataDir, "Assets");
-        Directory.CreateDirectory(Path.Combine(assets, "StreamingAssets"));
-        Directory.CreateDirectory(Path.Combine(assets, "Resources"));
-        File.WriteAllText(Path.Combine(assets, "Resources", "Arrow Heads Player.json"),
-            "{ \"name\": \"Arrow Heads Player\", \"components\": [ { \"type\": \"PhotonView\" }, { \"type\": \"ArrowHeadsPlayer\" } ] }");
-        EngineHost.SetPaths(Path.Combine(assets, "StreamingAssets"), dataDir);
     }
 
     /// <summary>The first scene's Steam and player managers, the offline room, and a local player joining it.</summary>

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,32 +9,6 @@ public abstract class CustomizationLobbyTest : LobbyTest
     protected CustomizationUI_MenuManager menu;
     protected CustomizationUI_PlayerPanel[] panels = new CustomizationUI_PlayerPanel[4];
     protected PlayerColorProfile red;
-
-    protected override void WriteResources(string folder)
-    {
-        const string icons = "\"icons\": [null, null, null, null]";
-        string entry = "{ \"ID\": {0}, \"itemCost\": {1}, " + icons + ", \"{2}\": {3} }";
-        string skin = "{ \"scriptableObject\": \"CharacterSkin\", \"name\": \"{0} Skin\", \"fields\": { \"baseCharacter\": { \"resource\": \"{0} Character\" } } }";
-        string arrow = "{ \"scriptableObject\": \"CharacterArrow\", \"name\": \"{0} Arrow\" }";
-        File.WriteAllText(Path.Combine(folder, "CustomizationDictionary.json"),
-            "{ \"scriptableObject\": \"CustomizationDictionary\", \"fields\": { \"skinMasterList\": [ " +
-            Fill(entry, "0", "0", "skin", Fill(skin, "Classic")) + ", " + Fill(entry, "1", "200", "skin", Fill(skin, "Punk")) +
-            " ], \"bowMasterList\": [ " + Fill(entry, "0", "0", "bow", "{ \"resource\": \"Classic Bow\" }") +
-            " ], \"arrowMasterList\": [ " + Fill(entry, "0", "0", "arrow", Fill(arrow, "Red")) + ", " + Fill(entry, "3", "500", "arrow", Fill(arrow, "Gold")) + " ] } }");
-        foreach (string name in new[] { "Classic", "Punk" })
-            File.WriteAllText(Path.Combine(folder, name + " Character.json"),
-                "{ \"components\": [ { \"type\": \"CharacterMap\", \"fields\": { \"objectsOnRig\": { \"bowObject\": { \"path\": \"Bow\" }, " +
-                "\"armourObject\": { \"path\": \"Armour\" }, \"arrowsAttachedToRig\": [], \"arrowsInQuiver\": [] } } } ], " +
-                "\"children\": [ { \"name\": \"Bow\" }, { \"name\": \"Armour\" } ] }");
-        File.WriteAllText(Path.Combine(folder, "Classic Bow.json"), "{ \"components\": [ { \"type\": \"CharacterBow\", \"fields\": { \"bowStringDrawers\": [] } } ] }");
-    }
-
-    static string Fill(string format, params string[] values)
-    {
-        for (int i = 0; i < values.Length; i++)
-            format = format.Replace("{" + i + "}", values[i]);
-        return format;
-    }
 
     protected override void BuildLobby()
     {
@@ -114,7 +86,7 @@ public class CustomizationTests : CustomizationLobbyTest
     public void PlayerBuysASkinAndWearsIt()
     {
         // Seeds earned in an earlier session.
-        PersistantData.StoreInt(0, SaveDataStorageType.GameData, "customization money", 300);
+        PersistantData.StoreInt(0, SaveDataStorageType.GameData, "customization money", 180);
         PersistantData.SaveData(0, SaveDataStorageType.GameData, null);
         Tap(KeyCode.Space);
         Tap(KeyCode.Return);
@@ -125,28 +97,29 @@ public class CustomizationTests : CustomizationLobbyTest
         CustomizationUI_PlayerPanel panel = panels[0];
         Assert.True(panel.gameObject.activeInHierarchy);
         Assert.Equal(Slot(0).m_ArrowHeadsPlayerLink.m_PlayerName, panel.playerNameDisplay.text);
-        Assert.Equal("300", panel.playerMoneyDisplay.text);
+        Assert.Equal("180", panel.playerMoneyDisplay.text);
 
-        // Skins: step to the second one, locked at 200 seeds, and buy it.
+        // Skins: step to the second one, locked at 150 seeds, and buy it.
         Tap(KeyCode.Space);
         Tap(KeyCode.D);
-        Assert.Equal("PUNK SKIN", panel.itemPanel.itemNameDisplay.text);
+        Assert.Equal("SHADOW", panel.itemPanel.itemNameDisplay.text);
+        Assert.Equal("Shadow Skin Icon Red", panel.itemPanel.itemImage.sprite.name);
         Assert.True(panel.itemPanel.lockPanel.activeSelf);
-        Assert.Equal("200", panel.itemPanel.lockedItemValueDisplay.text);
+        Assert.Equal("150", panel.itemPanel.lockedItemValueDisplay.text);
         Tap(KeyCode.Space);
-        Assert.Equal("100", panel.playerMoneyDisplay.text);
+        Assert.Equal("30", panel.playerMoneyDisplay.text);
         Assert.False(panel.itemPanel.lockPanel.activeSelf);
         Assert.Contains("event:/Store/Purchase", FMODUnity.RuntimeManager.startedEvents);
         Assert.Contains(UnityEngine.Analytics.Analytics.sentEvents, e => e.Key == "CustomizationPurchased");
 
-        // Arrows: the gold one costs more than is left, so it stays locked and unequipped.
+        // Arrows: the feather one (50) costs more than is left, so it stays locked and unequipped.
         Tap(KeyCode.Escape);
         Tap(KeyCode.S);
         Tap(KeyCode.S);
         Tap(KeyCode.Space);
         Tap(KeyCode.D);
         Tap(KeyCode.Space);
-        Assert.Equal("100", panel.playerMoneyDisplay.text);
+        Assert.Equal("30", panel.playerMoneyDisplay.text);
         Assert.True(panel.itemPanel.lockPanel.activeSelf);
 
         // Start closes the menu: the loadout (skin 1, bow 0, arrow 0) is saved and worn.
@@ -156,7 +129,8 @@ public class CustomizationTests : CustomizationLobbyTest
         Assert.Equal(1, Slot(0).m_ArrowHeadsPlayerLink.customizationCode);
         Assert.Equal(1, Slot(0).m_ArrowHeadsPlayer.CustomizationCode);
         CustomizationApplication look = Slot(0).m_Character.GetComponent<CustomizationApplication>();
-        Assert.StartsWith("Punk Character", look.currentCharacter.name);
+        Assert.Equal(1, look.customizationCode);
+        Assert.StartsWith("Blank Character", look.currentCharacter.name);
         Assert.Same(red.playerCircleBase, Slot(0).m_Character.transform.Find("Circle").GetComponent<Image>().sprite);
 
         PersistantData.InitializeSaveData(null);
@@ -165,7 +139,7 @@ public class CustomizationTests : CustomizationLobbyTest
         PersistantData.GetInt(0, SaveDataStorageType.GameData, "customization money", ref money);
         PersistantData.GetInt(0, SaveDataStorageType.GameData, "last custom code", ref code);
         PersistantData.GetIntArray(0, SaveDataStorageType.GameData, "owned skins", ref skins);
-        Assert.Equal(100, money);
+        Assert.Equal(30, money);
         Assert.Equal(1, code);
         Assert.Equal(new[] { 0, 1 }, skins);
         Assert.Empty(EngineHost.exceptions);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using InControl;
 using UnityEngine;
@@ -10,7 +9,7 @@ using Xunit;
 /// <summary>
 /// The player lobby as the first scene and "Player Lobby" hold it: the GameFlow animator, the offline room made by
 /// NetworkingConnector, PlatformManager's profiles, PlayerManager, PlayerInputManager, an EventSystem, the four
-/// characters and the lobby boards. The link prefabs are the JSON the game loads from Assets/Resources.
+/// characters and the lobby boards. The link prefabs are the repository's Assets/Resources, as the game loads them.
 /// </summary>
 public abstract class LobbyTest : EngineTest
 {
@@ -18,19 +17,6 @@ public abstract class LobbyTest : EngineTest
 
     protected LobbyTest()
     {
-        // Assets/Resources beside the repository's StreamingAssets, with the two prefabs PhotonNetwork and
-        // PlayerInputManager load by name.
-        string assets = Path.Combine(dataDir, "Assets");
-        Directory.CreateDirectory(Path.Combine(assets, "Resources"));
-        Directory.CreateSymbolicLink(Path.Combine(assets, "StreamingAssets"), Path.Combine(RepoRoot, "Assets", "StreamingAssets"));
-        File.WriteAllText(Path.Combine(assets, "Resources", "Arrow Heads Player Link.json"),
-            "{ \"name\": \"Arrow Heads Player Link\", \"components\": [ { \"type\": \"ArrowHeadsPlayerLink\" } ] }");
-        File.WriteAllText(Path.Combine(assets, "Resources", "Arrow Heads Player.json"),
-            "{ \"name\": \"Arrow Heads Player\", \"components\": [ { \"type\": \"PhotonView\", \"fields\": { \"ObservedComponents\": " +
-            "[ { \"path\": \"\", \"component\": \"ArrowHeadsPlayer\" } ] } }, { \"type\": \"ArrowHeadsPlayer\" } ] }");
-        WriteResources(Path.Combine(assets, "Resources"));
-        EngineHost.SetPaths(Path.Combine(assets, "StreamingAssets"), Path.Combine(dataDir, "user"));
-
         // Game statics that outlive a test.
         PersistantData.InitializeSaveData(null);
         typeof(CustomizationProfileManager).GetField("profileDictionary", BindingFlags.Static | BindingFlags.NonPublic)
@@ -96,8 +82,6 @@ public abstract class LobbyTest : EngineTest
         UnityEngine.SceneManagement.SceneManager.LoadScene("Player Lobby");
         EngineHost.RunFrames(3);
     }
-
-    protected virtual void WriteResources(string folder) { }
 
     protected virtual void BuildLobby() { }
 
