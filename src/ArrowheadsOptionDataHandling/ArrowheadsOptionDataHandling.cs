@@ -105,8 +105,8 @@ namespace ArrowheadsOptionDataHandling
         static List<Resolution> resolutions;
 
         /// <summary>
-        /// Walks Screen.resolutions from last to first and keeps one entry per width, only where a
-        /// width differs from the entry before it, so a width repeated at several refresh rates
+        /// Walks Screen.resolutions from last to first and keeps one entry per size, only where a
+        /// size differs from the entry before it, so a size repeated at several refresh rates
         /// shows once.
         /// </summary>
         public static List<string> GetScreenResolutionOptions()
@@ -115,7 +115,7 @@ namespace ArrowheadsOptionDataHandling
             resolutions = new List<Resolution>();
             for (int i = Screen.resolutions.Length - 1; i >= 0; --i)
             {
-                if (i == 0 || Screen.resolutions[i].width != Screen.resolutions[i - 1].width)
+                if (i == 0 || Screen.resolutions[i].width != Screen.resolutions[i - 1].width || Screen.resolutions[i].height != Screen.resolutions[i - 1].height)
                 {
                     screenResolutionSettings.Add(Screen.resolutions[i].width + " x " + Screen.resolutions[i].height + " ");
                     resolutions.Add(Screen.resolutions[i]);
