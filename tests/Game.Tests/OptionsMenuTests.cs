@@ -59,6 +59,14 @@ public class OptionsMenuTests : EngineTest
         EngineHost.RunFrames(2);
     }
 
+    /// <summary>The rows and prompts of this test stay subscribed to static events; later tests start without them.</summary>
+    public override void Dispose()
+    {
+        UiJobsKit.ClearStaticEvent(typeof(ArrowheadsOptionsManager), "OnSettingsDataUpdated");
+        UiJobsKit.ClearStaticEvent(typeof(ButtonPromptDictionary), "OnDisplayTypeChanged");
+        base.Dispose();
+    }
+
     T Row<T>() where T : MenuOptionBase
     {
         return menu.menuOptionInstances.OfType<T>().First();
