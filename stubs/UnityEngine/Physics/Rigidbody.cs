@@ -34,6 +34,12 @@ namespace UnityEngine
             set { m_Mass = Mathf.Max(value, 1e-7f); }
         }
 
+        public float drag
+        {
+            get { return m_Drag; }
+            set { m_Drag = value; }
+        }
+
         public bool useGravity
         {
             get { return m_UseGravity; }

@@ -1,0 +1,281 @@
+using InControl;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J13-J15: players move, jump, aim and shoot; dash, deflect and stun; die, ragdoll and flop.
+/// An arena map in Photon's offline room, as NetworkingConnector makes it, with the scene's managers
+/// and player characters built as the game's prefab is.</summary>
+public class PlayerTests : EngineTest
+{
+    protected static AnimationCurve Line() { return new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1)); }
+
+    /// <summary>The map: offline room, GameFlow animator, managers, a top-down main camera and the ground.</summary>
+    protected static void BuildMap(bool arcade)
+    {
+        PhotonNetwork.offlineMode = true;
+        PhotonNetwork.CreateRoom("Offline room", new RoomOptions(), null);
+        GameFlow.isArenaMode = !arcade; GameFlow.isArcadeMode = arcade; GameFlow.isMap = true; GameFlow.isPlayerLobby = false;
+        RuntimeAnimatorController flow = new RuntimeAnimatorController();
+        foreach (string p in new[] { "isArcadeMachine", "isArenaMode", "isArcadeMode", "isPlayerLobby", "isMap" })
+            flow.AddParameter(p, AnimatorControllerParameterType.Bool);
+        flow.AddState("Map");
+        GameObject gf = new GameObject("GameFlow");
+        gf.AddComponent<Animator>().runtimeAnimatorController = flow;
+        gf.AddComponent<GameFlow>();
+        GameFlow.animator.SetBool("isMap", true);
+        GameFlow.animator.SetBool(arcade ? "isArcadeMode" : "isArenaMode", true);
+        ArrowTracker.ResetTrackingIDs();
+        new GameObject("_SteamManager").AddComponent<SteamManager>();
+
+        new GameObject("PlayerManager").AddComponent<PlayerManager>();
+        new GameObject("StatsManager").AddComponent<StatsManager>().ResetPlayerStats();
+        StatsManager.instance.ResetPlayerScores();
+
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.transform.position = new Vector3(0, 20, 0);
+        cam.transform.rotation = Quaternion.Euler(90, 0, 0);
+
+        Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(60, 1, 60));
+    }
+
+    protected static GameObject Box(string name, Vector3 at, Vector3 size)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = at;
+        go.AddComponent<BoxCollider>().size = size;
+        return go;
+    }
+
+    /// <summary>The character prefab of player n (as the map holds it, inactive until its player joins),
+    /// with a ragdoll whose hip carries the flop ghost.</summary>
+    protected static PlayerInput BuildCharacter(int n, Vector3 at)
+    {
+        GameObject arrow = EngineHost.CreatePrefab("Arrow " + n);
+        arrow.AddComponent<Chronos.Timeline>();
+        arrow.AddComponent<ArrowMovement>();
+        CharacterArrow arrows = ScriptableObject.CreateInstance<CharacterArrow>();
+        arrows.redPrefab = arrows.bluePrefab = arrows.yellowPrefab = arrows.greenPrefab = arrow;
+
+        GameObject p = EngineHost.CreatePrefab("Player " + n);
+        p.tag = "Player";
+        p.layer = LayerMask.NameToLayer("Player");
+        p.AddComponent<Chronos.Timeline>().globalClockKey = "Players";
+        p.AddComponent<Rigidbody>();
+        BoxCollider col = p.AddComponent<BoxCollider>();
+        col.center = new Vector3(0, 1, 0);
+        col.size = new Vector3(1, 2, 1);
+        p.AddComponent<PhotonView>();
+        CharMovement move = p.AddComponent<CharMovement>();
+        move.jumpHeight = 2; move.jumpTime = 0.6f;
+        move.jumpCurve = new AnimationCurve(new Keyframe(0, 0, 4, 4), new Keyframe(0.5f, 1), new Keyframe(1, 0, -4, -4));
+        AimArcManager arc = p.AddComponent<AimArcManager>();
+        arc.lerpTime = 0.5f; arc.minDistance = 1; arc.maxDistance = 8; arc.minHeight = arc.maxHeight = 1; arc.endDepth = 1;
+        arc.endShakePercent = 0.3f; arc.shakeJitterSpeed = 6; arc.shakeJitterSize = 0.1f;
+        arc.lerpTimeVariationCurve = Line(); arc.heightVariationCurve = Line();
+        p.AddComponent<DashManager>().dashCurve = Line();
+        GameObject helmet = new GameObject("Helmet");
+        helmet.transform.SetParent(p.transform, false);
+        p.AddComponent<DeathManager>().armourLayers = new[] { new DeathManager.ArmourLayer { gameObject = helmet } };
+        p.AddComponent<ShootArrow>().arrowTypePrefabs = new[] { arrows };
+        p.AddComponent<PlayerInput>().playerNumber = n;
+        p.AddComponent<Character>();
+
+        GameObject model = new GameObject("Model");
+        model.transform.SetParent(p.transform, false);
+        GameObject bone = new GameObject("Hips") { tag = "Rig" };
+        bone.transform.SetParent(model.transform, false);
+        new GameObject("Foot").transform.SetParent(bone.transform, false);
+        GameObject ragdoll = new GameObject("Ragdoll");
+        ragdoll.transform.SetParent(p.transform, false);
+        GameObject hips = new GameObject("Hips") { tag = "Rig", layer = LayerMask.NameToLayer("Rig") };
+        hips.transform.SetParent(ragdoll.transform, false);
+        hips.AddComponent<Chronos.Timeline>().globalClockKey = "Players";
+        hips.AddComponent<Rigidbody>().drag = 10;
+        hips.AddComponent<BoxCollider>();
+        GameObject foot = new GameObject("Foot");
+        foot.transform.SetParent(hips.transform, false);
+        PlayerFlopController flop = hips.AddComponent<PlayerFlopController>();
+        flop.groundCheckPoints = new[] { foot.transform };
+        flop.minJumpHeight = 1; flop.maxJumpHeight = 3; flop.minJumpTime = flop.maxJumpTime = 0.6f;
+        flop.minMovementSpeed = flop.maxMovementSpeed = 2; flop.chargeTime = 0.5f;
+        flop.jumpCurve = new AnimationCurve(new Keyframe(0, 0, 4, 4), new Keyframe(0.5f, 1), new Keyframe(1, 0, -4, -4));
+        flop.movementSpeedCurve = Line();
+        RagdollManager rm = p.AddComponent<RagdollManager>();
+        rm.self = model;
+        rm.ragdoll = ragdoll;
+
+        GameObject placed = Object.Instantiate(p, at, Quaternion.identity);
+        placed.name = "Player " + n;
+        return placed.GetComponent<PlayerInput>();
+    }
+
+    /// <summary>Player n joins with these controls: its ArrowHeadsPlayer asks the master for the slot
+    /// (the first thing its link does in Start), which connects it to the character.</summary>
+    protected static ArrowHeadsPlayer Join(int n, PlayerActions actions)
+    {
+        GameObject link = new GameObject("Link " + n);
+        link.SetActive(false);
+        ArrowHeadsPlayerLink l = link.AddComponent<ArrowHeadsPlayerLink>();
+        GameObject go = new GameObject("Arrow Heads Player " + n);
+        go.AddComponent<PhotonView>();
+        ArrowHeadsPlayer ahp = go.AddComponent<ArrowHeadsPlayer>();
+        ahp.m_ArrowHeadsPlayerLink = l;
+        ahp.m_PlayerSlotIdx = n - 1;
+        l.m_ArrowHeadsPlayer = ahp;
+        l.m_PlayerActions = actions;
+        ahp.m_PhotonView.RPC("RequestPlayerSlot", PhotonTargets.MasterClient, PhotonNetwork.player);
+        return ahp;
+    }
+
+    protected static PlayerActions Pad(int n)
+    {
+        PlayerActions a = PlayerActions.CreateWithDefaultControllerBindings();
+        a.Device = VirtualPad.Attach(n);
+        return a;
+    }
+
+    /// <summary>Aims with the right stick for a while, then lets go so the arrow leaves.</summary>
+    protected static void Shoot(VirtualPad pad, float x, float y, float seconds)
+    {
+        pad.SetRightStick(x, y);
+        EngineHost.RunSeconds(seconds);
+        pad.SetRightStick(0, 0);
+        EngineHost.RunFrames(2);
+    }
+
+    [Fact]
+    public void PlayerRunsJumpsAimsAndShootsAnArrowThatSticksInAWall()
+    {
+        BuildMap(false);
+        PlayerInput p1 = BuildCharacter(1, Vector3.zero);
+        Assert.False(p1.gameObject.activeSelf);
+        Join(1, Pad(1));
+        Assert.True(p1.gameObject.activeSelf);
+        VirtualPad pad = VirtualPad.Attach(1);
+        EngineHost.RunFrames(3);
+
+        pad.SetLeftStick(0, 1);
+        EngineHost.RunSeconds(1);
+        pad.SetLeftStick(0, 0);
+        EngineHost.RunSeconds(1);
+        Vector3 stop = p1.transform.position;
+        Assert.InRange(stop.z, 3f, 12f);
+        Assert.InRange(Mathf.Abs(stop.x), 0f, 0.1f);
+        Assert.InRange(stop.y, -0.05f, 0.05f);
+
+        pad.SetButton(InputControlType.Action1, true);
+        EngineHost.RunSeconds(0.25f);
+        float top = p1.transform.position.y;
+        pad.SetButton(InputControlType.Action1, false);
+        EngineHost.RunSeconds(1.5f);
+        Assert.True(top > 0.5f, "jumped to " + top);
+        Assert.InRange(p1.transform.position.y, -0.05f, 0.1f);
+
+        GameObject wall = Box("Wall", p1.transform.position + new Vector3(0, 1, 4), new Vector3(6, 4, 0.5f));
+        LineRenderer line = p1.GetComponent<LineRenderer>();
+        pad.SetRightStick(0, 1);
+        EngineHost.RunSeconds(0.3f);
+        Assert.True(p1.aiming && line.enabled);
+        pad.SetRightStick(0, 0);
+        EngineHost.RunFrames(2);
+        Assert.False(line.enabled);
+        Assert.Equal(1, StatsManager.p1ArrowsFired);
+        ArrowMovement arrow = ArrowTracker.GetArrow(0);
+        Assert.True(arrow.enabled && arrow.gameObject.activeInHierarchy);
+        EngineHost.RunSeconds(1);
+        Assert.False(arrow.enabled);
+        Assert.True(arrow.gameObject.activeInHierarchy);
+        Assert.InRange(arrow.transform.position.z, wall.transform.position.z - 0.3f, wall.transform.position.z);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void DashStunsTheOtherPlayerAndADeflectSendsTheArrowBackToItsShooter()
+    {
+        BuildMap(false);
+        PlayerInput p1 = BuildCharacter(1, Vector3.zero), p2 = BuildCharacter(2, new Vector3(0, 0, 3));
+        Join(1, Pad(1)); Join(2, Pad(2));
+        VirtualPad pad1 = VirtualPad.Attach(1), pad2 = VirtualPad.Attach(2);
+        DashManager dash2 = p2.GetComponent<DashManager>();
+        EngineHost.RunFrames(3);
+
+        pad1.SetLeftStick(0, 1);
+        pad1.SetButton(InputControlType.LeftBumper, true);
+        EngineHost.RunFrames(10);
+        pad1.SetLeftStick(0, 0);
+        pad1.SetButton(InputControlType.LeftBumper, false);
+        Assert.True(p1.GetComponent<DashManager>().dashing);
+        Assert.True(dash2.stunned);
+        Assert.False(p2.canReceiveInput);
+        EngineHost.RunSeconds(1.2f);
+        Assert.False(dash2.stunned);
+        Assert.True(p2.canReceiveInput);
+        Assert.False(p1.GetComponent<DashManager>().dashing);
+
+        pad1.SetRightStick(0, -1);
+        EngineHost.RunSeconds(0.3f);
+        pad2.SetButton(InputControlType.LeftBumper, true);
+        pad1.SetRightStick(0, 0);
+        EngineHost.RunFrames(2);
+        pad2.SetButton(InputControlType.LeftBumper, false);
+        Assert.True(p2.GetComponent<CharMovement>().deflecting);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal(1, StatsManager.p2Deflects);
+        Assert.Equal(1, StatsManager.p1ArrowsHit);
+        Assert.Equal(1, StatsManager.p1Deaths);
+        Assert.Equal(1, StatsManager.p2Kills);
+        Assert.Null(p1.GetComponent<DeathManager>());
+        Assert.NotNull(p2.GetComponent<DeathManager>());
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void ArmourTakesTheFirstArrowTheSecondKillsAndTheGhostFlops()
+    {
+        BuildMap(false);
+        PlayerInput p1 = BuildCharacter(1, Vector3.zero), p2 = BuildCharacter(2, new Vector3(0, 0, 5));
+        Join(1, Pad(1));
+        ArrowHeadsPlayer ahp2 = Join(2, Pad(2));
+        VirtualPad pad1 = VirtualPad.Attach(1), pad2 = VirtualPad.Attach(2);
+        DeathManager death2 = p2.GetComponent<DeathManager>();
+        GameObject helmet = p2.transform.Find("Helmet").gameObject;
+        EngineHost.RunFrames(3);
+        p2.GivePowerUp(PowerUpType.Armor);
+        Assert.True(death2.HasArmour() && helmet.activeSelf);
+
+        Shoot(pad1, 0, 1, 0.2f);
+        EngineHost.RunSeconds(1);
+        ArrowMovement first = ArrowTracker.GetArrow(0);
+        Assert.False(death2.HasArmour() || helmet.activeSelf);
+        Assert.False(first.gameObject.activeSelf);
+        Assert.Equal(1, StatsManager.p1ArrowsHit);
+        Assert.Equal(0, StatsManager.p2Deaths);
+
+        Shoot(pad1, 0, 1, 0.2f);
+        EngineHost.RunSeconds(1);
+        ArrowMovement second = ArrowTracker.GetArrow(1);
+        Assert.Equal(1, StatsManager.p2Deaths);
+        Assert.Equal(1, StatsManager.p1Kills);
+        Assert.Equal(1, StatsManager.p1DeathmatchScore);
+        Assert.True(death2 == null && p2.GetComponent<CharMovement>() == null && p2.GetComponent<PlayerInput>() == null);
+        Assert.Equal("Untagged", p2.gameObject.tag);
+        Assert.DoesNotContain(death2, StatsManager.instance.players);
+        Assert.False(p2.transform.Find("Model").gameObject.activeSelf);
+        PlayerFlopController ghost = ahp2.currentFlopController;
+        Assert.True(ghost.gameObject.activeInHierarchy && ghost.canFlop);
+        Assert.Null(ghost.transform.root.GetComponent<PlayerInput>());
+        Assert.Same(ghost.transform, second.transform.parent);
+
+        EngineHost.RunSeconds(2);
+        float rest = ghost.transform.position.y;
+        pad2.SetButton(InputControlType.Action1, true);
+        EngineHost.RunSeconds(0.3f);
+        pad2.SetButton(InputControlType.Action1, false);
+        EngineHost.RunSeconds(0.2f);
+        Assert.True(ghost.jumping);
+        Assert.True(ghost.transform.position.y > rest + 0.5f);
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
