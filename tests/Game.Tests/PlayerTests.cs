@@ -278,4 +278,131 @@ public class PlayerTests : EngineTest
         Assert.True(ghost.transform.position.y > rest + 0.5f);
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void APowerUpArrowScattersUntilItsAmmoRunsOutAndClothDoesNotStopArrows()
+    {
+        BuildMap(false);
+        PlayerInput p1 = BuildCharacter(1, Vector3.zero);
+        GameObject copy = EngineHost.CreatePrefab("Scatter Copy");
+        copy.AddComponent<Chronos.Timeline>();
+        copy.AddComponent<ArrowMovement>();
+        GameObject scatter = EngineHost.CreatePrefab("Scatter Arrow");
+        scatter.AddComponent<Chronos.Timeline>();
+        ScatterArrow sa = scatter.AddComponent<ScatterArrow>();
+        sa.scatterArrow = copy; sa.numberOfScatterArrows = 3; sa.pointToScatter = 0.3f;
+        CharacterArrow scatterArrows = ScriptableObject.CreateInstance<CharacterArrow>();
+        scatterArrows.arrowType = CharacterArrow.CharacterArrowType.Enemy;
+        scatterArrows.arrowPrefab = scatter;
+        ShootArrow shoot = p1.GetComponent<ShootArrow>();
+        CharacterArrow[] types = new CharacterArrow[5];
+        types[0] = shoot.arrowTypePrefabs[0];
+        types[(int)ArrowType.Scatter] = scatterArrows;
+        shoot.arrowTypePrefabs = types;
+        Join(1, Pad(1));
+        VirtualPad pad = VirtualPad.Attach(1);
+        GameObject cape = Box("Cape", new Vector3(0, 0.5f, 2), new Vector3(6, 3, 0.2f));
+        cape.layer = LayerMask.NameToLayer("Cloth");
+        GameObject wall = Box("Wall", new Vector3(0, 1, 3.5f), new Vector3(20, 4, 0.5f));
+        EngineHost.RunFrames(3);
+
+        p1.GivePowerUp(PowerUpType.Scatter);
+        Assert.Equal(ArrowType.Scatter, shoot.arrowType);
+        Shoot(pad, 0, 1, 0.3f);
+        pad.SetRightStick(0, 1);
+        EngineHost.RunFrames(10);
+        Assert.False(p1.aiming);
+        pad.SetRightStick(0, 0);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(1, StatsManager.p1ArrowsFired);
+        Assert.Contains("Running ScatterArrows", EngineHost.log);
+        ArrowMovement[] copies = GameObject.Find("Object Pool: Scatter Copy").GetComponentsInChildren<ArrowMovement>(true);
+        Assert.Equal(3, copies.Length);
+        foreach (ArrowMovement c in copies)
+        {
+            Assert.False(c.enabled);
+            Assert.InRange(c.transform.position.z, 3.2f, 3.25f);
+        }
+        Assert.NotEqual(copies[1].transform.position.x, copies[0].transform.position.x);
+
+        Shoot(pad, 0, 1, 0.3f);
+        EngineHost.RunSeconds(1);
+        Shoot(pad, 0, 1, 0.3f);
+        Assert.Equal(ArrowType.Normal, shoot.arrowType);
+        EngineHost.RunSeconds(1);
+        pad.SetRightStick(0, 1);
+        EngineHost.RunSeconds(2.1f);
+        Assert.Equal(4, StatsManager.p1ArrowsFired);
+        pad.SetRightStick(0, 0);
+        EngineHost.RunSeconds(1);
+        Assert.Equal(4, StatsManager.p1ArrowsFired);
+        Assert.InRange(ArrowTracker.GetArrow(12).transform.position.z, 3.2f, 3.25f);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void AStunShakesTheCameraAKillPunchesItAndTheLastOneStandingZoomsInWithinBoundsAndSlowsThePlayers()
+    {
+        BuildMap(false);
+        GameObject cam = Camera.main.gameObject;
+        UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration vignette = cam.AddComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>();
+        PositionBoundsDefinition bounds = ScriptableObject.CreateInstance<PositionBoundsDefinition>();
+        bounds.topLeftCorner = new Vector3(-5, 22, -5);
+        bounds.bottomRightCorner = new Vector3(5, 18, 5);
+        cam.AddComponent<PositionBounds>().positionBoundsDefinition = bounds;
+        JuiceEffects.SetScreenShakeEnabled(true);
+        GameObject juice = new GameObject("Juice");
+        juice.AddComponent<Chronos.Timeline>();
+        juice.AddComponent<JuiceEffects>();
+        GameObject seed = new GameObject("Seed");
+        seed.SetActive(false);
+        seed.AddComponent<Chronos.Timeline>().globalClockKey = "Players";
+        SizeBob bob = seed.AddComponent<SizeBob>();
+        bob.baseScale = 1; bob.magnitude = 0.5f; bob.speed = 3;
+        seed.SetActive(true);
+        PlayerInput p1 = BuildCharacter(1, Vector3.zero), p2 = BuildCharacter(2, new Vector3(0, 0, 3));
+        Join(1, Pad(1)); Join(2, Pad(2));
+        VirtualPad pad = VirtualPad.Attach(1);
+        EngineHost.RunFrames(3);
+        Chronos.GlobalClock players = Chronos.Timekeeper.instance.Clock("Players");
+        Assert.Equal(1f, players.localTimeScale);
+        Assert.Equal(1.5f, seed.transform.localScale.x, 2);
+
+        pad.SetLeftStick(0, 1);
+        pad.SetButton(InputControlType.LeftBumper, true);
+        bool shook = false;
+        for (int i = 0; i < 20; i++, EngineHost.RunFrame())
+            shook |= cam.transform.position != new Vector3(0, 20, 0);
+        pad.SetLeftStick(0, 0);
+        pad.SetButton(InputControlType.LeftBumper, false);
+        Assert.True(shook && p2.GetComponent<DashManager>().stunned);
+        EngineHost.RunSeconds(2);
+        Assert.Equal(new Vector3(0, 20, 0), cam.transform.position);
+
+        pad.SetRightStick(0, -1);
+        EngineHost.RunSeconds(0.3f);
+        pad.SetRightStick(0, 0);
+        float punch = 0;
+        for (int i = 0; i < 90 && StatsManager.p2Deaths == 0; i++)
+            EngineHost.RunFrame();
+        for (int i = 0; i < 10; i++, EngineHost.RunFrame())
+            punch = Mathf.Max(punch, vignette.chromaticAberration);
+        Assert.Equal(1, StatsManager.p2Deaths);
+        Assert.True(punch > 1, "punch " + punch);
+        Assert.Equal(0.1f, players.localTimeScale);
+        Assert.Equal(7f, cam.GetComponent<Camera>().orthographicSize);
+        Vector3 scale = seed.transform.localScale;
+        EngineHost.RunSeconds(1);
+        Assert.Equal(new Vector3(0, 22, 0), cam.transform.position);
+        Assert.Equal(0f, vignette.chromaticAberration);
+        Assert.InRange((seed.transform.localScale - scale).magnitude, 0.01f, 0.5f);
+
+        GameObject sign = new GameObject("Sign");
+        sign.AddComponent<ShakeObject>().Shake(1);
+        EngineHost.RunFrames(2);
+        Assert.NotEqual(Vector3.zero, sign.transform.position);
+        EngineHost.RunSeconds(0.6f);
+        Assert.Equal(Vector3.zero, sign.transform.position);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
