@@ -81,6 +81,7 @@ public class PlayerTests : EngineTest
         p.AddComponent<ShootArrow>().arrowTypePrefabs = new[] { arrows };
         p.AddComponent<PlayerInput>().playerNumber = n;
         p.AddComponent<Character>();
+        p.AddComponent<SetPlayerColors>();
 
         GameObject model = new GameObject("Model");
         model.transform.SetParent(p.transform, false);
@@ -403,6 +404,47 @@ public class PlayerTests : EngineTest
         Assert.NotEqual(Vector3.zero, sign.transform.position);
         EngineHost.RunSeconds(0.6f);
         Assert.Equal(Vector3.zero, sign.transform.position);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void InArcadeAPlayerKilledByAHazardRespawnsWhereItDiedWhileLivesRemain()
+    {
+        BuildMap(true);
+        PlayerInput[] chars = new PlayerInput[4];
+        for (int n = 1; n <= 4; n++)
+            chars[n - 1] = BuildCharacter(n, new Vector3(3 * n, 0, 0));
+        Join(1, Pad(1));
+        VirtualPad pad = VirtualPad.Attach(1);
+        GameObject r = new GameObject("PlayerRespawner");
+        r.AddComponent<Chronos.Timeline>();
+        PlayerRespawner respawner = r.AddComponent<PlayerRespawner>();
+        GameObject lava = Box("Lava", new Vector3(3, 0.5f, 4), new Vector3(2, 1, 2));
+        lava.GetComponent<BoxCollider>().isTrigger = true;
+        lava.AddComponent<KillTrigger>();
+        EngineHost.RunFrames(3);
+        Assert.Equal(new[] { 1, 1, 1, 1 }, respawner.currentLife);
+        Assert.True(chars[0].gameObject.activeSelf && !chars[1].gameObject.activeSelf);
+
+        pad.SetLeftStick(0, 1);
+        for (int i = 0; i < 120 && chars[0].GetComponent<DeathManager>() != null; i++)
+            EngineHost.RunFrame();
+        pad.SetLeftStick(0, 0);
+        Assert.Null(chars[0].GetComponent<DeathManager>());
+        Assert.Equal(1, StatsManager.p1Deaths);
+        Assert.Equal(2, respawner.currentLife[0]);
+        Vector3 died = chars[0].transform.position;
+        EngineHost.RunSeconds(1.1f);
+        PlayerInput again = PlayerManager.instance.PlayerSlots[0].m_Character;
+        Assert.NotSame(chars[0], again);
+        Assert.Equal("Player 1", again.name);
+        Assert.Equal(died, again.transform.position);
+        Assert.Equal("Invulnerable", again.tag);
+        Assert.NotNull(again.actions);
+        EngineHost.RunSeconds(2);
+        Assert.Equal("Player", again.tag);
+        Assert.Equal(LayerMask.NameToLayer("Player"), again.gameObject.layer);
+        Assert.True(respawner.AreThereLivesRemaining());
         Assert.Empty(EngineHost.exceptions);
     }
 }
