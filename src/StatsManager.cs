@@ -729,8 +729,8 @@ public class StatsManager : MonoBehaviour, IPunObservable
 
     private int[] GetDeathmatchPlayerPlaces()
     {
-        // Players who are not playing keep a score of 0 and still take part in the ranking.
-        float[] scores = new float[4];
+        // Players who are not playing rank below every playing player, so they share no place with one.
+        float[] scores = new float[] { -1, -1, -1, -1 };
         if (PlayerManager.player1IsPlaying)
         {
             scores[0] = p1DeathmatchScore;
