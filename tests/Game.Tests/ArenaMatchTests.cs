@@ -38,7 +38,6 @@ public class ArenaMatchTests : ArenaTest
         // The post-match lobby: one panel per player, each counts its statistics up and gives its seeds.
         int before = -1;
         PersistantData.NewPlayerJoined(0, () => CustomizationProfileManager.GetProfile(0, (id, profile) => before = profile.GetBalence()));
-        GiveCustomizationDictionary();
         flow.SetBool("isMap", false);
         UI_PostMatch_Display_Arena[] panels = null;
         EngineHost.RegisterScene("PostMatchLobby", () => panels = PostMatchCanvas());
@@ -52,6 +51,81 @@ public class ArenaMatchTests : ArenaTest
         int balance = -1;
         CustomizationProfileManager.GetProfile(0, (id, profile) => balance = profile.GetBalence());
         Assert.Equal(before + 54, balance);
+    }
+
+    [Fact]
+    public void LastBirdGetsThePointEachRoundAndTrailingPlayersStartArmoured()
+    {
+        PlayerInput[] p = new PlayerInput[3];
+        System.Action map = () => { for (int i = 0; i < 3; i++) p[i] = Player(i + 1, new Vector3(i * 4, 0, 0)); };
+        LoadArena(map);
+        for (int round = 1; round <= 3; round++)
+        {
+            if (round > 1)
+            {
+                UnityEngine.SceneManagement.SceneManager.LoadScene(Map);
+                EngineHost.RunFrame();
+                EngineHost.RunFrame();
+                Assert.False(flow.GetBool("PlayersDead"));
+            }
+            EngineHost.RunFrame();
+            p[2].GetComponent<DeathManager>().Die(Vector3.up);   // a hazard, no killer
+            EngineHost.RunFrame();
+            p[1].GetComponent<DeathManager>().Die(Vector3.up);
+            EngineHost.RunFrames(2);
+            Assert.Equal(round, StatsManager.p1DeathmatchScore);
+            Assert.True(flow.GetBool("PlayersDead"));
+            Assert.False(flow.GetBool("PlayerHasWon"));
+        }
+        Assert.Equal(3, StatsManager.p1Kills);
+        Assert.Equal(new[] { 0, 3, 3 }, new[] { StatsManager.p1Deaths, StatsManager.p2Deaths, StatsManager.p3Deaths });
+        Assert.Equal(3, Analytics().Count(e => e == "RoundEnd"));
+
+        // Three points behind the leader: the next round starts with a layer of armour.
+        UnityEngine.SceneManagement.SceneManager.LoadScene(Map);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new[] { false, true, true }, p.Select(x => x.GetComponent<DeathManager>().HasArmour()));
+        Assert.Equal(4, StatsManager.numberOfRounds);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void AceStreaksPlacesTiesAndCrowns()
+    {
+        PlayerInput[] p = new PlayerInput[4];
+        LoadArena(() => { for (int i = 0; i < 4; i++) p[i] = Player(i + 1, new Vector3(i * 4, 0, 0)); });
+        EngineHost.RunFrame();
+        for (int i = 1; i < 4; i++)
+        {
+            p[i].GetComponent<DeathManager>().Die(Vector3.up, 1);
+            EngineHost.RunFrame();
+        }
+        EngineHost.RunFrame();
+        Assert.Equal(new[] { 3, 1, 1, 1 }, new[] { StatsManager.p1DeathmatchScore, StatsManager.p1Aces, StatsManager.p1Doubles, StatsManager.p1Triples });
+        Assert.True(flow.GetBool("PlayersDead"));
+
+        Assert.Equal(new[] { 0, 1, 1, 1 }, stats.GetPlayerPlaces());
+        Assert.Equal(new[] { 75, 30, 30, 30 }, new[] { 1, 2, 3, 4 }.Select(PlayerStats.GetPlayerCurrency));
+        Assert.Equal(1, stats.HighestScoringPlayer_Arena());
+
+        // A shared first place: no winner, both crowned, first and second shares split.
+        StatsManager.p2DeathmatchScore = 3;
+        StatsManager.p3DeathmatchScore = 1;
+        Assert.Equal(0, stats.HighestScoringPlayer_Arena());
+        Assert.Equal(new[] { 0, 0, 2, 3 }, stats.GetPlayerPlaces());
+        Assert.Equal(new[] { 62, 62, 25, 15 }, new[] { 1, 2, 3, 4 }.Select(PlayerStats.GetPlayerCurrency));
+        GameObject crowns = new GameObject("Crowns");
+        crowns.SetActive(false);
+        UI_CrownPlacement placement = crowns.AddComponent<UI_CrownPlacement>();
+        placement.crownSlots = Enumerable.Range(0, 4).Select(i => { GameObject c = new GameObject("Crown " + i); c.SetActive(false); return c; }).ToArray();
+        crowns.SetActive(true);
+        Assert.Equal(new[] { true, true, false, false }, placement.crownSlots.Select(c => c.activeSelf));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    static List<string> Analytics()
+    {
+        return UnityEngine.Analytics.Analytics.sentEvents.Select(e => e.Key).ToList();
     }
 
     static UI_PostMatch_Display_Arena[] PostMatchCanvas()
@@ -95,17 +169,5 @@ public class ArenaMatchTests : ArenaTest
     static List<Sprite> Sprites(int n)
     {
         return Enumerable.Range(0, n).Select(i => new Sprite { name = "sprite " + i }).ToList();
-    }
-
-    /// <summary>The skins dictionary asset with skin 0 and its place poses.</summary>
-    static void GiveCustomizationDictionary()
-    {
-        CustomizationDictionary dictionary = ScriptableObject.CreateInstance<CustomizationDictionary>();
-        Sprite[] poses = Sprites(4).ToArray();
-        dictionary.skinMasterList = new List<CustomizationDictionary.SkinEntry>
-        {
-            new CustomizationDictionary.SkinEntry { ID = 0, r_placeImages = poses, b_placeImages = poses, y_placeImages = poses, g_placeImages = poses }
-        };
-        SetStatic(typeof(CustomizationDictionary), "instance", dictionary);
     }
 }

@@ -8,6 +8,8 @@ using UnityEngine;
 /// </summary>
 public abstract class ArenaTest : EngineTest
 {
+    /// <summary>An arena map of the game (the music manager knows its name).</summary>
+    protected const string Map = "PirateShip";
     protected Animator flow;
     protected PlayerManager playerManager;
     protected StatsManager stats;
@@ -44,9 +46,12 @@ public abstract class ArenaTest : EngineTest
         Kept("_SteamManager").AddComponent<SteamManager>();
         Kept("Audio").AddComponent<AudioCalloutManager>();
         Kept("Callouts").AddComponent<CalloutManager>();
+        Kept("Music").AddComponent<AudioConsoleMusic>();
 
-        EngineHost.RegisterScene("Arena Map", map);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("Arena Map");
+        GiveCustomizationDictionary();
+        EngineHost.RunFrame();
+        EngineHost.RegisterScene(Map, map);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(Map);
         EngineHost.RunFrame();
     }
 
@@ -100,6 +105,22 @@ public abstract class ArenaTest : EngineTest
         if (number == 1)
             PlayerManager.instance.LocalPlayers.Add(link);
         return input;
+    }
+
+    /// <summary>The skins dictionary asset with skin 0 and its place poses.</summary>
+    static void GiveCustomizationDictionary()
+    {
+        CustomizationDictionary dictionary = ScriptableObject.CreateInstance<CustomizationDictionary>();
+        Sprite[] poses = new Sprite[4];
+        for (int i = 0; i < 4; i++)
+            poses[i] = new Sprite { name = "pose " + i };
+        CharacterSkin skin = ScriptableObject.CreateInstance<CharacterSkin>();
+        skin.name = "Robin";
+        dictionary.skinMasterList = new List<CustomizationDictionary.SkinEntry>
+        {
+            new CustomizationDictionary.SkinEntry { ID = 0, skin = skin, r_placeImages = poses, b_placeImages = poses, y_placeImages = poses, g_placeImages = poses }
+        };
+        SetStatic(typeof(CustomizationDictionary), "instance", dictionary);
     }
 
     /// <summary>Static game state that the arena code keeps between matches.</summary>
