@@ -67,6 +67,7 @@ public abstract class ArenaTest : EngineTest
     protected PlayerInput Player(int number, Vector3 position)
     {
         GameObject go = new GameObject("Player " + number);
+        go.SetActive(false);   // as a prefab is: every component there before Awake
         go.tag = "Player";
         go.transform.position = position;
         go.AddComponent<BoxCollider>();
@@ -77,11 +78,13 @@ public abstract class ArenaTest : EngineTest
         input.playerNumber = number;
         go.AddComponent<CharMovement>();
         go.AddComponent<DashManager>();
+        go.AddComponent<ShootArrow>();
         DeathManager death = go.AddComponent<DeathManager>();
         GameObject armour = new GameObject("Armour");
         armour.transform.SetParent(go.transform);
         death.armourLayers = new[] { new DeathManager.ArmourLayer { gameObject = armour } };
 
+        go.SetActive(true);
         PlayerSlot slot = PlayerManager.instance.PlayerSlots[number - 1];
         slot.SetCharacter(input);
         if (slot.m_ArrowHeadsPlayer != null)

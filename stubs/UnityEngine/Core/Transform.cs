@@ -45,6 +45,13 @@ namespace UnityEngine
         {
             if (p == m_Parent)
                 return;
+            for (Transform t = p; t != null; t = t.m_Parent)
+                if (t == this)
+                {
+                    // Unity refuses a parent that would make a loop, and leaves the hierarchy as it is.
+                    Debug.LogError("Cannot set the parent of " + name + " to itself or to one of its children.");
+                    return;
+                }
             Vector3 pos = position;
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;

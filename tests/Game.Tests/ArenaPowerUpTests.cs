@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>J17: arena power-up crates: delivery timeline, crate drop, break, pick-up.</summary>
+public class ArenaPowerUpTests : ArenaTest
+{
+    [Fact]
+    public void CrateIsDeliveredBrokenAndItsPowerUpPickedUp()
+    {
+        PlayerInput p1 = null;
+        PowerUpBox box = null;
+        LoadArena(() =>
+        {
+            p1 = Player(1, new Vector3(-10, 0, 0));
+            Player(2, new Vector3(10, 0, 20));
+            box = DeliverySystem(new Vector3(0, 0, 0));
+        });
+
+        EngineHost.RunSeconds(1.2f);   // the master plans the delivery; the target shows
+        PowerUpGiver giver = box.unavailableTargets.Single().GetComponent<PowerUpGiver>();
+        Assert.True(giver.gameObject.activeSelf);
+        Assert.InRange((int)giver.powerUpType, 1, 6);
+        EngineHost.RunSeconds(2f);     // the crate drops onto it and lands
+        Assert.Contains("event:/Environment/Crate Landing", FMODUnity.RuntimeManager.startedEvents);
+        Assert.Equal(giver.transform.position, box.transform.position);
+
+        box.ArrowHit(null, Vector3.forward, 2);
+        Assert.Contains("event:/Environment/Crate Breaking", FMODUnity.RuntimeManager.startedEvents);
+        p1.transform.position = giver.transform.position;
+        EngineHost.RunFrames(3);
+
+        if (giver.powerUpType == PowerUpType.Armor)
+            Assert.True(p1.HasArmour());
+        else
+            Assert.Equal((ArrowType)giver.powerUpType, p1.shootArrow.arrowType);
+        Assert.Contains(UnityEngine.Analytics.Analytics.sentEvents, e => e.Key == "PowerUp_PickUp");
+        EngineHost.RunSeconds(1f);
+        Assert.False(giver.gameObject.activeSelf);
+        Assert.Equal(2, box.availableTargets.Count);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    /// <summary>The "PowerUpDeliverySystem" object of an arena map: the crate, two delivery spots, the target prefab.</summary>
+    static PowerUpBox DeliverySystem(Vector3 at)
+    {
+        GameObject target = EngineHost.CreatePrefab("Power Up Target");
+        BoxCollider trigger = target.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        target.AddComponent<Chronos.Timeline>();
+        PowerUpGiver giver = target.AddComponent<PowerUpGiver>();
+        giver.timerImage = PrefabChild(target, "Timer").AddComponent<Image>();
+        GameObject lights = PrefabChild(target, "Lights");
+        lights.AddComponent<ConditionalGameObject>().gameObjects = Enumerable.Range(1, 6).Select(i => PrefabChild(lights, "Light " + i)).ToArray();
+        giver.conditionalObjectConrotoller = lights;
+
+        GameObject go = new GameObject("PowerUpDeliverySystem");
+        go.transform.position = at;
+        go.AddComponent<PhotonView>();
+        go.AddComponent<Chronos.Timeline>();
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<MeshRenderer>();
+        PowerUpBox box = go.AddComponent<PowerUpBox>();
+        box.powerUpTargetPrefab = target;
+        box.minTimeBetweenDelivery = box.maxTimeBetweenDelivery = 1f;
+        box.maxPowerUpsInScene = 1;
+        box.deliveryTransforms = new[] { Spot(at + new Vector3(-3, 0, 0)), Spot(at + new Vector3(3, 0, 0)) };
+        box.availableTargets = new List<GameObject> { null, null };
+        return box;
+    }
+
+    static Transform Spot(Vector3 position)
+    {
+        GameObject spot = new GameObject("Delivery Spot");
+        spot.transform.position = position;
+        return spot.transform;
+    }
+
+    static GameObject PrefabChild(GameObject parent, string name)
+    {
+        GameObject child = EngineHost.CreatePrefab(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+}
