@@ -16,7 +16,7 @@ public class ArenaPowerUpTests : ArenaTest
         {
             p1 = Player(1, new Vector3(-10, 0, 0));
             Player(2, new Vector3(10, 0, 20));
-            box = DeliverySystem(new Vector3(0, 0, 0));
+            box = DeliverySystem(Vector3.zero, new Vector3(-3, 0, 0), new Vector3(3, 0, 0));
         });
 
         EngineHost.RunSeconds(1.2f);   // the master plans the delivery; the target shows
@@ -43,8 +43,54 @@ public class ArenaPowerUpTests : ArenaTest
         Assert.Empty(EngineHost.exceptions);
     }
 
+    [Fact]
+    public void FallingCrateCrushesArmourIsNotTakenTwiceTextAndPrefabLookup()
+    {
+        PlayerInput[] p = new PlayerInput[3];
+        PowerUpBox box = null;
+        LoadArena(() =>
+        {
+            for (int i = 0; i < 3; i++)
+                p[i] = Player(i + 1, new Vector3(-10 * i, 0, 20));
+            box = DeliverySystem(new Vector3(0, 10, 0), new Vector3(5, 0, 0));
+            box.gameObject.AddComponent<PowerUpBoxKill>().canKill = false;
+        });
+        p[0].transform.position = new Vector3(5, 0, 0);   // standing on the only delivery spot
+        EngineHost.RunSeconds(1.2f);
+        PowerUpGiver giver = box.unavailableTargets.Single().GetComponent<PowerUpGiver>();
+        giver.powerUpType = PowerUpType.Armor;             // the master's roll
+        Assert.False(p[0].HasArmour());                    // nothing to take before the crate is broken
+        EngineHost.RunSeconds(2f);
+        Assert.Equal(1, StatsManager.p1Deaths);             // crushed by the falling crate
+        Assert.Null(p[0].GetComponent<DeathManager>());
+
+        box.ArrowHit(null, Vector3.right, 2);
+        p[2].GetComponent<DeathManager>().GiveArmour();
+        p[2].transform.position = giver.transform.position;
+        EngineHost.RunFrames(2);
+        Assert.True(giver.conditionalObjectConrotoller.activeSelf);   // already armoured: not taken
+        box.DashHit(Vector3.right, p[1].dashManager);                // a dash into the crate hands over its content
+        Assert.True(p[1].HasArmour());
+        Assert.False(giver.conditionalObjectConrotoller.activeSelf);
+        Assert.Equal(1, UnityEngine.Analytics.Analytics.sentEvents.Count(e => e.Key == "PowerUp_PickUp"));
+
+        GameObject label = new GameObject("Power Up Text");
+        PowerUpText text = label.AddComponent<PowerUpText>();
+        text.targetText = label.AddComponent<Text>();
+        text.UpdateText(true, 1f, PowerUpType.Fire);
+        Assert.Equal("Fire Arrow!", text.targetText.text);
+        EngineHost.RunSeconds(1.1f);
+        Assert.False(label.activeSelf);
+
+        Assert.Null(PowerUpPrefabTracker.GetPrefab(PowerUpPrefabType.Fire));
+        PowerUpPrefabTracker tracker = new GameObject("Prefabs").AddComponent<PowerUpPrefabTracker>();
+        tracker.FirePrefab = EngineHost.CreatePrefab("Fire");
+        Assert.Same(tracker.FirePrefab, PowerUpPrefabTracker.GetPrefab(PowerUpPrefabType.Fire));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
     /// <summary>The "PowerUpDeliverySystem" object of an arena map: the crate, two delivery spots, the target prefab.</summary>
-    static PowerUpBox DeliverySystem(Vector3 at)
+    static PowerUpBox DeliverySystem(Vector3 at, params Vector3[] spots)
     {
         GameObject target = EngineHost.CreatePrefab("Power Up Target");
         BoxCollider trigger = target.AddComponent<BoxCollider>();
@@ -66,8 +112,8 @@ public class ArenaPowerUpTests : ArenaTest
         box.powerUpTargetPrefab = target;
         box.minTimeBetweenDelivery = box.maxTimeBetweenDelivery = 1f;
         box.maxPowerUpsInScene = 1;
-        box.deliveryTransforms = new[] { Spot(at + new Vector3(-3, 0, 0)), Spot(at + new Vector3(3, 0, 0)) };
-        box.availableTargets = new List<GameObject> { null, null };
+        box.deliveryTransforms = spots.Select(Spot).ToArray();
+        box.availableTargets = spots.Select(s => (GameObject)null).ToList();
         return box;
     }
 
