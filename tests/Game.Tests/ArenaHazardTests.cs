@@ -1,0 +1,77 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J18: arena hazards: kill volumes, claimed hazards crediting their owner, traps stunning.</summary>
+public class ArenaHazardTests : ArenaTest
+{
+    [Fact]
+    public void LavaKillsAnArmouredPlayerAndEndsTheRound()
+    {
+        PlayerInput p1 = null, p2 = null;
+        LoadArena(() =>
+        {
+            p1 = Player(1, new Vector3(-5, 0, 0));
+            p2 = Player(2, new Vector3(5, 0, 0));
+            GameObject lava = new GameObject("Lava");
+            lava.transform.position = new Vector3(0, -5, 0);
+            lava.AddComponent<BoxCollider>().isTrigger = true;
+            lava.transform.localScale = new Vector3(40, 2, 40);
+            lava.AddComponent<KillTrigger>().killSource = KillTrigger.Source.Lava;
+        });
+        EngineHost.RunFrame();
+        p2.GetComponent<DeathManager>().GiveArmour();
+        p2.transform.position = new Vector3(5, -5, 0);    // falls into the lava
+        EngineHost.RunFrames(3);
+
+        Assert.Null(p2.GetComponent<DeathManager>());
+        Assert.Equal(new[] { 0, 1 }, new[] { StatsManager.p1Deaths, StatsManager.p2Deaths });
+        Assert.Equal(1, StatsManager.p1DeathmatchScore);   // the survivor takes the last-bird point
+        Assert.True(flow.GetBool("PlayersDead"));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void ClaimedFireCreditsItsOwnerAndABearTrapStunsForItsTime()
+    {
+        PlayerInput[] p = new PlayerInput[3];
+        LoadArena(() => { for (int i = 0; i < 3; i++) p[i] = Player(i + 1, new Vector3(i * 10, 0, 0)); });
+        GameObject firePrefab = EngineHost.CreatePrefab("Fire");
+        firePrefab.tag = "Fire";
+        firePrefab.AddComponent<BoxCollider>().isTrigger = true;
+        firePrefab.AddComponent<Chronos.Timeline>();
+        firePrefab.AddComponent<Fire>().destroySelf = false;
+        p[1].firePrefab = firePrefab.GetComponent<Fire>();
+
+        // Player 1's fire arrow left a fire (the power-up prefab, claimed by its shooter); player 2 runs into it.
+        new GameObject("Prefabs").AddComponent<PowerUpPrefabTracker>().FirePrefab = firePrefab;
+        EngineHost.RunFrame();
+        PlayerManager.instance.PlayerSlots[0].m_ArrowHeadsPlayer.SpawnPowerUpPrefab(PowerUpPrefabType.Fire, new Vector3(10, 0, 5));
+        EngineHost.RunFrame();
+        p[1].transform.position = new Vector3(10, 0, 5);
+        EngineHost.RunFrames(2);
+        Assert.Single(p[1].GetComponentsInChildren<Fire>());
+        Assert.NotNull(p[1].GetComponent<DeathManager>());
+        EngineHost.RunSeconds(4.1f);
+        Assert.Null(p[1].GetComponent<DeathManager>());
+        Assert.Equal(1, StatsManager.p1Kills);
+        Assert.Equal(1, StatsManager.p1DeathmatchScore);
+
+        // A bear trap: the player stepping in is stunned for the trap's time, then the trap is gone.
+        GameObject trapObject = new GameObject("Bear Trap");
+        trapObject.transform.position = new Vector3(20, 0, 5);
+        trapObject.AddComponent<BoxCollider>().isTrigger = true;
+        trapObject.AddComponent<Chronos.Timeline>();
+        BearTrap trap = trapObject.AddComponent<BearTrap>();
+        EngineHost.RunFrame();
+        p[2].transform.position = new Vector3(20, 0, 5);
+        EngineHost.RunFrames(2);
+        Assert.True(p[2].dashManager.stunned);
+        Assert.Same(p[2].transform, trapObject.transform.parent);
+        EngineHost.RunSeconds(trap.stunTime);
+        Assert.False(p[2].dashManager.stunned);
+        Assert.True(trap == null);
+        Assert.Contains("event:/Power Ups/Bear_Trap_Activation", FMODUnity.RuntimeManager.startedEvents);
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
