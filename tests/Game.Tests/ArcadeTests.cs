@@ -1,0 +1,244 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// J19-J21: arcade mode, built as the arcade scene holds it: the kept managers (GameFlow, players,
+/// stats, audio) in an offline Photon room, then a map scene with the four characters, the score
+/// keeper and its HUD, the respawner, the difficulty manager, a spawn area and the enemy spawner.
+/// </summary>
+public class ArcadeTests : EngineTest
+{
+    protected GameObject gruntPrefab;
+    protected EnemySpawner spawner;
+    protected ArcadePlayerInformationDisplay hud;
+    protected Text waveText, timeText, bonusText;
+    protected ArrowHeadsPlayerLink link;
+
+    static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent);
+        return go.AddComponent<T>();
+    }
+
+    static RuntimeAnimatorController FlowController()
+    {
+        RuntimeAnimatorController c = new RuntimeAnimatorController();
+        foreach (string b in new[] { "isArcadeMachine", "isArcadeMode", "isArenaMode", "isMap", "isPlayerLobby", "WaveCleared", "PlayersDead", "PlayerHasWon" })
+            c.AddParameter(b, AnimatorControllerParameterType.Bool);
+        c.AddParameter("WavesCleared", AnimatorControllerParameterType.Trigger);
+        c.AddState("Arcade Map");
+        return c;
+    }
+
+    protected static void ResetGameStatics()
+    {
+        AreaMarker.areaMarkerDictionary = null;
+        PlayerManager.numberOfPlayersPlaying = 0;
+        ArcadeScoreKeeper.playerPerformanceProfiles = null;
+        ArcadeScoreKeeper.ticketConversionRate = 0.035f;
+        StatsManager.p1Deaths = StatsManager.p1ArrowsFired = StatsManager.p1ArrowsHit = StatsManager.p1Kills = 0;
+    }
+
+    /// <summary>The kept managers, player 1 joined, and the arcade map loaded with `waves` waves of `perWave` grunts.</summary>
+    protected void BuildArcade(int waves, int perWave)
+    {
+        ResetGameStatics();
+        PhotonNetwork.offlineMode = true;
+        PhotonNetwork.CreateRoom("arcade", new RoomOptions(), null);
+
+        GameObject flow = new GameObject("GameFlow");
+        flow.AddComponent<PhotonView>();
+        flow.AddComponent<Animator>().runtimeAnimatorController = FlowController();
+        flow.AddComponent<GameFlow>();
+        GameFlow.animator.SetBool("isArcadeMode", true);
+        GameFlow.animator.SetBool("isMap", true);
+        Object.DontDestroyOnLoad(flow);
+
+        PlayerManager pm = Add<PlayerManager>("_PlayerManager");
+        Object.DontDestroyOnLoad(pm.gameObject);
+        StatsManager stats = Add<StatsManager>("_StatsManager");
+        Object.DontDestroyOnLoad(stats.gameObject);
+        GameObject audio = new GameObject("_Audio");
+        audio.AddComponent<AudioCalloutManager>();
+        audio.AddComponent<AudioConsoleMusic>();
+        Object.DontDestroyOnLoad(audio);
+
+        // Player 1 as the lobby leaves it (its join and platform profile are the lobby's job): the
+        // link, inactive here, holds the keyboard actions, and the slot holds both as SetPlayerSlot sets them.
+        ArrowHeadsPlayer joined = Add<ArrowHeadsPlayer>("ArrowHeadsPlayer 1");
+        joined.m_PlayerSlotIdx = 0;
+        Object.DontDestroyOnLoad(joined.gameObject);
+        GameObject linkObject = new GameObject("P1");
+        linkObject.SetActive(false);
+        link = linkObject.AddComponent<ArrowHeadsPlayerLink>();
+        link.m_ArrowHeadsPlayer = joined;
+        link.m_PlayerName = "P1";
+        link.m_PlayerActions = PlayerActions.CreateWithDefaultKeyboardBindings();
+        link.m_PlayerSlot = pm.PlayerSlots[0];
+        Object.DontDestroyOnLoad(linkObject);
+        pm.PlayerSlots[0].SetArrowHeadsPlayer(joined);
+        pm.PlayerSlots[0].SetArrowHeadsPlayerLink(link);
+
+        gruntPrefab = EngineHost.CreatePrefab("Grunt");
+        gruntPrefab.AddComponent<Chronos.Timeline>();
+        gruntPrefab.AddComponent<BoxCollider>();
+        gruntPrefab.AddComponent<Rigidbody>();
+        gruntPrefab.AddComponent<NavMeshAgent>();
+        gruntPrefab.AddComponent<CharMovement>();
+        gruntPrefab.AddComponent<DashManager>();
+        DeathManager gruntDeath = gruntPrefab.AddComponent<DeathManager>();
+        gruntDeath.arcadeKillScore = 100;
+        EnemyDifficultyDefinition difficulty = gruntPrefab.AddComponent<EnemyDifficultyDefinition>();
+        difficulty.EasiestEnemySettings.movementSpeed = 2;
+        difficulty.MostDifficultEnemySettings.movementSpeed = 4;
+        difficulty.EasiestEnemySettings.turningSpeed = difficulty.MostDifficultEnemySettings.turningSpeed = 10;
+        gruntPrefab.AddComponent<EnemyCharge>();
+
+        EnemySpawnDefinition definition = ScriptableObject.CreateInstance<EnemySpawnDefinition>();
+        definition.waves = new List<EnemyWave>();
+        for (int w = 0; w < waves; w++)
+        {
+            EnemyWave wave = ScriptableObject.CreateInstance<EnemyWave>();
+            wave.enemiesToSpawn = Enumerable.Range(0, perWave).Select(i => new EnemyToSpawn { playersRequiredToSpawn = 1, prefab = gruntPrefab }).ToArray();
+            wave.timeToCompleteWave = 30;
+            definition.waves.Add(wave);
+        }
+
+        EngineHost.RunFrame();
+
+        EngineHost.RegisterScene("BearHouse", () => BuildMap(definition));
+        SceneManager.LoadScene("BearHouse");
+        EngineHost.RunFrame();
+        // What the link's own activeSceneChanged handler does on a map.
+        link.RequestConnectToCharacter();
+    }
+
+    void BuildMap(EnemySpawnDefinition definition)
+    {
+        Camera cam = Add<Camera>("Main Camera");
+        cam.tag = "MainCamera";
+
+        for (int n = 1; n <= 4; n++)
+        {
+            GameObject p = new GameObject("Player " + n);
+            p.tag = "Player";
+            p.transform.position = new Vector3(n * 3, 0, 0);
+            p.AddComponent<PhotonView>();
+            p.AddComponent<Chronos.Timeline>();
+            p.AddComponent<BoxCollider>();
+            p.AddComponent<Rigidbody>();
+            p.AddComponent<CharMovement>();
+            p.AddComponent<PlayerInput>().playerNumber = n;
+            DeathManager dm = p.AddComponent<DeathManager>();
+            ParticleSystem killIcon = Add<ParticleSystem>("KillIcon", p.transform);
+            killIcon.gameObject.AddComponent<MeshRenderer>();
+            dm.onKillImage = killIcon;
+            p.AddComponent<SetPlayerColors>();
+            p.AddComponent<Character>();
+        }
+
+        GameObject canvas = new GameObject("Canvas - Arcade");
+        ArcadeScoreKeeper keeper = canvas.AddComponent<ArcadeScoreKeeper>();
+        canvas.AddComponent<Chronos.Timeline>();
+        GameObject timer = new GameObject("Timer", typeof(RectTransform));
+        timer.transform.SetParent(canvas.transform);
+        keeper.timeImage = Add<Image>("TimerImage", timer.transform);
+        keeper.timeText = timeText = Add<Text>("TimerText", timer.transform);
+        keeper.timeNotificationText = bonusText = Add<Text>("TimeBonus", canvas.transform);
+
+        hud = Add<ArcadePlayerInformationDisplay>("P1 HUD", canvas.transform);
+        hud.gameObject.AddComponent<Chronos.Timeline>();
+        hud.scoreDisplay = Add<Text>("Score", hud.transform);
+        hud.multiplierFillBar = Add<Image>("MultiplierFill", hud.transform);
+        NumberToImageDisplay mult = Add<NumberToImageDisplay>("Multiplier", hud.transform);
+        mult.targetUI = mult.gameObject.AddComponent<Image>();
+        mult.sprites = new Sprite[] { new Sprite(), new Sprite() };
+        hud.multiplierImages = new[] { mult };
+        GameObject notifier = EngineHost.CreatePrefab("ScoreNotifier");
+        notifier.AddComponent<Text>();
+        hud.scoreNotifier = notifier;
+        keeper.playersInformationDisplay = new[] { hud };
+
+        Add<PlayerRespawner>("PlayerRespawner").gameObject.AddComponent<Chronos.Timeline>();
+        Add<EnemyDifficultyManager>("EnemyDifficulty").gameObject.AddComponent<Chronos.Timeline>();
+        EnemySpawnArea area = Add<EnemySpawnArea>("Spawn Area");
+        area.transform.position = new Vector3(0, 0, 20);
+
+        GameObject spawnerObject = new GameObject("EnemySpawner");
+        spawnerObject.SetActive(false);
+        spawnerObject.AddComponent<Chronos.Timeline>();
+        spawner = spawnerObject.AddComponent<EnemySpawner>();
+        spawner.spawnDefinition = definition;
+        spawner.maxEnemiesInLevelOnEasy.forOnePlayer = 2;
+        spawner.maxEnemiesInLevelOnHard.forOnePlayer = 4;
+        spawner.waveIndicatorText = waveText = Add<Text>("WaveText", canvas.transform);
+        spawnerObject.SetActive(true);
+    }
+
+    protected static void KillEnemy(BaseEnemy enemy, int byPlayer)
+    {
+        enemy.GetComponent<DeathManager>().Die(Vector3.forward, byPlayer);
+    }
+
+    static float Distance(Component a, Component b)
+    {
+        return Vector3.Distance(a.transform.position, b.transform.position);
+    }
+
+    [Fact]
+    public void WavesAreSpawnedChaseThePlayerAndAreClearedForScore()
+    {
+        BuildArcade(2, 3);
+        Transform player = PlayerManager.player1.transform;
+        EngineHost.RunSeconds(2.5f);
+
+        // Wave 1: three grunts (the cap for one player at difficulty 0.5), all after player 1.
+        List<BaseEnemy> enemies = EnemyManager.instance.enemies.ToList();
+        Assert.Equal(3, enemies.Count);
+        Assert.Equal("Wave 1 / 2", waveText.text);
+        Assert.All(enemies, e => Assert.Same(player, e.currentTarget));
+        float[] before = enemies.Select(e => Distance(e, player)).ToArray();
+        EngineHost.RunSeconds(0.5f);
+        for (int i = 0; i < enemies.Count; i++)
+            Assert.True(Distance(enemies[i], player) < before[i] - 0.5f);
+
+        // Player 1's kills raise the multiplier before each score: 100x2 + 100x3 + 100x4, then the
+        // wave's time bonus (30 s limit less the seconds taken) goes to every playing player.
+        foreach (BaseEnemy e in enemies)
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        Assert.True(GameFlow.animator.GetBool("WaveCleared"));
+        Assert.Equal(4, hud.multiplierImages[0].numberToDisplay);
+        Assert.Equal("Time Bonus +29", bonusText.text);
+        Assert.Equal("929", hud.scoreDisplay.text);
+        Assert.Equal(2, ArcadeScoreKeeper.currentWave);
+
+        // Wave 2 comes after its delay; clearing it ends the game.
+        EngineHost.RunSeconds(2.5f);
+        Assert.False(GameFlow.animator.GetBool("WaveCleared"));
+        Assert.Equal("Wave 2 / 2", waveText.text);
+        enemies = EnemyManager.instance.enemies.ToList();
+        Assert.Equal(3, enemies.Count);
+        foreach (BaseEnemy e in enemies)
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        Assert.True(GameFlow.animator.GetBool("WavesCleared"));
+        Assert.Null(EnemySpawner.instance);
+        Assert.Null(ArcadeScoreKeeper.instance);
+        PlayerArcadePerformanceProfile p1 = ArcadeScoreKeeper.playerPerformanceProfiles[0];
+        Assert.Equal(6, p1.Kills);
+        Assert.Equal(5, p1.longestStreak); // the first kill of a chain only starts the multiplier timer
+        Assert.Equal(2700 + p1.TimeBounus, p1.BaseScore);
+        Assert.Equal(2100, p1.scoreFromMultiplier);
+        Assert.Equal(3, p1.livesRemaining);
+        Assert.Equal(2700 + p1.TimeBounus, ArcadeScoreKeeper.GetTeamScore());
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
