@@ -43,11 +43,13 @@ public class ArcadeTests : EngineTest
         PlayerManager.numberOfPlayersPlaying = 0;
         ArcadeScoreKeeper.playerPerformanceProfiles = null;
         ArcadeScoreKeeper.ticketConversionRate = 0.035f;
+        // The commentator's line of an earlier game would still be "playing".
+        typeof(AudioCalloutManager).GetField("currentCommentatorDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         StatsManager.p1Deaths = StatsManager.p1ArrowsFired = StatsManager.p1ArrowsHit = StatsManager.p1Kills = 0;
     }
 
     /// <summary>The kept managers, player 1 joined, and the arcade map loaded with `waves` waves of `perWave` grunts.</summary>
-    protected void BuildArcade(int waves, int perWave)
+    protected void BuildArcade(int waves, int perWave, int timeLimit = 30)
     {
         ResetGameStatics();
         PhotonNetwork.offlineMode = true;
@@ -107,7 +109,7 @@ public class ArcadeTests : EngineTest
         {
             EnemyWave wave = ScriptableObject.CreateInstance<EnemyWave>();
             wave.enemiesToSpawn = Enumerable.Range(0, perWave).Select(i => new EnemyToSpawn { playersRequiredToSpawn = 1, prefab = gruntPrefab }).ToArray();
-            wave.timeToCompleteWave = 30;
+            wave.timeToCompleteWave = timeLimit;
             definition.waves.Add(wave);
         }
 
@@ -161,6 +163,15 @@ public class ArcadeTests : EngineTest
         mult.targetUI = mult.gameObject.AddComponent<Image>();
         mult.sprites = new Sprite[] { new Sprite(), new Sprite() };
         hud.multiplierImages = new[] { mult };
+        RuntimeAnimatorController life = new RuntimeAnimatorController();
+        life.AddParameter("LifeState", AnimatorControllerParameterType.Int);
+        life.AddState("Held");
+        hud.lives = Enumerable.Range(1, 3).Select(i => Add<Animator>("Life " + i, hud.transform)).ToArray();
+        foreach (Animator a in hud.lives)
+        {
+            a.gameObject.AddComponent<Image>();
+            a.runtimeAnimatorController = life;
+        }
         GameObject notifier = EngineHost.CreatePrefab("ScoreNotifier");
         notifier.AddComponent<Text>();
         hud.scoreNotifier = notifier;
@@ -239,6 +250,54 @@ public class ArcadeTests : EngineTest
         Assert.Equal(2100, p1.scoreFromMultiplier);
         Assert.Equal(3, p1.livesRemaining);
         Assert.Equal(2700 + p1.TimeBounus, ArcadeScoreKeeper.GetTeamScore());
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void DeadPlayersRespawnUntilTheWaveTimerRunsOut()
+    {
+        BuildArcade(1, 3, 10);
+        EngineHost.RunSeconds(2.5f);
+        PlayerRespawner respawner = PlayerRespawner.instance;
+        GameObject first = PlayerManager.player1;
+        float difficulty = EnemyDifficultyManager.instance.currentEnemyDifficulty;
+
+        // Killed by a bear: one life gone on the HUD, enemies eased off, and after the delay a fresh
+        // copy of player 1 stands where it fell, invulnerable for two seconds, and the bears target it.
+        first.transform.position = new Vector3(5, 0, 5);
+        first.GetComponent<DeathManager>().Die(Vector3.right, 0);
+        EngineHost.RunFrame();
+        Assert.Equal(2, respawner.currentLife[0]);
+        Assert.True(EnemyDifficultyManager.instance.currentEnemyDifficulty < difficulty);
+        Assert.Equal(new[] { 1, 1, 0 }, hud.lives.Select(a => a.GetInteger("LifeState")));
+        EngineHost.RunSeconds(1.1f);
+        GameObject second = PlayerManager.player1;
+        Assert.NotSame(first, second);
+        Assert.True(second.activeInHierarchy);
+        Assert.Equal(new Vector3(5, 0, 5), second.transform.position);
+        Assert.Equal("Invulnerable", second.tag);
+        Assert.All(EnemyManager.instance.enemies, e => Assert.Same(second.transform, e.currentTarget));
+        EngineHost.RunSeconds(2.1f);
+        Assert.Equal("Player", second.tag);
+
+        // The second death leaves the last life: the commentator says so.
+        second.GetComponent<DeathManager>().Die(Vector3.right, 0);
+        EngineHost.RunFrame();
+        Assert.Equal(3, respawner.currentLife[0]);
+        Assert.Contains("event:/Commentator/Arcade Last Life/0", FMODUnity.RuntimeManager.startedEvents);
+        EngineHost.RunSeconds(1.1f);
+        GameObject third = PlayerManager.player1;
+        Assert.True(third.activeInHierarchy);
+
+        // The 10 s wave limit runs out: every player dies for good, none comes back, and the game
+        // sees that no lives remain.
+        EngineHost.RunSeconds(6f);
+        Assert.All(respawner.currentLife, l => Assert.True(l > respawner.maxNumberOfLives));
+        Assert.Null(third.GetComponent<DeathManager>());
+        Assert.Same(third, PlayerManager.player1);
+        Assert.False(respawner.AreThereLivesRemaining());
+        Assert.True(GameFlow.animator.GetBool("PlayersDead"));
+        Assert.Equal(0, ArcadeScoreKeeper.playerPerformanceProfiles[0].livesRemaining);
         Assert.Empty(EngineHost.exceptions);
     }
 }
