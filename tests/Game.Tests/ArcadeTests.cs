@@ -102,6 +102,7 @@ public class ArcadeTests : EngineTest
         difficulty.MostDifficultEnemySettings.movementSpeed = 4;
         difficulty.EasiestEnemySettings.turningSpeed = difficulty.MostDifficultEnemySettings.turningSpeed = 10;
         gruntPrefab.AddComponent<EnemyCharge>();
+        gruntPrefab.AddComponent<PowerPebbleSpawner>();
 
         EnemySpawnDefinition definition = ScriptableObject.CreateInstance<EnemySpawnDefinition>();
         definition.waves = new List<EnemyWave>();
@@ -298,6 +299,90 @@ public class ArcadeTests : EngineTest
         Assert.False(respawner.AreThereLivesRemaining());
         Assert.True(GameFlow.animator.GetBool("PlayersDead"));
         Assert.Equal(0, ArcadeScoreKeeper.playerPerformanceProfiles[0].livesRemaining);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    /// <summary>The map's power pebble gauge and wheel; the wheel's one option is `result`.</summary>
+    protected PowerPebbleManager BuildPebbleGauge(PowerPebblePowerUp result)
+    {
+        GameObject pebble = EngineHost.CreatePrefab("PowerPebble");
+        pebble.AddComponent<Rigidbody>();
+        pebble.AddComponent<BoxCollider>().isTrigger = true;
+        pebble.AddComponent<PowerPebble>();
+
+        GameObject canvas = new GameObject("Canvas - Pebbles", typeof(RectTransform));
+        GameObject managerObject = new GameObject("PowerPebbleManager");
+        managerObject.SetActive(false);
+        managerObject.AddComponent<Chronos.Timeline>();
+        PowerPebbleManager manager = managerObject.AddComponent<PowerPebbleManager>();
+        manager.powerPebblePrefab = pebble;
+        manager.gaugeMaxOnFirstFill = 30;
+        manager.powerPebbleGaugeObject = new GameObject("Gauge", typeof(RectTransform));
+        manager.powerPebbleGaugeImage = manager.powerPebbleGaugeObject.AddComponent<Image>();
+        manager.gaugeReadyObject = new GameObject("Gauge Ready");
+        manager.notificationText = Add<Text>("Notification", canvas.transform);
+
+        SlotSpinner wheel = new GameObject("Wheel", typeof(RectTransform)).AddComponent<SlotSpinner>();
+        wheel.transform.SetParent(canvas.transform);
+        wheel.speedDither = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1));
+        wheel.slotContainerImage = new GameObject("Container", typeof(RectTransform)).AddComponent<Image>();
+        wheel.slotContainerImage.transform.SetParent(wheel.transform);
+        Image slot = new GameObject("Slot", typeof(RectTransform)).AddComponent<Image>();
+        slot.transform.SetParent(wheel.slotContainerImage.transform);
+        wheel.slotSpinnerImageSlots = new[] { new SlotSpinner.SlotSpinnerImageSlot { image = slot } };
+        wheel.slotSpinnerPowerUpTypes = new[] { new SlotSpinner.SlotSpinnerPowerUpType { powerUpType = result, chanceOfLandingOnOption = 100 } };
+        manager.powerUpSelectionDisplay = wheel;
+        managerObject.SetActive(true);
+        return manager;
+    }
+
+    /// <summary>Player 1 walks over each pebble on the ground.</summary>
+    protected static void CollectPebbles()
+    {
+        EngineHost.RunFrames(3);
+        foreach (PowerPebble pebble in Object.FindObjectsOfType<PowerPebble>())
+        {
+            if (pebble == null)
+                continue;
+            PlayerManager.player1.transform.position = pebble.transform.position;
+            EngineHost.RunFrames(2);
+        }
+    }
+
+    [Fact]
+    public void PebblesFillTheGaugeAndTheWheelGivesAnExtraLife()
+    {
+        BuildArcade(1, 3);
+        PowerPebbleManager manager = BuildPebbleGauge(PowerPebblePowerUp.ExtraLife);
+        bool meterActivated = false;
+        manager.OnPebbleMeterActivated.AddListener(() => meterActivated = true);
+        EngineHost.RunSeconds(2.5f);
+        PlayerManager.player1.GetComponent<DeathManager>().Die(Vector3.right, 0);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(2, PlayerRespawner.instance.currentLife[0]);
+
+        // A bear shot by player 1 drops three pebbles; picking them up fills the first gauge (30).
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        Assert.Equal(3, Object.FindObjectsOfType<PowerPebble>().Length);
+        CollectPebbles();
+        Assert.Empty(Object.FindObjectsOfType<PowerPebble>());
+        Assert.Equal(1f, manager.powerPebbleGaugeImage.fillAmount);
+        Assert.True(manager.gaugeReadyObject.activeSelf);
+        Assert.Contains("event:/Commentator/Arcade Power Ups/Wheel Charged", FMODUnity.RuntimeManager.startedEvents);
+
+        // Interact (E) spins the wheel; when it stops, player 1 gets a life back and the gauge empties.
+        EngineHost.SetKey(KeyCode.E, true);
+        EngineHost.RunFrame();
+        EngineHost.SetKey(KeyCode.E, false);
+        Assert.True(meterActivated);
+        Assert.True(manager.powerUpSelectionDisplay.gameObject.activeSelf);
+        Assert.False(manager.gaugeReadyObject.activeSelf);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(1, PlayerRespawner.instance.currentLife[0]);
+        Assert.Contains(UnityEngine.Analytics.Analytics.sentEvents, e => e.Key == "PowerUp_Spinner" && e.Value.Values.Contains("ExtraLife"));
+        EngineHost.RunSeconds(1.1f);
+        Assert.False(manager.powerUpSelectionDisplay.gameObject.activeSelf);
+        Assert.Equal(0f, manager.powerPebbleGaugeImage.fillAmount);
         Assert.Empty(EngineHost.exceptions);
     }
 }
