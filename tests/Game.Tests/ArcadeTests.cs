@@ -385,4 +385,110 @@ public class ArcadeTests : EngineTest
         Assert.Equal(0f, manager.powerPebbleGaugeImage.fillAmount);
         Assert.Empty(EngineHost.exceptions);
     }
+
+    protected HighScoreManager table;
+    protected TextEntryWordManager nameEntry;
+
+    /// <summary>The arcade post-match scene: high score table, name entry, team score and panels.</summary>
+    protected UI_PostMatch_Manager_Arcade LoadPostMatch()
+    {
+        UI_PostMatch_Manager_Arcade manager = null;
+        EngineHost.RegisterScene("PostMatchLobbyArcade", () =>
+        {
+            GameObject managerObject = new GameObject("PostMatch Manager");
+            managerObject.SetActive(false);
+            managerObject.AddComponent<Chronos.Timeline>();
+            manager = managerObject.AddComponent<UI_PostMatch_Manager_Arcade>();
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject panel = new GameObject("Panel " + i, typeof(RectTransform));
+                panel.SetActive(false);
+                manager.Displays[i] = panel.AddComponent<UI_PostMatch_Display_Arcade>();
+            }
+            table = Add<HighScoreManager>("High Scores");
+            table.gameObject.SetActive(false);
+            table.displayText.displayElements = Enumerable.Range(1, 9).Select(i => new HighScoreDisplay.DisplayElement
+            {
+                name = Add<Text>("Name " + i, table.transform),
+                score = Add<Text>("Score " + i, table.transform),
+            }).ToArray();
+            GameObject entry = new GameObject("Name Entry");
+            entry.SetActive(false);
+            nameEntry = entry.AddComponent<TextEntryWordManager>();
+            nameEntry.letters = Enumerable.Range(1, 3).Select(i => Add<Text>("Letter " + i, entry.transform).gameObject.AddComponent<TextEntryLetter>()).ToArray();
+            nameEntry.upArrows = Enumerable.Range(1, 3).Select(i => Add<Image>("Up " + i, entry.transform)).ToArray();
+            nameEntry.downArrows = Enumerable.Range(1, 3).Select(i => Add<Image>("Down " + i, entry.transform)).ToArray();
+            nameEntry.submitFillImage = Add<Image>("Submit Fill", entry.transform);
+            manager.highscorePanel = table;
+            manager.highscoreNameEntry = nameEntry;
+            manager.teamScorePanel = new GameObject("Team Score");
+            manager.teamScorePanel.SetActive(false);
+            managerObject.SetActive(true);
+        });
+        SceneManager.LoadScene("PostMatchLobbyArcade");
+        EngineHost.RunFrame();
+        return manager;
+    }
+
+    protected static void Tap(KeyCode key, int times = 1)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            EngineHost.SetKey(key, true);
+            EngineHost.RunFrame();
+            EngineHost.SetKey(key, false);
+            EngineHost.RunFrame();
+        }
+    }
+
+    [Fact]
+    public void ATopTeamScoreIsNamedAndSavedInTheLevelsTable()
+    {
+        BuildArcade(1, 3);
+        PersistantData.InitializeSaveData();
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        float teamScore = ArcadeScoreKeeper.GetTeamScore();
+        Assert.Equal(929, teamScore);
+
+        // The score beats the default table (100 to 322), so the name entry comes up first.
+        LoadPostMatch();
+        Assert.True(nameEntry.gameObject.activeSelf);
+        Assert.False(table.gameObject.activeSelf);
+        Assert.Equal("AAA", table.displayText.displayElements[0].name.text);
+        Assert.Contains(UnityEngine.Analytics.Analytics.sentEvents, e => e.Key == "ArcadeGameEnd" && e.Value.Values.Contains(929));
+
+        // Down steps a letter on, right moves to the next letter: A, C, E; then submit is held 2 s.
+        Tap(KeyCode.D);
+        Tap(KeyCode.S, 2);
+        Tap(KeyCode.D);
+        Tap(KeyCode.S, 4);
+        Assert.Equal("ACE", nameEntry.GetWord());
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.RunSeconds(2.1f);
+        EngineHost.SetKey(KeyCode.Space, false);
+
+        Assert.True(table.gameObject.activeSelf);
+        Assert.Equal("ACE", table.displayText.displayElements[0].name.text);
+        Assert.Equal("929", table.displayText.displayElements[0].score.text);
+        Assert.Equal("AAA", table.displayText.displayElements[1].name.text);
+        EngineHost.RunSeconds(1f);
+        Assert.False(nameEntry.gameObject.activeSelf);
+
+        // The table is saved under the level and player count: read back from the save file, the
+        // old last place (100) has dropped out and a one-player table elsewhere is untouched.
+        PersistantData.InitializeSaveData();
+        HighScoreManager later = Add<HighScoreManager>("Attract High Scores");
+        Text topName = Add<Text>("Top Name"), topScore = Add<Text>("Top Score");
+        later.displayText.displayElements = new[] { new HighScoreDisplay.DisplayElement { name = topName, score = topScore } };
+        later.LoadScoresAndUpdateText("BearHouse", 1);
+        Assert.Equal("ACE 929", topName.text + " " + topScore.text);
+        Assert.False(later.ScoreQualifiesAsHighscore(100));
+        later.LoadScoresAndUpdateText("BearHouse", 2);
+        Assert.Equal("AAA", topName.text);
+        Assert.True(later.ScoreQualifiesAsHighscore(100));
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
