@@ -304,12 +304,10 @@ public class ArcadeScoreKeeper : ChronosEffectedBehaviour
                 timeText.text = currentTimeCount.ToString();
 
                 // The flag stops the 20-second callout from repeating on each tick during that
-                // second. GiveTimeBonus flips it back for the next wave.
+                // second. GiveTimeBonus clears it for the next wave.
                 if( currentTimeCount == 20 && !timeWarningPlayed )
                 {
                     AudioCalloutManager.instance.PlayCommentator("event:/Commentator/Time Remaining/20 Seconds Warning");
-                    // This is a toggle rather than a set, so it only re-arms if GiveTimeBonus
-                    // flips it exactly once per warning played.
                     timeWarningPlayed = !timeWarningPlayed;
                 }
             }
@@ -443,7 +441,7 @@ public class ArcadeScoreKeeper : ChronosEffectedBehaviour
         timeImage.fillClockwise = !timeImage.fillClockwise;
         timeText.text = ((int)timeToCompleteWave).ToString();
 
-        timeWarningPlayed = !timeWarningPlayed;
+        timeWarningPlayed = false;
 
     }
 

@@ -491,4 +491,38 @@ public class ArcadeTests : EngineTest
         Assert.True(later.ScoreQualifiesAsHighscore(100));
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void EachWaveGetsItsTwentySecondWarningAndTheSpawnerKeepsToItsRules()
+    {
+        BuildArcade(2, 1);
+        // Wave 2 holds an entry for two players (skipped with one playing) and more grunts than
+        // the one-player cap, here 3 at any difficulty.
+        spawner.maxEnemiesInLevelOnEasy.forOnePlayer = spawner.maxEnemiesInLevelOnHard.forOnePlayer = 3;
+        EnemyWave second = spawner.spawnDefinition.waves[1];
+        second.enemiesToSpawn = new[] { new EnemyToSpawn { playersRequiredToSpawn = 2, prefab = gruntPrefab } }
+            .Concat(Enumerable.Range(0, 4).Select(i => new EnemyToSpawn { playersRequiredToSpawn = 1, prefab = gruntPrefab })).ToArray();
+        EngineHost.RunSeconds(1.5f);
+
+        // Wave 1 is cleared long before its last 20 seconds.
+        KillEnemy(EnemyManager.instance.enemies.Single(), 1);
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(3, EnemyManager.instance.enemies.Count);
+        Assert.DoesNotContain("event:/Commentator/Time Remaining/20 Seconds Warning", FMODUnity.RuntimeManager.startedEvents);
+
+        // Wave 2 still warns when 20 seconds are left.
+        EngineHost.RunSeconds(9f);
+        Assert.Equal("20", timeText.text);
+        Assert.Contains("event:/Commentator/Time Remaining/20 Seconds Warning", FMODUnity.RuntimeManager.startedEvents);
+
+        // A kill lets the fourth one-player grunt in; the two-player entry never comes.
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        EngineHost.RunFrame();
+        Assert.Equal(3, EnemyManager.instance.enemies.Count);
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        EngineHost.RunFrame();
+        Assert.Equal(2, EnemyManager.instance.enemies.Count);
+        Assert.False(GameFlow.animator.GetBool("WaveCleared"));
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
