@@ -525,4 +525,75 @@ public class ArcadeTests : EngineTest
         Assert.False(GameFlow.animator.GetBool("WaveCleared"));
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void TheWheelWaitsForAFullGaugeAndItsCurrencyBonusGoesToTheTickets()
+    {
+        BuildArcade(1, 3);
+        PersistantData.InitializeSaveData();
+        PowerPebbleManager manager = BuildPebbleGauge(PowerPebblePowerUp.CurrencyBonus);
+        EngineHost.RunSeconds(2.5f);
+
+        // Two pebbles collected by hand (20 of 30): Interact does not spin the wheel.
+        manager.PebbleObtained(Vector3.zero, 1);
+        manager.PebbleObtained(Vector3.zero, 1);
+        Tap(KeyCode.E);
+        Assert.False(manager.powerUpSelectionDisplay.gameObject.activeSelf);
+        Assert.False(manager.gaugeReadyObject.activeSelf);
+
+        manager.PebbleObtained(Vector3.zero, 1);
+        Tap(KeyCode.E);
+        Assert.True(manager.powerUpSelectionDisplay.gameObject.activeSelf);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal("+500 " + LocalizationDictionary.GetTextFromKey("moneySuffix"), manager.notificationText.text);
+
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        PlayerArcadePerformanceProfile p1 = ArcadeScoreKeeper.playerPerformanceProfiles[0];
+        Assert.Equal(500, p1.bonusTickets);
+        Assert.Equal(3, p1.pebblesCollected);
+        Assert.Equal((int)(p1.BaseScore * ArcadeScoreKeeper.ticketConversionRate) + 500, (int)ArcadeCurrencyRewards.GetCurencyRewards(1)[0]);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void ABlockedNameIsRefusedUntilTheTimeLimitGivesAFriendlyOne()
+    {
+        BuildArcade(1, 3);
+        PersistantData.InitializeSaveData();
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        LoadPostMatch();
+        nameEntry.enforceTimeLimit = true;
+
+        // Up steps back from A: A, S, S is refused and the letters go back to AAA.
+        Tap(KeyCode.D);
+        Tap(KeyCode.W, 8);
+        Tap(KeyCode.D);
+        Tap(KeyCode.W, 8);
+        Assert.Equal("ASS", nameEntry.GetWord());
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.RunSeconds(2.1f);
+        EngineHost.SetKey(KeyCode.Space, false);
+        Assert.Equal("AAA", nameEntry.GetWord());
+        Assert.Contains("event:/Commentator/Post Match Results/Inappropriate Name", FMODUnity.RuntimeManager.startedEvents);
+        Assert.False(table.gameObject.activeSelf);
+
+        // Entered again and left past the 10 s limit, the bar fills by itself and a friendly name goes in.
+        Tap(KeyCode.A, 2);
+        Tap(KeyCode.D);
+        Tap(KeyCode.W, 8);
+        Tap(KeyCode.D);
+        Tap(KeyCode.W, 8);
+        Assert.Equal("ASS", nameEntry.GetWord());
+        EngineHost.RunSeconds(8f);
+        Assert.True(table.gameObject.activeSelf);
+        string name = table.displayText.displayElements[0].name.text;
+        Assert.Contains(name, new[] { "LUV", "JOY", "AWE", "YAY", "FUN", "ILU", "WOW" });
+        Assert.Equal("929", table.displayText.displayElements[0].score.text);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
