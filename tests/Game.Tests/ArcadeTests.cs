@@ -1,0 +1,599 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// J19-J21: arcade mode, built as the arcade scene holds it: the kept managers (GameFlow, players,
+/// stats, audio) in an offline Photon room, then a map scene with the four characters, the score
+/// keeper and its HUD, the respawner, the difficulty manager, a spawn area and the enemy spawner.
+/// </summary>
+public class ArcadeTests : EngineTest
+{
+    protected GameObject gruntPrefab;
+    protected EnemySpawner spawner;
+    protected ArcadePlayerInformationDisplay hud;
+    protected Text waveText, timeText, bonusText;
+    protected ArrowHeadsPlayerLink link;
+
+    static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent);
+        return go.AddComponent<T>();
+    }
+
+    static RuntimeAnimatorController FlowController()
+    {
+        RuntimeAnimatorController c = new RuntimeAnimatorController();
+        foreach (string b in new[] { "isArcadeMachine", "isArcadeMode", "isArenaMode", "isMap", "isPlayerLobby", "WaveCleared", "PlayersDead", "PlayerHasWon" })
+            c.AddParameter(b, AnimatorControllerParameterType.Bool);
+        c.AddParameter("WavesCleared", AnimatorControllerParameterType.Trigger);
+        c.AddState("Arcade Map");
+        return c;
+    }
+
+    protected static void ResetGameStatics()
+    {
+        AreaMarker.areaMarkerDictionary = null;
+        PlayerManager.numberOfPlayersPlaying = 0;
+        ArcadeScoreKeeper.playerPerformanceProfiles = null;
+        ArcadeScoreKeeper.ticketConversionRate = 0.035f;
+        // The commentator's line of an earlier game would still be "playing".
+        typeof(AudioCalloutManager).GetField("currentCommentatorDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        StatsManager.p1Deaths = StatsManager.p1ArrowsFired = StatsManager.p1ArrowsHit = StatsManager.p1Kills = 0;
+    }
+
+    /// <summary>The kept managers, player 1 joined, and the arcade map loaded with `waves` waves of `perWave` grunts.</summary>
+    protected void BuildArcade(int waves, int perWave, int timeLimit = 30)
+    {
+        ResetGameStatics();
+        PhotonNetwork.offlineMode = true;
+        PhotonNetwork.CreateRoom("arcade", new RoomOptions(), null);
+
+        GameObject flow = new GameObject("GameFlow");
+        flow.AddComponent<PhotonView>();
+        flow.AddComponent<Animator>().runtimeAnimatorController = FlowController();
+        flow.AddComponent<GameFlow>();
+        GameFlow.animator.SetBool("isArcadeMode", true);
+        GameFlow.animator.SetBool("isMap", true);
+        Object.DontDestroyOnLoad(flow);
+
+        PlayerManager pm = Add<PlayerManager>("_PlayerManager");
+        Object.DontDestroyOnLoad(pm.gameObject);
+        StatsManager stats = Add<StatsManager>("_StatsManager");
+        Object.DontDestroyOnLoad(stats.gameObject);
+        GameObject audio = new GameObject("_Audio");
+        audio.AddComponent<AudioCalloutManager>();
+        audio.AddComponent<AudioConsoleMusic>();
+        Object.DontDestroyOnLoad(audio);
+
+        // Player 1 as the lobby leaves it (its join and platform profile are the lobby's job): the
+        // link, inactive here, holds the keyboard actions, and the slot holds both as SetPlayerSlot sets them.
+        ArrowHeadsPlayer joined = Add<ArrowHeadsPlayer>("ArrowHeadsPlayer 1");
+        joined.m_PlayerSlotIdx = 0;
+        Object.DontDestroyOnLoad(joined.gameObject);
+        GameObject linkObject = new GameObject("P1");
+        linkObject.SetActive(false);
+        link = linkObject.AddComponent<ArrowHeadsPlayerLink>();
+        link.m_ArrowHeadsPlayer = joined;
+        link.m_PlayerName = "P1";
+        link.m_PlayerActions = PlayerActions.CreateWithDefaultKeyboardBindings();
+        link.m_PlayerSlot = pm.PlayerSlots[0];
+        Object.DontDestroyOnLoad(linkObject);
+        pm.PlayerSlots[0].SetArrowHeadsPlayer(joined);
+        pm.PlayerSlots[0].SetArrowHeadsPlayerLink(link);
+
+        gruntPrefab = EngineHost.CreatePrefab("Grunt");
+        gruntPrefab.AddComponent<Chronos.Timeline>();
+        gruntPrefab.AddComponent<BoxCollider>();
+        gruntPrefab.AddComponent<Rigidbody>();
+        gruntPrefab.AddComponent<NavMeshAgent>();
+        gruntPrefab.AddComponent<CharMovement>();
+        gruntPrefab.AddComponent<DashManager>();
+        DeathManager gruntDeath = gruntPrefab.AddComponent<DeathManager>();
+        gruntDeath.arcadeKillScore = 100;
+        EnemyDifficultyDefinition difficulty = gruntPrefab.AddComponent<EnemyDifficultyDefinition>();
+        difficulty.EasiestEnemySettings.movementSpeed = 2;
+        difficulty.MostDifficultEnemySettings.movementSpeed = 4;
+        difficulty.EasiestEnemySettings.turningSpeed = difficulty.MostDifficultEnemySettings.turningSpeed = 10;
+        gruntPrefab.AddComponent<EnemyCharge>();
+        gruntPrefab.AddComponent<PowerPebbleSpawner>();
+
+        EnemySpawnDefinition definition = ScriptableObject.CreateInstance<EnemySpawnDefinition>();
+        definition.waves = new List<EnemyWave>();
+        for (int w = 0; w < waves; w++)
+        {
+            EnemyWave wave = ScriptableObject.CreateInstance<EnemyWave>();
+            wave.enemiesToSpawn = Enumerable.Range(0, perWave).Select(i => new EnemyToSpawn { playersRequiredToSpawn = 1, prefab = gruntPrefab }).ToArray();
+            wave.timeToCompleteWave = timeLimit;
+            definition.waves.Add(wave);
+        }
+
+        EngineHost.RunFrame();
+
+        EngineHost.RegisterScene("BearHouse", () => BuildMap(definition));
+        SceneManager.LoadScene("BearHouse");
+        EngineHost.RunFrame();
+        // What the link's own activeSceneChanged handler does on a map.
+        link.RequestConnectToCharacter();
+    }
+
+    void BuildMap(EnemySpawnDefinition definition)
+    {
+        Camera cam = Add<Camera>("Main Camera");
+        cam.tag = "MainCamera";
+
+        for (int n = 1; n <= 4; n++)
+        {
+            GameObject p = new GameObject("Player " + n);
+            p.tag = "Player";
+            p.transform.position = new Vector3(n * 3, 0, 0);
+            p.AddComponent<PhotonView>();
+            p.AddComponent<Chronos.Timeline>();
+            p.AddComponent<BoxCollider>();
+            p.AddComponent<Rigidbody>();
+            p.AddComponent<CharMovement>();
+            p.AddComponent<PlayerInput>().playerNumber = n;
+            DeathManager dm = p.AddComponent<DeathManager>();
+            ParticleSystem killIcon = Add<ParticleSystem>("KillIcon", p.transform);
+            killIcon.gameObject.AddComponent<MeshRenderer>();
+            dm.onKillImage = killIcon;
+            p.AddComponent<SetPlayerColors>();
+            p.AddComponent<Character>();
+        }
+
+        GameObject canvas = new GameObject("Canvas - Arcade");
+        ArcadeScoreKeeper keeper = canvas.AddComponent<ArcadeScoreKeeper>();
+        canvas.AddComponent<Chronos.Timeline>();
+        GameObject timer = new GameObject("Timer", typeof(RectTransform));
+        timer.transform.SetParent(canvas.transform);
+        keeper.timeImage = Add<Image>("TimerImage", timer.transform);
+        keeper.timeText = timeText = Add<Text>("TimerText", timer.transform);
+        keeper.timeNotificationText = bonusText = Add<Text>("TimeBonus", canvas.transform);
+
+        hud = Add<ArcadePlayerInformationDisplay>("P1 HUD", canvas.transform);
+        hud.gameObject.AddComponent<Chronos.Timeline>();
+        hud.scoreDisplay = Add<Text>("Score", hud.transform);
+        hud.multiplierFillBar = Add<Image>("MultiplierFill", hud.transform);
+        NumberToImageDisplay mult = Add<NumberToImageDisplay>("Multiplier", hud.transform);
+        mult.targetUI = mult.gameObject.AddComponent<Image>();
+        mult.sprites = new Sprite[] { new Sprite(), new Sprite() };
+        hud.multiplierImages = new[] { mult };
+        RuntimeAnimatorController life = new RuntimeAnimatorController();
+        life.AddParameter("LifeState", AnimatorControllerParameterType.Int);
+        life.AddState("Held");
+        hud.lives = Enumerable.Range(1, 3).Select(i => Add<Animator>("Life " + i, hud.transform)).ToArray();
+        foreach (Animator a in hud.lives)
+        {
+            a.gameObject.AddComponent<Image>();
+            a.runtimeAnimatorController = life;
+        }
+        GameObject notifier = EngineHost.CreatePrefab("ScoreNotifier");
+        notifier.AddComponent<Text>();
+        hud.scoreNotifier = notifier;
+        keeper.playersInformationDisplay = new[] { hud };
+
+        Add<PlayerRespawner>("PlayerRespawner").gameObject.AddComponent<Chronos.Timeline>();
+        Add<EnemyDifficultyManager>("EnemyDifficulty").gameObject.AddComponent<Chronos.Timeline>();
+        EnemySpawnArea area = Add<EnemySpawnArea>("Spawn Area");
+        area.transform.position = new Vector3(0, 0, 20);
+
+        GameObject spawnerObject = new GameObject("EnemySpawner");
+        spawnerObject.SetActive(false);
+        spawnerObject.AddComponent<Chronos.Timeline>();
+        spawner = spawnerObject.AddComponent<EnemySpawner>();
+        spawner.spawnDefinition = definition;
+        spawner.maxEnemiesInLevelOnEasy.forOnePlayer = 2;
+        spawner.maxEnemiesInLevelOnHard.forOnePlayer = 4;
+        spawner.waveIndicatorText = waveText = Add<Text>("WaveText", canvas.transform);
+        spawnerObject.SetActive(true);
+    }
+
+    protected static void KillEnemy(BaseEnemy enemy, int byPlayer)
+    {
+        enemy.GetComponent<DeathManager>().Die(Vector3.forward, byPlayer);
+    }
+
+    static float Distance(Component a, Component b)
+    {
+        return Vector3.Distance(a.transform.position, b.transform.position);
+    }
+
+    [Fact]
+    public void WavesAreSpawnedChaseThePlayerAndAreClearedForScore()
+    {
+        BuildArcade(2, 3);
+        Transform player = PlayerManager.player1.transform;
+        EngineHost.RunSeconds(2.5f);
+
+        // Wave 1: three grunts (the cap for one player at difficulty 0.5), all after player 1.
+        List<BaseEnemy> enemies = EnemyManager.instance.enemies.ToList();
+        Assert.Equal(3, enemies.Count);
+        Assert.Equal("Wave 1 / 2", waveText.text);
+        Assert.All(enemies, e => Assert.Same(player, e.currentTarget));
+        float[] before = enemies.Select(e => Distance(e, player)).ToArray();
+        EngineHost.RunSeconds(0.5f);
+        for (int i = 0; i < enemies.Count; i++)
+            Assert.True(Distance(enemies[i], player) < before[i] - 0.5f);
+
+        // Player 1's kills raise the multiplier before each score: 100x2 + 100x3 + 100x4, then the
+        // wave's time bonus (30 s limit less the seconds taken) goes to every playing player.
+        foreach (BaseEnemy e in enemies)
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        Assert.True(GameFlow.animator.GetBool("WaveCleared"));
+        Assert.Equal(4, hud.multiplierImages[0].numberToDisplay);
+        Assert.Equal("Time Bonus +29", bonusText.text);
+        Assert.Equal("929", hud.scoreDisplay.text);
+        Assert.Equal(2, ArcadeScoreKeeper.currentWave);
+
+        // Wave 2 comes after its delay; clearing it ends the game.
+        EngineHost.RunSeconds(2.5f);
+        Assert.False(GameFlow.animator.GetBool("WaveCleared"));
+        Assert.Equal("Wave 2 / 2", waveText.text);
+        enemies = EnemyManager.instance.enemies.ToList();
+        Assert.Equal(3, enemies.Count);
+        foreach (BaseEnemy e in enemies)
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        Assert.True(GameFlow.animator.GetBool("WavesCleared"));
+        Assert.Null(EnemySpawner.instance);
+        Assert.Null(ArcadeScoreKeeper.instance);
+        PlayerArcadePerformanceProfile p1 = ArcadeScoreKeeper.playerPerformanceProfiles[0];
+        Assert.Equal(6, p1.Kills);
+        Assert.Equal(5, p1.longestStreak); // the first kill of a chain only starts the multiplier timer
+        Assert.Equal(2700 + p1.TimeBounus, p1.BaseScore);
+        Assert.Equal(2100, p1.scoreFromMultiplier);
+        Assert.Equal(3, p1.livesRemaining);
+        Assert.Equal(2700 + p1.TimeBounus, ArcadeScoreKeeper.GetTeamScore());
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void DeadPlayersRespawnUntilTheWaveTimerRunsOut()
+    {
+        BuildArcade(1, 3, 10);
+        EngineHost.RunSeconds(2.5f);
+        PlayerRespawner respawner = PlayerRespawner.instance;
+        GameObject first = PlayerManager.player1;
+        float difficulty = EnemyDifficultyManager.instance.currentEnemyDifficulty;
+
+        // Killed by a bear: one life gone on the HUD, enemies eased off, and after the delay a fresh
+        // copy of player 1 stands where it fell, invulnerable for two seconds, and the bears target it.
+        first.transform.position = new Vector3(5, 0, 5);
+        first.GetComponent<DeathManager>().Die(Vector3.right, 0);
+        EngineHost.RunFrame();
+        Assert.Equal(2, respawner.currentLife[0]);
+        Assert.True(EnemyDifficultyManager.instance.currentEnemyDifficulty < difficulty);
+        Assert.Equal(new[] { 1, 1, 0 }, hud.lives.Select(a => a.GetInteger("LifeState")));
+        EngineHost.RunSeconds(1.1f);
+        GameObject second = PlayerManager.player1;
+        Assert.NotSame(first, second);
+        Assert.True(second.activeInHierarchy);
+        Assert.Equal(new Vector3(5, 0, 5), second.transform.position);
+        Assert.Equal("Invulnerable", second.tag);
+        Assert.All(EnemyManager.instance.enemies, e => Assert.Same(second.transform, e.currentTarget));
+        EngineHost.RunSeconds(2.1f);
+        Assert.Equal("Player", second.tag);
+
+        // The second death leaves the last life: the commentator says so.
+        second.GetComponent<DeathManager>().Die(Vector3.right, 0);
+        EngineHost.RunFrame();
+        Assert.Equal(3, respawner.currentLife[0]);
+        Assert.Contains("event:/Commentator/Arcade Last Life/0", FMODUnity.RuntimeManager.startedEvents);
+        EngineHost.RunSeconds(1.1f);
+        GameObject third = PlayerManager.player1;
+        Assert.True(third.activeInHierarchy);
+
+        // The 10 s wave limit runs out: every player dies for good, none comes back, and the game
+        // sees that no lives remain.
+        EngineHost.RunSeconds(6f);
+        Assert.All(respawner.currentLife, l => Assert.True(l > respawner.maxNumberOfLives));
+        Assert.Null(third.GetComponent<DeathManager>());
+        Assert.Same(third, PlayerManager.player1);
+        Assert.False(respawner.AreThereLivesRemaining());
+        Assert.True(GameFlow.animator.GetBool("PlayersDead"));
+        Assert.Equal(0, ArcadeScoreKeeper.playerPerformanceProfiles[0].livesRemaining);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    /// <summary>The map's power pebble gauge and wheel; the wheel's one option is `result`.</summary>
+    protected PowerPebbleManager BuildPebbleGauge(PowerPebblePowerUp result)
+    {
+        GameObject pebble = EngineHost.CreatePrefab("PowerPebble");
+        pebble.AddComponent<Rigidbody>();
+        pebble.AddComponent<BoxCollider>().isTrigger = true;
+        pebble.AddComponent<PowerPebble>();
+
+        GameObject canvas = new GameObject("Canvas - Pebbles", typeof(RectTransform));
+        GameObject managerObject = new GameObject("PowerPebbleManager");
+        managerObject.SetActive(false);
+        managerObject.AddComponent<Chronos.Timeline>();
+        PowerPebbleManager manager = managerObject.AddComponent<PowerPebbleManager>();
+        manager.powerPebblePrefab = pebble;
+        manager.gaugeMaxOnFirstFill = 30;
+        manager.powerPebbleGaugeObject = new GameObject("Gauge", typeof(RectTransform));
+        manager.powerPebbleGaugeImage = manager.powerPebbleGaugeObject.AddComponent<Image>();
+        manager.gaugeReadyObject = new GameObject("Gauge Ready");
+        manager.notificationText = Add<Text>("Notification", canvas.transform);
+
+        SlotSpinner wheel = new GameObject("Wheel", typeof(RectTransform)).AddComponent<SlotSpinner>();
+        wheel.transform.SetParent(canvas.transform);
+        wheel.speedDither = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1));
+        wheel.slotContainerImage = new GameObject("Container", typeof(RectTransform)).AddComponent<Image>();
+        wheel.slotContainerImage.transform.SetParent(wheel.transform);
+        Image slot = new GameObject("Slot", typeof(RectTransform)).AddComponent<Image>();
+        slot.transform.SetParent(wheel.slotContainerImage.transform);
+        wheel.slotSpinnerImageSlots = new[] { new SlotSpinner.SlotSpinnerImageSlot { image = slot } };
+        wheel.slotSpinnerPowerUpTypes = new[] { new SlotSpinner.SlotSpinnerPowerUpType { powerUpType = result, chanceOfLandingOnOption = 100 } };
+        manager.powerUpSelectionDisplay = wheel;
+        managerObject.SetActive(true);
+        return manager;
+    }
+
+    /// <summary>Player 1 walks over each pebble on the ground.</summary>
+    protected static void CollectPebbles()
+    {
+        EngineHost.RunFrames(3);
+        foreach (PowerPebble pebble in Object.FindObjectsOfType<PowerPebble>())
+        {
+            if (pebble == null)
+                continue;
+            PlayerManager.player1.transform.position = pebble.transform.position;
+            EngineHost.RunFrames(2);
+        }
+    }
+
+    [Fact]
+    public void PebblesFillTheGaugeAndTheWheelGivesAnExtraLife()
+    {
+        BuildArcade(1, 3);
+        PowerPebbleManager manager = BuildPebbleGauge(PowerPebblePowerUp.ExtraLife);
+        bool meterActivated = false;
+        manager.OnPebbleMeterActivated.AddListener(() => meterActivated = true);
+        EngineHost.RunSeconds(2.5f);
+        PlayerManager.player1.GetComponent<DeathManager>().Die(Vector3.right, 0);
+        EngineHost.RunSeconds(1.1f);
+        Assert.Equal(2, PlayerRespawner.instance.currentLife[0]);
+
+        // A bear shot by player 1 drops three pebbles; picking them up fills the first gauge (30).
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        Assert.Equal(3, Object.FindObjectsOfType<PowerPebble>().Length);
+        CollectPebbles();
+        Assert.Empty(Object.FindObjectsOfType<PowerPebble>());
+        Assert.Equal(1f, manager.powerPebbleGaugeImage.fillAmount);
+        Assert.True(manager.gaugeReadyObject.activeSelf);
+        Assert.Contains("event:/Commentator/Arcade Power Ups/Wheel Charged", FMODUnity.RuntimeManager.startedEvents);
+
+        // Interact (E) spins the wheel; when it stops, player 1 gets a life back and the gauge empties.
+        EngineHost.SetKey(KeyCode.E, true);
+        EngineHost.RunFrame();
+        EngineHost.SetKey(KeyCode.E, false);
+        Assert.True(meterActivated);
+        Assert.True(manager.powerUpSelectionDisplay.gameObject.activeSelf);
+        Assert.False(manager.gaugeReadyObject.activeSelf);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(1, PlayerRespawner.instance.currentLife[0]);
+        Assert.Contains(UnityEngine.Analytics.Analytics.sentEvents, e => e.Key == "PowerUp_Spinner" && e.Value.Values.Contains("ExtraLife"));
+        EngineHost.RunSeconds(1.1f);
+        Assert.False(manager.powerUpSelectionDisplay.gameObject.activeSelf);
+        Assert.Equal(0f, manager.powerPebbleGaugeImage.fillAmount);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    protected HighScoreManager table;
+    protected TextEntryWordManager nameEntry;
+
+    /// <summary>The arcade post-match scene: high score table, name entry, team score and panels.</summary>
+    protected UI_PostMatch_Manager_Arcade LoadPostMatch()
+    {
+        UI_PostMatch_Manager_Arcade manager = null;
+        EngineHost.RegisterScene("PostMatchLobbyArcade", () =>
+        {
+            GameObject managerObject = new GameObject("PostMatch Manager");
+            managerObject.SetActive(false);
+            managerObject.AddComponent<Chronos.Timeline>();
+            manager = managerObject.AddComponent<UI_PostMatch_Manager_Arcade>();
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject panel = new GameObject("Panel " + i, typeof(RectTransform));
+                panel.SetActive(false);
+                manager.Displays[i] = panel.AddComponent<UI_PostMatch_Display_Arcade>();
+            }
+            table = Add<HighScoreManager>("High Scores");
+            table.gameObject.SetActive(false);
+            table.displayText.displayElements = Enumerable.Range(1, 9).Select(i => new HighScoreDisplay.DisplayElement
+            {
+                name = Add<Text>("Name " + i, table.transform),
+                score = Add<Text>("Score " + i, table.transform),
+            }).ToArray();
+            GameObject entry = new GameObject("Name Entry");
+            entry.SetActive(false);
+            nameEntry = entry.AddComponent<TextEntryWordManager>();
+            nameEntry.letters = Enumerable.Range(1, 3).Select(i => Add<Text>("Letter " + i, entry.transform).gameObject.AddComponent<TextEntryLetter>()).ToArray();
+            nameEntry.upArrows = Enumerable.Range(1, 3).Select(i => Add<Image>("Up " + i, entry.transform)).ToArray();
+            nameEntry.downArrows = Enumerable.Range(1, 3).Select(i => Add<Image>("Down " + i, entry.transform)).ToArray();
+            nameEntry.submitFillImage = Add<Image>("Submit Fill", entry.transform);
+            manager.highscorePanel = table;
+            manager.highscoreNameEntry = nameEntry;
+            manager.teamScorePanel = new GameObject("Team Score");
+            manager.teamScorePanel.SetActive(false);
+            managerObject.SetActive(true);
+        });
+        SceneManager.LoadScene("PostMatchLobbyArcade");
+        EngineHost.RunFrame();
+        return manager;
+    }
+
+    protected static void Tap(KeyCode key, int times = 1)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            EngineHost.SetKey(key, true);
+            EngineHost.RunFrame();
+            EngineHost.SetKey(key, false);
+            EngineHost.RunFrame();
+        }
+    }
+
+    [Fact]
+    public void ATopTeamScoreIsNamedAndSavedInTheLevelsTable()
+    {
+        BuildArcade(1, 3);
+        PersistantData.InitializeSaveData();
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        float teamScore = ArcadeScoreKeeper.GetTeamScore();
+        Assert.Equal(929, teamScore);
+
+        // The score beats the default table (100 to 322), so the name entry comes up first.
+        LoadPostMatch();
+        Assert.True(nameEntry.gameObject.activeSelf);
+        Assert.False(table.gameObject.activeSelf);
+        Assert.Equal("AAA", table.displayText.displayElements[0].name.text);
+        Assert.Contains(UnityEngine.Analytics.Analytics.sentEvents, e => e.Key == "ArcadeGameEnd" && e.Value.Values.Contains(929));
+
+        // Down steps a letter on, right moves to the next letter: A, C, E; then submit is held 2 s.
+        Tap(KeyCode.D);
+        Tap(KeyCode.S, 2);
+        Tap(KeyCode.D);
+        Tap(KeyCode.S, 4);
+        Assert.Equal("ACE", nameEntry.GetWord());
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.RunSeconds(2.1f);
+        EngineHost.SetKey(KeyCode.Space, false);
+
+        Assert.True(table.gameObject.activeSelf);
+        Assert.Equal("ACE", table.displayText.displayElements[0].name.text);
+        Assert.Equal("929", table.displayText.displayElements[0].score.text);
+        Assert.Equal("AAA", table.displayText.displayElements[1].name.text);
+        EngineHost.RunSeconds(1f);
+        Assert.False(nameEntry.gameObject.activeSelf);
+
+        // The table is saved under the level and player count: read back from the save file, the
+        // old last place (100) has dropped out and a one-player table elsewhere is untouched.
+        PersistantData.InitializeSaveData();
+        HighScoreManager later = Add<HighScoreManager>("Attract High Scores");
+        Text topName = Add<Text>("Top Name"), topScore = Add<Text>("Top Score");
+        later.displayText.displayElements = new[] { new HighScoreDisplay.DisplayElement { name = topName, score = topScore } };
+        later.LoadScoresAndUpdateText("BearHouse", 1);
+        Assert.Equal("ACE 929", topName.text + " " + topScore.text);
+        Assert.False(later.ScoreQualifiesAsHighscore(100));
+        later.LoadScoresAndUpdateText("BearHouse", 2);
+        Assert.Equal("AAA", topName.text);
+        Assert.True(later.ScoreQualifiesAsHighscore(100));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void EachWaveGetsItsTwentySecondWarningAndTheSpawnerKeepsToItsRules()
+    {
+        BuildArcade(2, 1);
+        // Wave 2 holds an entry for two players (skipped with one playing) and more grunts than
+        // the one-player cap, here 3 at any difficulty.
+        spawner.maxEnemiesInLevelOnEasy.forOnePlayer = spawner.maxEnemiesInLevelOnHard.forOnePlayer = 3;
+        EnemyWave second = spawner.spawnDefinition.waves[1];
+        second.enemiesToSpawn = new[] { new EnemyToSpawn { playersRequiredToSpawn = 2, prefab = gruntPrefab } }
+            .Concat(Enumerable.Range(0, 4).Select(i => new EnemyToSpawn { playersRequiredToSpawn = 1, prefab = gruntPrefab })).ToArray();
+        EngineHost.RunSeconds(1.5f);
+
+        // Wave 1 is cleared long before its last 20 seconds.
+        KillEnemy(EnemyManager.instance.enemies.Single(), 1);
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(3, EnemyManager.instance.enemies.Count);
+        Assert.DoesNotContain("event:/Commentator/Time Remaining/20 Seconds Warning", FMODUnity.RuntimeManager.startedEvents);
+
+        // Wave 2 still warns when 20 seconds are left.
+        EngineHost.RunSeconds(9f);
+        Assert.Equal("20", timeText.text);
+        Assert.Contains("event:/Commentator/Time Remaining/20 Seconds Warning", FMODUnity.RuntimeManager.startedEvents);
+
+        // A kill lets the fourth one-player grunt in; the two-player entry never comes.
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        EngineHost.RunFrame();
+        Assert.Equal(3, EnemyManager.instance.enemies.Count);
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        EngineHost.RunFrame();
+        Assert.Equal(2, EnemyManager.instance.enemies.Count);
+        Assert.False(GameFlow.animator.GetBool("WaveCleared"));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void TheWheelWaitsForAFullGaugeAndItsCurrencyBonusGoesToTheTickets()
+    {
+        BuildArcade(1, 3);
+        PersistantData.InitializeSaveData();
+        PowerPebbleManager manager = BuildPebbleGauge(PowerPebblePowerUp.CurrencyBonus);
+        EngineHost.RunSeconds(2.5f);
+
+        // Two pebbles collected by hand (20 of 30): Interact does not spin the wheel.
+        manager.PebbleObtained(Vector3.zero, 1);
+        manager.PebbleObtained(Vector3.zero, 1);
+        Tap(KeyCode.E);
+        Assert.False(manager.powerUpSelectionDisplay.gameObject.activeSelf);
+        Assert.False(manager.gaugeReadyObject.activeSelf);
+
+        manager.PebbleObtained(Vector3.zero, 1);
+        Tap(KeyCode.E);
+        Assert.True(manager.powerUpSelectionDisplay.gameObject.activeSelf);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal("+500 " + LocalizationDictionary.GetTextFromKey("moneySuffix"), manager.notificationText.text);
+
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        PlayerArcadePerformanceProfile p1 = ArcadeScoreKeeper.playerPerformanceProfiles[0];
+        Assert.Equal(500, p1.bonusTickets);
+        Assert.Equal(3, p1.pebblesCollected);
+        Assert.Equal((int)(p1.BaseScore * ArcadeScoreKeeper.ticketConversionRate) + 500, (int)ArcadeCurrencyRewards.GetCurencyRewards(1)[0]);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void ABlockedNameIsRefusedUntilTheTimeLimitGivesAFriendlyOne()
+    {
+        BuildArcade(1, 3);
+        PersistantData.InitializeSaveData();
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        LoadPostMatch();
+        nameEntry.enforceTimeLimit = true;
+
+        // Up steps back from A: A, S, S is refused and the letters go back to AAA.
+        Tap(KeyCode.D);
+        Tap(KeyCode.W, 8);
+        Tap(KeyCode.D);
+        Tap(KeyCode.W, 8);
+        Assert.Equal("ASS", nameEntry.GetWord());
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.RunSeconds(2.1f);
+        EngineHost.SetKey(KeyCode.Space, false);
+        Assert.Equal("AAA", nameEntry.GetWord());
+        Assert.Contains("event:/Commentator/Post Match Results/Inappropriate Name", FMODUnity.RuntimeManager.startedEvents);
+        Assert.False(table.gameObject.activeSelf);
+
+        // Entered again and left past the 10 s limit, the bar fills by itself and a friendly name goes in.
+        Tap(KeyCode.A, 2);
+        Tap(KeyCode.D);
+        Tap(KeyCode.W, 8);
+        Tap(KeyCode.D);
+        Tap(KeyCode.W, 8);
+        Assert.Equal("ASS", nameEntry.GetWord());
+        EngineHost.RunSeconds(8f);
+        Assert.True(table.gameObject.activeSelf);
+        string name = table.displayText.displayElements[0].name.text;
+        Assert.Contains(name, new[] { "LUV", "JOY", "AWE", "YAY", "FUN", "ILU", "WOW" });
+        Assert.Equal("929", table.displayText.displayElements[0].score.text);
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
