@@ -134,6 +134,7 @@ public abstract class ArenaTest : EngineTest
         PlayerManager.numberOfLocalArrowHeadsPlayers = 0;
         GameFlow.mapStarted = false;
         SetStatic(typeof(CustomizationProfileManager), "profileDictionary", new Dictionary<int, CustomizationProfile>());
+        SetStatic(typeof(CalloutManager), "calloutDictionary", null);
     }
 
     protected static void SetStatic(System.Type type, string field, object value)
