@@ -574,8 +574,8 @@ public class ArcadeBackendSettings : MonoBehaviour {
     {
         ticketCache[playerIndex] += ArcadeMachineCommunication.instance.ticketsToBePayedOut[playerIndex];
         ArcadeMachineCommunication.instance.ticketsToBePayedOut[playerIndex] = 0;
-        // This only sets the value in settings data; nothing here calls SaveSettingsData.
         PersistantData.SettingsData_StoreIntArray("ticket_cache",ticketCache);
+        PersistantData.SaveSettingsData(SettingsSaved);
     }
     /// <summary>
     /// Clears both the pending payout counts and the saved cache for all four players.
@@ -585,6 +585,7 @@ public class ArcadeBackendSettings : MonoBehaviour {
         ArcadeMachineCommunication.instance.ticketsToBePayedOut = new int[4] { 0, 0, 0, 0 };
         ticketCache = new int[4] { 0, 0, 0, 0 };
         PersistantData.SettingsData_StoreIntArray("ticket_cache", ticketCache);
+        PersistantData.SaveSettingsData(SettingsSaved);
     }
     public void ClearTicketsToBeGivenOut_local()
     {

@@ -1,0 +1,170 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityUSB;
+using Xunit;
+
+/// <summary>J24: the cabinet's I/O board link: panel signals in the board's replies decoded by the game into
+/// credits, stick input, tickets and animator parameters on the GameFlow cabinet states.</summary>
+public class CabinetBoardTests : EngineTest
+{
+    /// <summary>The first scene's cabinet objects: GameFlow animator (isArcadeMachine) with the cabinet states,
+    /// audio managers, backend settings and the board link object.</summary>
+    internal static Animator BuildCabinet()
+    {
+        UnityUSBPanel.Reset();
+        ArcadeMachineCommunication.instance = null;
+        PersistantData.InitializeSaveData();
+
+        RuntimeAnimatorController c = new RuntimeAnimatorController();
+        c.AddParameter("isArcadeMachine", AnimatorControllerParameterType.Bool).defaultBool = true;
+        foreach (string p in new[] { "AM-PlayerInput", "AM-NoPlayerInput", "AM-TicketsPaidOut" })
+            c.AddParameter(p, AnimatorControllerParameterType.Bool);
+        c.AddParameter("AM-PlayerPaid", AnimatorControllerParameterType.Trigger);
+        c.AddParameter("AM-Backend", AnimatorControllerParameterType.Trigger);
+        c.AddParameter("CommandButtonPressed", AnimatorControllerParameterType.Bool);
+        c.AddParameter("CommandButtonReleased", AnimatorControllerParameterType.Bool);
+        c.AddState("AM Boot", 1f, ScriptableObject.CreateInstance<InitializeArcadeBackendSettingsOnStateEnter>());
+        c.AddState("AM Attract", 1f, ScriptableObject.CreateInstance<CheckForAMInput>(), ScriptableObject.CreateInstance<CheckForPlayerPaid>());
+        c.AddState("AM Play", 1f, ScriptableObject.CreateInstance<CheckForTicketsPaidOut>());
+        ResetPlayerPayments reset = ScriptableObject.CreateInstance<ResetPlayerPayments>();
+        reset.onState = ResetPlayerPayments.OnState.Enter;
+        c.AddState("AM Game Over", 1f, reset);
+        c.AddState("AM Backend Interface", 1f);
+        c.AddTransition("AM Boot", "AM Attract").hasExitTime = true;
+        c.AddTransition("AM Attract", "AM Play").AddCondition(AnimatorConditionMode.If, 0, "AM-PlayerPaid");
+        c.AddTransition(null, "AM Backend Interface").AddCondition(AnimatorConditionMode.If, 0, "AM-Backend");
+
+        GameObject flow = new GameObject("GameFlow");
+        flow.SetActive(false);
+        flow.AddComponent<Animator>().runtimeAnimatorController = c;
+        flow.AddComponent<GameFlow>();
+        flow.SetActive(true);
+
+        GameObject audio = new GameObject("_Audio");
+        audio.AddComponent<AudioMasterVolumeControl>();
+        audio.AddComponent<AudioCalloutManager>();
+
+        GameObject machine = new GameObject("_ArcadeMachine");
+        machine.AddComponent<ArcadeBackendSettings>();
+        machine.AddComponent<ArcadeMachineCommunication>();
+        return flow.GetComponent<Animator>();
+    }
+
+    [Fact]
+    public void CoinAndStickBitsInBoardReplyGiveCreditAndMove()
+    {
+        Animator flow = BuildCabinet();
+        PlayerCreditsDisplay credits = new GameObject("Credits").AddComponent<PlayerCreditsDisplay>();
+        credits.displayOutputForEachPlayer = new Text[4];
+        for (int i = 0; i < 4; i++)
+            credits.displayOutputForEachPlayer[i] = new GameObject("P" + (i + 1)).AddComponent<Text>();
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal("AM Attract", StateName(flow));
+        ArcadeMachineCommunication amc = ArcadeMachineCommunication.instance;
+        Assert.Equal(0, amc.GetPlayerCredits(2));
+
+        UnityUSBPanel.Set(11, 0x20);                 // P2 coin, held for several replies
+        UnityUSBPanel.Set(3, 0x01 | 0x08);           // P1 stick: move right + up
+        EngineHost.RunFrames(4);
+        Assert.Equal(1, amc.GetPlayerCredits(2));
+        Assert.Equal("CREDITS: 1 / 1", credits.displayOutputForEachPlayer[1].text);
+        Assert.Contains("event:/UI/Coin Acknowledged", FMODUnity.RuntimeManager.startedEvents);
+        Assert.Equal(new Vector3(1, 0, 1), amc.playerInput[0].RawMoveInput);
+        Assert.True(amc.playerInput[0].MoveInput.x > 0f);
+        Assert.Equal("AM Play", StateName(flow));    // CheckForPlayerPaid: AM-PlayerPaid
+
+        UnityUSBPanel.Set(11, 0);
+        UnityUSBPanel.Set(3, 0);
+        EngineHost.RunFrames(2);
+        Assert.Equal(Vector3.zero, amc.playerInput[0].MoveInput);
+
+        // Credits are kept over a restart (boot state loads them) and cleared by ResetPlayerPayments.
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot, "Assets", "StreamingAssets"), dataDir);
+        flow = BuildCabinet();
+        EngineHost.RunSeconds(0.5f);
+        Assert.Equal(1, ArcadeMachineCommunication.instance.GetPlayerCredits(2));
+        flow.Play("AM Game Over");
+        EngineHost.RunFrames(2);
+        Assert.Equal(0, ArcadeMachineCommunication.instance.GetPlayerCredits(2));
+        PersistantData.LoadSettingsData(null);
+        int[] saved = null;
+        Assert.True(PersistantData.SettingsData_GetIntArray("playerCredits", ref saved));
+        Assert.Equal(new[] { 0, 0, 0, 0 }, saved);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void BoardNotFoundFlagsLinkErrorAfterTwoSeconds()
+    {
+        string assets = Path.Combine(dataDir, "StreamingAssets");
+        Directory.CreateDirectory(assets);
+        File.WriteAllText(Path.Combine(assets, "ID.ini"), "[ID]\nVID = 484\nPID = 5750\n");
+        EngineHost.SetPaths(assets, dataDir);
+        BuildCabinet();
+        UnityUSBPanel.Set(11, 0x80);                 // a coin that no reply carries
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("0", ArcadeInputBase.UART_StrError);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal("1", ArcadeInputBase.UART_StrError);
+        Assert.Equal(0, ArcadeMachineCommunication.instance.GetPlayerCredits(1));
+    }
+
+    [Fact]
+    public void TicketsDispensedInBatchesAndSavedOverDispenserError()
+    {
+        Animator flow = BuildCabinet();
+        TicketErrorCheck_PlayerPanels panels = new GameObject("Ticket Errors").AddComponent<TicketErrorCheck_PlayerPanels>();
+        panels.errorPanels = new GameObject[4];
+        panels.displayTicketsToBeGivenOutText = new Text[4];
+        for (int i = 0; i < 4; i++)
+        {
+            panels.errorPanels[i] = new GameObject("Error P" + (i + 1));
+            panels.displayTicketsToBeGivenOutText[i] = panels.errorPanels[i].AddComponent<Text>();
+        }
+        EngineHost.RunSeconds(1.5f);
+        flow.Play("AM Play");
+        ArcadeMachineCommunication amc = ArcadeMachineCommunication.instance;
+        ArcadeBackendSettings.machineSettings.allowPlayersToContinueAfterTicketError = false;
+
+        UnityUSBPanel.Set(12, 0x20);                 // P1 dispenser ready (complete)
+        amc.GivePlayerTickets(1, 20);
+        EngineHost.RunFrame();
+        Assert.Equal(0xF0, UnityUSBPanel.LastRequest()[5]);   // first batch: 15 in P1's nibble
+        Assert.False(flow.GetBool("AM-TicketsPaidOut"));
+        UnityUSBPanel.Set(12, 0x20 | 0x80);          // one ticket-out pulse
+        EngineHost.RunFrame();
+        UnityUSBPanel.Set(12, 0x20);
+        EngineHost.RunFrames(2);
+        Assert.Equal(19, amc.ticketsToBePayedOut[0]);
+
+        UnityUSBPanel.Set(12, 0x10);                 // P1 dispenser error: the owed tickets go to the cache
+        EngineHost.RunFrames(3);
+        Assert.True(panels.errorPanels[0].activeSelf);
+        Assert.False(panels.errorPanels[1].activeSelf);
+        Assert.Equal("19", panels.displayTicketsToBeGivenOutText[0].text);
+        Assert.Equal(0, amc.ticketsToBePayedOut[0]);
+
+        // The cabinet restarts: the cached tickets are handed to the dispenser 2 s after start.
+        EngineHost.Reset();
+        EngineHost.SetPaths(Path.Combine(RepoRoot, "Assets", "StreamingAssets"), dataDir);
+        BuildCabinet();
+        new GameObject("Ticket Prompt").AddComponent<TicketRemainingPrompt>();
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal(new[] { 19, 0, 0, 0 }, ArcadeBackendSettings.GetTicketsToBeGivenOut());
+        EngineHost.RunSeconds(1f);
+        Assert.Equal(19, ArcadeMachineCommunication.instance.ticketsToBePayedOut[0]);
+        Assert.Equal(new[] { 0, 0, 0, 0 }, ArcadeBackendSettings.GetTicketsToBeGivenOut());
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    internal static string StateName(Animator a)
+    {
+        foreach (string s in new[] { "AM Boot", "AM Attract", "AM Play", "AM Game Over", "AM Backend Interface" })
+            if (a.GetCurrentAnimatorStateInfo(0).IsName(s))
+                return s;
+        return null;
+    }
+}
