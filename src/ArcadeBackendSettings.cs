@@ -612,10 +612,12 @@ public class ArcadeBackendSettings : MonoBehaviour {
     #endregion
     #region Bookeeping
     /// <summary>
-    /// Reloads settings data first, then fills the text in the callback with the stored totals.
+    /// Adds this session's counts to the stored totals, reloads settings data, then fills the text in
+    /// the callback with the stored totals.
     /// </summary>
     public void DisplayBookeepingData(UnityEngine.UI.Text text)
     {
+        ArcadeMachineCommunication.SaveBookkeeping();
         PersistantData.LoadSettingsData(() => { UpdateBookingData(text); });
     }
     void UpdateBookingData(UnityEngine.UI.Text text)
@@ -658,16 +660,16 @@ public class ArcadeBackendSettings : MonoBehaviour {
     {
     }
     /// <summary>
-    /// Writes zeros to the "bookkeeping_tickets" and "bookkeeping_coins" keys, then saves and shows
-    /// zero totals.
+    /// Writes zeros to the "bookkeeping_tickets_array" and "bookkeeping_coins_array" keys, then saves
+    /// and shows zero totals.
     /// </summary>
     public void ClearBookeepingData(UnityEngine.UI.Text text)
     {
         int ticketCount = 0;
         int coinCount = 0;
 
-        PersistantData.SettingsData_StoreInt("bookkeeping_tickets", ticketCount);
-        PersistantData.SettingsData_StoreInt("bookkeeping_coins", coinCount);
+        PersistantData.SettingsData_StoreIntArray("bookkeeping_tickets_array", new int[4]);
+        PersistantData.SettingsData_StoreIntArray("bookkeeping_coins_array", new int[4]);
         PersistantData.SaveSettingsData(BookeepingCleared);
 
         string data = string.Empty;
