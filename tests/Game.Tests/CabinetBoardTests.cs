@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,6 +14,8 @@ public class CabinetBoardTests : EngineTest
     {
         UnityUSBPanel.Reset();
         ArcadeMachineCommunication.instance = null;
+        // The commentator line still "playing" from an earlier test would hold back the coin callout.
+        typeof(AudioCalloutManager).GetField("currentCommentatorDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         PersistantData.InitializeSaveData();
 
         RuntimeAnimatorController c = new RuntimeAnimatorController();
