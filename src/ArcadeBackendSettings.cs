@@ -574,8 +574,8 @@ public class ArcadeBackendSettings : MonoBehaviour {
     {
         ticketCache[playerIndex] += ArcadeMachineCommunication.instance.ticketsToBePayedOut[playerIndex];
         ArcadeMachineCommunication.instance.ticketsToBePayedOut[playerIndex] = 0;
-        // This only sets the value in settings data; nothing here calls SaveSettingsData.
         PersistantData.SettingsData_StoreIntArray("ticket_cache",ticketCache);
+        PersistantData.SaveSettingsData(SettingsSaved);
     }
     /// <summary>
     /// Clears both the pending payout counts and the saved cache for all four players.
@@ -585,6 +585,7 @@ public class ArcadeBackendSettings : MonoBehaviour {
         ArcadeMachineCommunication.instance.ticketsToBePayedOut = new int[4] { 0, 0, 0, 0 };
         ticketCache = new int[4] { 0, 0, 0, 0 };
         PersistantData.SettingsData_StoreIntArray("ticket_cache", ticketCache);
+        PersistantData.SaveSettingsData(SettingsSaved);
     }
     public void ClearTicketsToBeGivenOut_local()
     {
@@ -611,10 +612,12 @@ public class ArcadeBackendSettings : MonoBehaviour {
     #endregion
     #region Bookeeping
     /// <summary>
-    /// Reloads settings data first, then fills the text in the callback with the stored totals.
+    /// Adds this session's counts to the stored totals, reloads settings data, then fills the text in
+    /// the callback with the stored totals.
     /// </summary>
     public void DisplayBookeepingData(UnityEngine.UI.Text text)
     {
+        ArcadeMachineCommunication.SaveBookkeeping();
         PersistantData.LoadSettingsData(() => { UpdateBookingData(text); });
     }
     void UpdateBookingData(UnityEngine.UI.Text text)
@@ -657,16 +660,16 @@ public class ArcadeBackendSettings : MonoBehaviour {
     {
     }
     /// <summary>
-    /// Writes zeros to the "bookkeeping_tickets" and "bookkeeping_coins" keys, then saves and shows
-    /// zero totals.
+    /// Writes zeros to the "bookkeeping_tickets_array" and "bookkeeping_coins_array" keys, then saves
+    /// and shows zero totals.
     /// </summary>
     public void ClearBookeepingData(UnityEngine.UI.Text text)
     {
         int ticketCount = 0;
         int coinCount = 0;
 
-        PersistantData.SettingsData_StoreInt("bookkeeping_tickets", ticketCount);
-        PersistantData.SettingsData_StoreInt("bookkeeping_coins", coinCount);
+        PersistantData.SettingsData_StoreIntArray("bookkeeping_tickets_array", new int[4]);
+        PersistantData.SettingsData_StoreIntArray("bookkeeping_coins_array", new int[4]);
         PersistantData.SaveSettingsData(BookeepingCleared);
 
         string data = string.Empty;
