@@ -9,7 +9,11 @@ public class Framework_InitSetting : MonoBehaviour
     {
         GlobalSetting.GetSettingPath();
         GlobalSetting.GetTotalPlayers();
-        
+
+        // The coin ledger: a row a player, columns 0 to 5 as GlobalSetting reads and writes them.
+        GlobalSetting.DRAVALIX_Coins = new Array2DFloat_Manager();
+        GlobalSetting.DRAVALIX_Coins.Init(GlobalSetting.iTotalPlayers, 6);
+
         // Settings are read before loading scene 1, which depends on them.
         GlobalSetting.GetLanguage();
 

@@ -27,6 +27,7 @@ public class DravalixFrameworkTests : EngineTest
         GlobalSetting.strSettingPath = GlobalSetting.strMenuPath = GlobalSetting.strConfigPath = GlobalSetting.strConfigReadOnlyPath = null;
         GlobalSetting.iLanguage = GlobalSetting.iTotalPlayers = -1;
         GlobalSetting.isInMenu = 0;
+        GlobalSetting.DRAVALIX_Coins = null;
         UnityUSBPanel.Reset();
 
         EngineHost.RegisterScene("Init", () => { });
@@ -104,10 +105,7 @@ public class DravalixFrameworkTests : EngineTest
             new GameObject("DailyRecord").AddComponent<DRAVALIX_DailyRecord>();
             new GameObject("GameInformation").AddComponent<Framework_GameInformation>();
         });
-        // The coin ledger as its owner fills it from the SQLite coin table (nothing in the repository assigns it).
         Assert.Equal("", DRAVALIX_CoinsSave.SqlLoadCoin(4, 6));
-        GlobalSetting.DRAVALIX_Coins = new Array2DFloat_Manager();
-        GlobalSetting.DRAVALIX_Coins.Init(4, 6);
         EngineHost.RunFrame();
 
         EngineHost.SetKey(KeyCode.KeypadPlus, true);
