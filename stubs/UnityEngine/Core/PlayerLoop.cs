@@ -417,6 +417,7 @@ namespace UnityEngine
             ResetSteam();
             ResetFMOD();
             ResetMisc();
+            UnityUSB.UnityUSBPanel.Reset();
         }
     }
 }
