@@ -226,8 +226,7 @@ public class PowerPebbleManager : ChronosEffectedBehaviour
     {
         notificationImage.gameObject.SetActive(true);
         notificationImage.UpdateDisplay(type);
-        // This punches notificationText, not the image being shown.
-        iTween.PunchScale(notificationText.gameObject, Vector3.one, 0.2f);
+        iTween.PunchScale(notificationImage.gameObject, Vector3.one, 0.2f);
         timeline.Plan(time, DisableImage);
     }
 

@@ -171,9 +171,7 @@ public class ShootArrow : MonoBehaviour, IShootable
       QuadBezierCurve path = new QuadBezierCurve();
       path.SetPoints(start, curveCeiling, end);
 
-      // This passes the current time, not photonTime, so the catch-up measured in NormalShoot is
-      // only about the ping.
-      NormalShoot(path, doubleSpeed, deflectable, PhotonNetwork.time);
+      NormalShoot(path, doubleSpeed, deflectable, photonTime);
 
       if (arrowType != ArrowType.Normal)
       {

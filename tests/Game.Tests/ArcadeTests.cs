@@ -596,4 +596,32 @@ public class ArcadeTests : EngineTest
         Assert.Equal("929", table.displayText.displayElements[0].score.text);
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void AWeaponFromTheWheelPunchesItsNotificationImage()
+    {
+        BuildArcade(1, 3);
+        PowerPebbleManager manager = BuildPebbleGauge(PowerPebblePowerUp.Rocket);
+        manager.notificationImage = Add<Image>("Notice Icon", manager.notificationText.transform.parent).gameObject.AddComponent<PowerUpDisplay>();
+        manager.notificationImage.powerUpImageDisplay = manager.notificationImage.GetComponent<Image>();
+        bool punched = false, textPunched = true;
+        manager.OnPowerUpChosen.AddListener(() =>
+        {
+            punched = manager.notificationImage.GetComponent<iTween>() != null;
+            textPunched = manager.notificationText.GetComponent<iTween>() != null;
+        });
+        PlayerInput p1 = PlayerManager.player1.GetComponent<PlayerInput>();
+        p1.shootArrow = p1.gameObject.AddComponent<ShootArrow>();
+        p1.shootArrow.arrowTypePrefabs = new CharacterArrow[0];
+        EngineHost.RunSeconds(2.5f);
+        for (int i = 0; i < 3; i++)
+            manager.PebbleObtained(Vector3.zero, 1);
+        Tap(KeyCode.E);
+        EngineHost.RunSeconds(3.1f);
+        Assert.Equal(ArrowType.Rocket, p1.shootArrow.arrowType);
+        Assert.True(manager.notificationImage.gameObject.activeSelf);
+        Assert.True(punched);
+        Assert.False(textPunched);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }

@@ -447,4 +447,28 @@ public class PlayerTests : EngineTest
         Assert.True(respawner.AreThereLivesRemaining());
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void AShotFromAnotherClientIsAdvancedByTheTimeSinceItWasFired()
+    {
+        // A client outside any room does not own the shooter's view, as with a remote player.
+        GameObject arrow = EngineHost.CreatePrefab("Arrow");
+        arrow.AddComponent<Chronos.Timeline>();
+        arrow.AddComponent<ArrowMovement>();
+        CharacterArrow arrows = ScriptableObject.CreateInstance<CharacterArrow>();
+        arrows.redPrefab = arrows.bluePrefab = arrows.yellowPrefab = arrows.greenPrefab = arrow;
+        GameObject remote = new GameObject("Remote Player");
+        remote.AddComponent<PhotonView>();
+        ShootArrow shoot = remote.AddComponent<ShootArrow>();
+        shoot.arrowTypePrefabs = new[] { arrows };
+        shoot.playerNumber = 1;
+        EngineHost.RunSeconds(1);
+
+        // The owner's RPCNormalShoot arrives 0.2 s after the shot was fired (ping 0 here).
+        typeof(ShootArrow).GetMethod("RPCNormalShoot", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .Invoke(shoot, new object[] { Vector3.zero, new Vector3(0, 2, 5), new Vector3(0, 0, 10), false, true, PhotonNetwork.time - 0.2 });
+        ArrowMovement fired = Assert.Single(Object.FindObjectsOfType<ArrowMovement>());
+        Assert.Equal(0.2f * fired.speed, fired.timeOnCurve, 3);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
