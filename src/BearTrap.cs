@@ -23,8 +23,7 @@ public class BearTrap : ChronosEffectedBehaviour
     private int m_listIndex = -1;
 
     /// <summary>
-    /// The list is rebuilt on every scene load. Release removes entries, which shifts the later
-    /// ones, so stored indices can point at another trap afterwards.
+    /// The list is rebuilt on every scene load.
     /// </summary>
     static List<BearTrap> bearTrapList = new List<BearTrap>();
     static bool sceneClearSetUp;
@@ -128,7 +127,6 @@ public class BearTrap : ChronosEffectedBehaviour
 
     void Release()
     {
-        bearTrapList.Remove(this);
         Destroy(gameObject);
     }
 }

@@ -74,4 +74,33 @@ public class ArenaHazardTests : ArenaTest
         Assert.Contains("event:/Power Ups/Bear_Trap_Activation", FMODUnity.RuntimeManager.startedEvents);
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void ABearTrapStunSentByIndexFindsItsOwnTrapAfterAnEarlierTrapIsGone()
+    {
+        PlayerInput[] p = new PlayerInput[2];
+        LoadArena(() => { for (int i = 0; i < 2; i++) p[i] = Player(i + 1, new Vector3(i * 10, 0, 0)); });
+        SetStatic(typeof(BearTrap), "bearTrapList", new System.Collections.Generic.List<BearTrap>());
+        BearTrap[] traps = new BearTrap[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject go = new GameObject("Bear Trap " + i);
+            go.transform.position = new Vector3(i * 10, 0, 20);
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            go.AddComponent<Chronos.Timeline>();
+            traps[i] = go.AddComponent<BearTrap>();
+        }
+        EngineHost.RunFrame();
+        p[0].transform.position = new Vector3(0, 0, 20);   // player 1 springs trap 0, which is gone after its time
+        EngineHost.RunFrames(2);
+        EngineHost.RunSeconds(traps[0].stunTime + 0.1f);
+        Assert.True(traps[0] == null);
+
+        // Another client tells of player 2 caught in trap 1: the index it sends finds trap 1 here.
+        p[1].GetComponent<PhotonView>().RPC("RPCBearTrapStun", PhotonTargets.All, 1.5f, 1);
+        Assert.True(p[1].dashManager.stunned);
+        Assert.Same(p[1].transform, traps[1].transform.parent);
+        Assert.Null(traps[2].transform.parent);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
