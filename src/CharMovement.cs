@@ -236,9 +236,6 @@ public class CharMovement : ChronosEffectedBehaviour
         //Player is not deflecting, cool down
         else if (deflectCoolingDown)
         {
-            // The timer is also advanced at the top of DeflectUpdate, so cooldown runs at twice
-            // the rate; with a cooldown time of 1 it ends after about 0.5 seconds.
-            timeDeflecting += timeline.deltaTime;
             if (timeDeflecting >= deflectCoolDownTime)
             {
                 deflectCoolingDown = false;

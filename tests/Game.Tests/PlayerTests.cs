@@ -447,4 +447,25 @@ public class PlayerTests : EngineTest
         Assert.True(respawner.AreThereLivesRemaining());
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void ADeflectCoolsDownForItsWholeCooldownTime()
+    {
+        BuildMap(false);
+        CharMovement move = BuildCharacter(1, Vector3.zero).GetComponent<CharMovement>();
+        Join(1, Pad(1));
+        VirtualPad pad = VirtualPad.Attach(1);
+        EngineHost.RunFrames(3);
+        pad.SetButton(InputControlType.LeftBumper, true);   // no stick: a deflect, not a dash
+        EngineHost.RunFrame();
+        pad.SetButton(InputControlType.LeftBumper, false);
+        Assert.True(move.deflecting);
+        EngineHost.RunSeconds(move.deflectTime + 0.1f);
+        Assert.True(!move.deflecting && move.deflectCoolingDown);
+        EngineHost.RunSeconds(move.deflectCoolDownTime - 0.2f);
+        Assert.True(move.deflectCoolingDown);
+        EngineHost.RunSeconds(0.2f);
+        Assert.False(move.deflectCoolingDown);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
