@@ -717,7 +717,7 @@ public class ArcadeScoreKeeper : ChronosEffectedBehaviour
                         displayString = "Insert Coin";
                         break;
                     case ArcadePaymentType.Token:
-                        displayString = "Insert Tokem";
+                        displayString = "Insert Token";
                         break;
                 }
             }

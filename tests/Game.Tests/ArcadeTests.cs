@@ -596,4 +596,26 @@ public class ArcadeTests : EngineTest
         Assert.Equal("929", table.displayText.displayElements[0].score.text);
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void OnATokenCabinetTheJoinPromptAsksForAToken()
+    {
+        ResetGameStatics();
+        GameObject flow = new GameObject("GameFlow");
+        flow.AddComponent<Animator>().runtimeAnimatorController = FlowController();
+        flow.AddComponent<GameFlow>();
+        GameFlow.animator.SetBool("isArcadeMachine", true);
+        ArcadePaymentType payment = ArcadeBackendSettings.machineSettings.paymentType;
+        ArcadeBackendSettings.machineSettings.paymentType = ArcadePaymentType.Token;
+        GameObject canvas = new GameObject("Canvas - Arcade");
+        canvas.SetActive(false);
+        canvas.AddComponent<Chronos.Timeline>();
+        ArcadeScoreKeeper keeper = canvas.AddComponent<ArcadeScoreKeeper>();
+        keeper.playerJoinPrompts = new[] { Add<Text>("Join P1", canvas.transform) };
+        keeper.playersInformationDisplay = new ArcadePlayerInformationDisplay[0];
+        canvas.SetActive(true);
+        EngineHost.RunFrame();
+        ArcadeBackendSettings.machineSettings.paymentType = payment;
+        Assert.Equal("Insert Token", keeper.playerJoinPrompts[0].text);
+    }
 }
