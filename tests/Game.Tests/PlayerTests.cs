@@ -469,6 +469,26 @@ public class PlayerTests : EngineTest
             .Invoke(shoot, new object[] { Vector3.zero, new Vector3(0, 2, 5), new Vector3(0, 0, 10), false, true, PhotonNetwork.time - 0.2 });
         ArrowMovement fired = Assert.Single(Object.FindObjectsOfType<ArrowMovement>());
         Assert.Equal(0.2f * fired.speed, fired.timeOnCurve, 3);
+    }
+
+    [Fact]
+    public void ADeflectCoolsDownForItsWholeCooldownTime()
+    {
+        BuildMap(false);
+        CharMovement move = BuildCharacter(1, Vector3.zero).GetComponent<CharMovement>();
+        Join(1, Pad(1));
+        VirtualPad pad = VirtualPad.Attach(1);
+        EngineHost.RunFrames(3);
+        pad.SetButton(InputControlType.LeftBumper, true);   // no stick: a deflect, not a dash
+        EngineHost.RunFrame();
+        pad.SetButton(InputControlType.LeftBumper, false);
+        Assert.True(move.deflecting);
+        EngineHost.RunSeconds(move.deflectTime + 0.1f);
+        Assert.True(!move.deflecting && move.deflectCoolingDown);
+        EngineHost.RunSeconds(move.deflectCoolDownTime - 0.2f);
+        Assert.True(move.deflectCoolingDown);
+        EngineHost.RunSeconds(0.2f);
+        Assert.False(move.deflectCoolingDown);
         Assert.Empty(EngineHost.exceptions);
     }
 }
