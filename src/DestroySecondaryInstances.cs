@@ -20,6 +20,11 @@ public class DestroySecondaryInstances : MonoBehaviour
         SceneManager.activeSceneChanged += SceneManager_activeSceneChanged;
     }
 
+    void OnDestroy()
+    {
+        SceneManager.activeSceneChanged -= SceneManager_activeSceneChanged;
+    }
+
     private void SceneManager_activeSceneChanged(Scene arg0, Scene arg1)
     {
         DestroyOtherInstances();

@@ -154,7 +154,6 @@ public class DropBomb : UnityEngine.MonoBehaviour
         if(bombFallingState == FMOD.Studio.PLAYBACK_STATE.PLAYING)
         {
             bombFalling.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
-            bombFalling.release();
         }
 
         // Uses this bomb's position, already set to the target by the last lerp step.

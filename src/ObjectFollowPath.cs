@@ -60,7 +60,7 @@ public class ObjectFollowPath : ChronosEffectedBehaviour
 
         else
         {
-            // Offline path; it leaves waitToStart true.
+            // Offline path: the same as RPC_ResetCart.
             moveCartSound.start();
 
             if (OnReset != null)
@@ -68,6 +68,7 @@ public class ObjectFollowPath : ChronosEffectedBehaviour
 
             finished = false;
             pathPercent = 0;
+            waitToStart = false;
         }
     }
 
@@ -101,8 +102,8 @@ public class ObjectFollowPath : ChronosEffectedBehaviour
         else
         {
             startDelay -= timeline.deltaTime;
-            // Runs every frame after the delay until the RPC sets waitToStart false;
-            // resetRequested prevents repeat sends.
+            // Runs every frame after the delay until ResetCart (or its RPC) sets waitToStart
+            // false; resetRequested prevents repeat sends.
             if (startDelay <= 0 && GameFlow.mapStarted)
             {
                 ResetCart();

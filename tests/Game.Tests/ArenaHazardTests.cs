@@ -74,4 +74,43 @@ public class ArenaHazardTests : ArenaTest
         Assert.Contains("event:/Power Ups/Bear_Trap_Activation", FMODUnity.RuntimeManager.startedEvents);
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void MineCartRunsWithoutAPhotonViewAndAPooledBombSoundsOnEveryDrop()
+    {
+        // A mine cart with no PhotonView starts itself once the map has started and follows its path.
+        GameFlow.mapStarted = true;
+        GameObject cartObject = new GameObject("Mine Cart");
+        cartObject.SetActive(false);
+        cartObject.AddComponent<Chronos.Timeline>();
+        ObjectFollowPath cart = cartObject.AddComponent<ObjectFollowPath>();
+        cart.waypoints = new[] { new GameObject("A").transform, new GameObject("B").transform };
+        cart.waypoints[1].position = new Vector3(10, 0, 0);
+        cart.movementTime = 1f;
+        cart.speedCurve = new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1));
+        cart.OnComplete = new UnityEngine.Events.UnityEvent();
+        cartObject.SetActive(true);
+        EngineHost.RunSeconds(1.2f);
+        Assert.Equal(10f, cartObject.transform.position.x, 2);
+        Assert.Single(FMODUnity.RuntimeManager.startedEvents, "event:/Environment/Mine Cart");
+        GameFlow.mapStarted = false;
+
+        // A pooled bomb dropped a second time plays its falling sound again.
+        new GameObject("Ground").AddComponent<BoxCollider>().transform.localScale = new Vector3(20, 1, 20);
+        GameObject bombObject = new GameObject("Bomb");
+        bombObject.SetActive(false);
+        DropBomb bomb = bombObject.AddComponent<DropBomb>();
+        bomb.targetPrefab = new GameObject("Target");
+        bomb.explosionPrefab = new GameObject("Explosion");
+        bomb.targetLayer = ~0;
+        bombObject.SetActive(true);
+        for (int drop = 0; drop < 2; drop++)
+        {
+            bomb.Drop(new Vector3(0, 10, 0));
+            EngineHost.RunSeconds(1.1f);
+            Assert.False(bombObject.activeSelf);
+        }
+        Assert.Equal(2, FMODUnity.RuntimeManager.startedEvents.Count(e => e == "event:/Environment/Crate Falling"));
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
