@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Chronos;
 using InControl;
 using UnityEngine;
@@ -117,6 +118,13 @@ public class BootTests : EngineTest
         Assert.True(sceneCopy == null && sceneTimeKeeper == null);
         Assert.Contains("Error: Destroying _Managers", EngineHost.log);
         Assert.Single(Object.FindObjectsOfType<Timekeeper>());
+
+        // The destroyed copy no longer answers later scene changes.
+        int destroyLines = EngineHost.log.Count(l => l == "Error: Destroying _Managers");
+        EngineHost.RegisterScene("Next Map", () => { });
+        SceneManager.LoadScene("Next Map");
+        EngineHost.RunFrames(2);
+        Assert.Equal(destroyLines, EngineHost.log.Count(l => l == "Error: Destroying _Managers"));
     }
 
     [Fact]
