@@ -122,7 +122,7 @@ public class UI_PostMatch_Display_Arcade : UI_PostMatch_Display
         switch (_stat)
         {
             case Statistic.Kills:
-                r = PlayerStats.GetPlayerKills((int)(m_PlayerColour) + 1);
+                r = ArcadeScoreKeeper.playerPerformanceProfiles[m_PlayerColour.GetHashCode()].Kills;
                 // The base score is fetched here so the total starts counting once the first
                 // statistic is shown.
                 totalScore = PlayerStats.GetPlayerBaseScore((int)(m_PlayerColour) + 1);

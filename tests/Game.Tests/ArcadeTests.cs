@@ -401,9 +401,7 @@ public class ArcadeTests : EngineTest
             manager = managerObject.AddComponent<UI_PostMatch_Manager_Arcade>();
             for (int i = 0; i < 4; i++)
             {
-                GameObject panel = new GameObject("Panel " + i, typeof(RectTransform));
-                panel.SetActive(false);
-                manager.Displays[i] = panel.AddComponent<UI_PostMatch_Display_Arcade>();
+                manager.Displays[i] = Panel(i);
             }
             table = Add<HighScoreManager>("High Scores");
             table.gameObject.SetActive(false);
@@ -428,6 +426,29 @@ public class ArcadeTests : EngineTest
         SceneManager.LoadScene("PostMatchLobbyArcade");
         EngineHost.RunFrame();
         return manager;
+    }
+
+    /// <summary>A results panel as the scene holds it: the ten statistic texts on a scrolling page, the total, the images.</summary>
+    static UI_PostMatch_Display_Arcade Panel(int i)
+    {
+        GameObject panel = new GameObject("Panel " + i, typeof(RectTransform));
+        panel.SetActive(false);
+        UI_PostMatch_Display_Arcade d = panel.AddComponent<UI_PostMatch_Display_Arcade>();
+        d.playerNameDisplay = Add<Text>("Name", panel.transform);
+        d.m_TotalScore = Add<Text>("Total", panel.transform);
+        d.m_Content = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
+        d.m_Content.SetParent(panel.transform);
+        d.StatisticTexts = Enumerable.Range(0, 10).Select(n => Add<Text>("Stat " + n, d.m_Content)).ToList();
+        d.m_Pose = Add<Image>("Pose", panel.transform);
+        d.m_PlayerHeader = Add<Image>("Header", panel.transform);
+        d.m_PlaceBadge = Add<Image>("Place", panel.transform);
+        d.m_Currency = Add<Image>("Currency", panel.transform);
+        d.m_LivesRemainingBadge = Add<Image>("Lives", panel.transform);
+        d.imagesToColor = new Image[0];
+        Sprite[] four = Enumerable.Range(0, 4).Select(n => new Sprite { name = "sprite " + n }).ToArray();
+        d.PlayerHeaders = d.PlaceBadges = d.LivesRemainingBadges = four.ToList();
+        d.Currencies = four.Take(1).ToList();
+        return d;
     }
 
     protected static void Tap(KeyCode key, int times = 1)
@@ -594,6 +615,192 @@ public class ArcadeTests : EngineTest
         string name = table.displayText.displayElements[0].name.text;
         Assert.Contains(name, new[] { "LUV", "JOY", "AWE", "YAY", "FUN", "ILU", "WOW" });
         Assert.Equal("929", table.displayText.displayElements[0].score.text);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void AfterTheTableThePlayerPanelCountsUpTheStatsPaysSeedsAndReadiesUp()
+    {
+        BuildArcade(1, 3);
+        Object.DontDestroyOnLoad(Add<SubmitCancelSystem>("_SubmitCancel").gameObject);
+        SubmitCancelSystem.RedSubmit = new UnityEngine.Events.UnityEvent();
+        SubmitCancelSystem.RedCancel = new UnityEngine.Events.UnityEvent();
+        PersistantData.InitializeSaveData();
+        typeof(CustomizationProfileManager).GetField("profileDictionary", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .SetValue(null, new Dictionary<int, CustomizationProfile>());
+        CustomizationProfile profile = null;
+        CustomizationProfileManager.GetProfile(link.m_UserId, (id, p) => profile = p);
+        int money = profile.GetBalence();
+        // What the link's profile load (done in the lobby) sets.
+        PlayerManager.instance.PlayerSlots[0].m_ArrowHeadsPlayer.CustomizationCode = profile.GetLastSelectedLoadout();
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+
+        // The name is entered (AAA), the table stays up 4.5 s, then player 1's panel alone comes in, centred.
+        UI_PostMatch_Manager_Arcade manager = LoadPostMatch();
+        manager.disableIfPlayersAreNotReady = new GameObject("Continue");
+        EngineHost.SetKey(KeyCode.Space, true);
+        EngineHost.RunSeconds(2.1f);
+        EngineHost.SetKey(KeyCode.Space, false);
+        EngineHost.RunSeconds(4.3f);
+        UI_PostMatch_Display panel = manager.Displays[0];
+        Assert.False(panel.gameObject.activeSelf);
+        EngineHost.RunSeconds(0.2f);
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.False(manager.Displays[1].gameObject.activeSelf);
+        Assert.Equal(PlayerColour.Red, panel.m_PlayerColour);
+        Assert.Equal(Vector2.zero, panel.GetComponent<RectTransform>().anchoredPosition);
+
+        // Seeds: 929 x 0.035 = 32 go to the player's profile at once.
+        Assert.Equal(money + 32, profile.GetBalence());
+
+        // The kills count up over 0.8 s, and the total eases up to the base score.
+        EngineHost.RunSeconds(0.4f);
+        Assert.Empty(EngineHost.exceptions);
+        int kills = int.Parse(panel.StatisticTexts[0].text);
+        Assert.InRange(kills, 1, 2);
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal("3", panel.StatisticTexts[0].text);
+        Assert.Equal("929", ((UI_PostMatch_Display_Arcade)panel).m_TotalScore.text);
+
+        // Submit skips each count; the last (the seeds) readies player 1, and the continue prompt shows.
+        for (int n = 0; n < 8; n++)
+            Tap(KeyCode.Space);
+        Assert.Equal(new[] { "3", "2", "600", "0", "0", "0", "0", "29", "3", "32" }, panel.StatisticTexts.Select(t => t.text));
+        Assert.False(manager.disableIfPlayersAreNotReady.activeSelf);
+        Tap(KeyCode.Space);
+        Assert.True(PlayerManager.instance.PlayerSlots[0].m_ArrowHeadsPlayer.m_Ready);
+        EngineHost.RunFrame();
+        Assert.True(manager.disableIfPlayersAreNotReady.activeSelf);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    /// <summary>One player's column on the stats screen: its rows (type, effect), total, tickets.</summary>
+    static ArcadeModePlayerStatDisplay StatColumn(int n, Transform parent, EndOfMatchReadySystem ready)
+    {
+        GameObject column = new GameObject("Player " + n + " Stats");
+        column.transform.SetParent(parent);
+        ArcadeModePlayerStatDisplay d = column.AddComponent<ArcadeModePlayerStatDisplay>();
+        d.playerNumber = n;
+        d.readySystem = ready;
+        d.finalScoreDisplay = Add<Text>("Final Score", column.transform);
+        d.ticketDisplayText = Add<Text>("Tickets", column.transform);
+        d.ticketDisplayObject = new GameObject("Ticket Icon");
+        d.ticketDisplayObject.transform.SetParent(column.transform);
+        var rows = new[] { (StatType.BaseScore, ScoreEffect.NoEffect), (StatType.Kills, ScoreEffect.NoEffect), (StatType.AccuracyBonus, ScoreEffect.AddMultiply), (StatType.LivesRemaining, ScoreEffect.Multiplier) };
+        d.playerStatsDisplay = rows.Select(r =>
+        {
+            ScoreAttributeDisplay row = Add<ScoreAttributeDisplay>(r.Item1.ToString(), column.transform);
+            row.statType = r.Item1;
+            row.scoreEffect = r.Item2;
+            row.statTypeDisplayText = Add<Text>("Type", row.transform);
+            row.valueDisplayText = Add<Text>("Value", row.transform);
+            return row;
+        }).ToArray();
+        return d;
+    }
+
+    static void PressA(InControl.VirtualPad pad)
+    {
+        pad.SetButton(InControl.InputControlType.Action1, true);
+        EngineHost.RunFrame();
+        pad.SetButton(InControl.InputControlType.Action1, false);
+        EngineHost.RunFrames(2);
+    }
+
+    [Fact]
+    public void TheStatsScreenRevealsTheRowsCountsUpTicketsAndWaitsForReady()
+    {
+        BuildArcade(1, 3);
+        // Player 1 on pad 1, as a pad join sets its actions.
+        InControl.VirtualPad pad = InControl.VirtualPad.Attach(1);
+        link.m_PlayerActions = PlayerActions.CreateWithDefaultControllerBindings();
+        link.m_PlayerActions.Device = pad;
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+
+        ArcadeStatsScreenManager screen = null;
+        ArcadeModePlayerStatDisplay p1 = null;
+        GameObject eventSystem = null;
+        EndOfMatchReadySystem ready = null;
+        EngineHost.RegisterScene("PostMatchLobby-inDev-Arcade", () =>
+        {
+            GameObject canvas = new GameObject("Canvas - Stats");
+            canvas.SetActive(false);
+            eventSystem = new GameObject("_EventSystem");
+            ready = Add<EndOfMatchReadySystem>("Ready System", canvas.transform);
+            screen = Add<ArcadeStatsScreenManager>("Stats Screen", canvas.transform);
+            screen.waveDisplayText = Add<Text>("Wave", canvas.transform);
+            screen.playerDisplayReferences = new ArcadeStatsScreenManager.PlayerDisplayRefernces[4];
+            for (int n = 1; n <= 4; n++)
+            {
+                ArcadeModePlayerStatDisplay column = StatColumn(n, canvas.transform, ready);
+                NumberToImageDisplay[] images = new[] { "Badge", "Pose" }.Select(name =>
+                {
+                    NumberToImageDisplay image = Add<NumberToImageDisplay>(name, column.transform);
+                    image.targetUI = image.gameObject.AddComponent<Image>();
+                    image.sprites = new[] { new Sprite { name = "first" }, new Sprite { name = "second" } };
+                    return image;
+                }).ToArray();
+                screen.playerDisplayReferences[n - 1] = new ArcadeStatsScreenManager.PlayerDisplayRefernces
+                {
+                    statsDisplayObjects = new[] { column.gameObject },
+                    playerStatsManager = column,
+                    badge = images[0],
+                    pose = images[1],
+                };
+                GameObject readyText = new GameObject("P" + n + " Ready");
+                typeof(EndOfMatchReadySystem).GetField("player" + n + "ReadyText").SetValue(ready, readyText);
+                typeof(EndOfMatchReadySystem).GetField("player" + n + "OffWhenReady").SetValue(ready, new[] { column.finalScoreDisplay.gameObject });
+                if (n == 1)
+                    p1 = column;
+            }
+            ready.player1StatManager = p1;
+            canvas.SetActive(true);
+        });
+        SceneManager.LoadScene("PostMatchLobby-inDev-Arcade");
+        EngineHost.RunFrame();
+
+        // Only player 1's column shows; it ranks first, the empty seats after it; all waves were cleared.
+        Assert.True(p1.gameObject.activeSelf);
+        Assert.False(screen.playerDisplayReferences[1].playerStatsManager.gameObject.activeSelf);
+        Assert.Equal("first", screen.playerDisplayReferences[0].badge.targetUI.sprite.name);
+        Assert.Equal("second", screen.playerDisplayReferences[1].pose.targetUI.sprite.name);
+        Assert.Equal("Waves Complete!", screen.waveDisplayText.text);
+        Assert.False(eventSystem.activeSelf);
+
+        // The rows come one a second (A brings the next one at once); the total follows each.
+        ScoreAttributeDisplay[] rows = p1.playerStatsDisplay;
+        Assert.Equal(new[] { true, false, false, false }, rows.Select(r => r.gameObject.activeSelf));
+        Assert.Equal("929", rows[0].valueDisplayText.text);
+        EngineHost.RunSeconds(1f);
+        Assert.True(rows[1].gameObject.activeSelf);
+        Assert.Equal("929", p1.finalScoreDisplay.text);
+        PressA(pad);
+        Assert.True(rows[2].gameObject.activeSelf);
+        Assert.Equal("0%", rows[2].valueDisplayText.text);
+        Assert.False(rows[3].gameObject.activeSelf);
+
+        // Three lives left treble the score: the total eases toward 2787; then 2787 x 0.035 = 97 tickets
+        // are counted up over 2 s while the stats hide.
+        EngineHost.RunSeconds(1.5f);
+        Assert.Equal("3", rows[3].valueDisplayText.text);
+        Assert.InRange(int.Parse(p1.finalScoreDisplay.text), 1900, 2786);
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(p1.ticketDisplayObject.activeSelf);
+        Assert.False(p1.finalScoreDisplay.gameObject.activeSelf);
+        EngineHost.RunSeconds(1f);
+        PressA(pad);
+        Assert.False(ready.player1ReadyText.activeSelf);
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("97", p1.ticketDisplayText.text);
+        PressA(pad);
+        Assert.True(ready.player1ReadyText.activeSelf);
+        Assert.True(eventSystem.activeSelf);
         Assert.Empty(EngineHost.exceptions);
     }
 }
