@@ -151,3 +151,65 @@ public class ArcadeLobbyMenuTests : EngineTest
         Assert.Empty(EngineHost.exceptions);
     }
 }
+
+/// <summary>J27, round start on a map: the Go state shows "Go", calls it, hands the players their characters and
+/// starts the "Players" clock that the map load paused.</summary>
+public class GoStateTests : ArenaTest
+{
+    [Fact]
+    public void GoShowsThePromptConnectsThePlayersAndStartsTheClock()
+    {
+        // The commentator's line of an earlier game would still be "playing".
+        SetStatic(typeof(AudioCalloutManager), "currentCommentatorDialogue", null);
+        CanvasPreRound preRound = null;
+        PlayerInput p1 = null;
+        LoadArena(() =>
+        {
+            GameObject canvas = new GameObject("Canvas - PreRound");
+            canvas.SetActive(false);
+            preRound = canvas.AddComponent<CanvasPreRound>();
+            preRound.ready = new GameObject("Ready");
+            preRound.ready.transform.SetParent(canvas.transform);
+            preRound.go = new GameObject("Go");
+            preRound.go.transform.SetParent(canvas.transform);
+            preRound.go.SetActive(false);
+            canvas.SetActive(true);
+            p1 = Player(1, Vector3.zero);
+        });
+        ArrowHeadsPlayerLink link = PlayerManager.instance.PlayerSlots[0].m_ArrowHeadsPlayerLink;
+        link.m_PlayerActions = PlayerActions.CreateWithDefaultKeyboardBindings();
+        link.m_PlayerName = "P1";
+        // As the map load leaves it: the players' clock paused until everyone is in.
+        GlobalClock players = Timekeeper.instance.Clock("Players");
+        players.paused = true;
+
+        // The round start: "Ready" for a second, "Go" for a second, then the match.
+        RuntimeAnimatorController c = new RuntimeAnimatorController();
+        c.AddParameter("isMap", AnimatorControllerParameterType.Bool);
+        c.AddState("Ready");
+        c.AddState("Go", 1f, ScriptableObject.CreateInstance<Go>());
+        c.AddState("Arena Match");
+        c.AddTransition("Ready", "Go").hasExitTime = true;
+        c.AddTransition("Go", "Arena Match").hasExitTime = true;
+        flow.runtimeAnimatorController = c;
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(preRound.ready.activeSelf);
+        Assert.False(GameFlow.mapStarted);
+        Assert.Null(p1.actions);
+
+        EngineHost.RunSeconds(0.6f);
+        Assert.True(flow.GetCurrentAnimatorStateInfo(0).IsName("Go"));
+        Assert.True(preRound.go.activeSelf);
+        Assert.False(preRound.ready.activeSelf);
+        Assert.Contains("event:/Commentator/Ready Go/Go", FMODUnity.RuntimeManager.startedEvents);
+        Assert.Same(link.m_PlayerActions, p1.actions);
+        Assert.True(p1.canReceiveInput);
+        Assert.False(players.paused);
+        Assert.True(GameFlow.mapStarted);
+
+        EngineHost.RunSeconds(1f);
+        Assert.True(flow.GetCurrentAnimatorStateInfo(0).IsName("Arena Match"));
+        Assert.False(preRound.go.activeSelf);
+        Assert.Empty(EngineHost.exceptions);
+    }
+}
