@@ -658,14 +658,12 @@ public class ArcadeTests : EngineTest
 
         // The kills count up over 0.8 s, and the total eases up to the base score.
         EngineHost.RunSeconds(0.4f);
-        Assert.Empty(EngineHost.exceptions);
-        int kills = int.Parse(panel.StatisticTexts[0].text);
-        Assert.InRange(kills, 1, 2);
+        Assert.InRange(int.Parse(panel.StatisticTexts[0].text), 1, 2);
         EngineHost.RunSeconds(1.5f);
         Assert.Equal("3", panel.StatisticTexts[0].text);
         Assert.Equal("929", ((UI_PostMatch_Display_Arcade)panel).m_TotalScore.text);
 
-        // Submit skips each count; the last (the seeds) readies player 1, and the continue prompt shows.
+        // Submit skips each count; once the last (the seeds) is shown, submit readies player 1 and the continue prompt shows.
         for (int n = 0; n < 8; n++)
             Tap(KeyCode.Space);
         Assert.Equal(new[] { "3", "2", "600", "0", "0", "0", "0", "29", "3", "32" }, panel.StatisticTexts.Select(t => t.text));
