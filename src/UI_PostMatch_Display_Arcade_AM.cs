@@ -67,7 +67,7 @@ public class UI_PostMatch_Display_Arcade_AM : UI_PostMatch_Display_Arcade
         switch (_stat)
         {
             case Statistic.Kills:
-                r = PlayerStats.GetPlayerKills((int)(m_PlayerColour) +1);
+                r = ArcadeScoreKeeper.playerPerformanceProfiles[m_PlayerColour.GetHashCode()].Kills;
                 // The total score still comes from reading kills, and kills is now the second
                 // entry.
                 totalScore = PlayerStats.GetPlayerBaseScore((int)(m_PlayerColour) +1);

@@ -1,5 +1,5 @@
 // Stand-in for Unity's LayerMask and the project's layer names (Unity's built-in layers plus the names the game asks for,
-// which get the free slots from 8 up in the order first asked).
+// which get the free slots from 8 up in the order first asked). "Everything" and "Nothing" name masks, not layers: -1.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,6 +27,8 @@ namespace UnityEngine
 
         public static int NameToLayer(string layerName)
         {
+            if (layerName == "Everything" || layerName == "Nothing")
+                return -1;
             int i = s_Names.IndexOf(layerName);
             if (i >= 0 && layerName != "")
                 return i;
