@@ -14,7 +14,6 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         internal static bool s_QuitRequested;
-        internal static string s_LastOpenedURL;
 
         public static void Quit()
         {
@@ -24,7 +23,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            s_LastOpenedURL = url;
             Debug.Log("Application.OpenURL(" + url + ")");
         }
 

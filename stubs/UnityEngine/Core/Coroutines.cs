@@ -28,14 +28,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine co, IEnumerator routine, string methodName)
-        {
-            foreach (Coroutine c in s_Running)
-                if (c.m_Owner == owner && !c.m_Done
-                    && ((co != null && c == co) || (routine != null && c.m_Routine == routine) || (methodName != null && c.m_MethodName == methodName)))
-                    c.m_Done = true;
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_Running)
@@ -159,14 +151,6 @@ namespace UnityEngine
             foreach (Entry e in s_Entries)
                 if (ReferenceEquals(e.target, target) && (method == null || e.method == method))
                     e.cancelled = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            foreach (Entry e in s_Entries)
-                if (!e.cancelled && ReferenceEquals(e.target, target) && (method == null || e.method == method))
-                    return true;
-            return false;
         }
 
         internal static void Run()

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static void LogError(object message) { PlayerLoop.WriteLog("Error: ", message); }
         public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { PlayerLoop.ReportException(exception); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
 
-        /// <summary>Host side: a key goes down or up; the frame after, GetKeyDown/GetKeyUp see it once.</summary>
+        /// <summary>Host side: a key goes down or up; the frame after, GetKeyDown sees it once.</summary>
         internal static void SetKey(KeyCode key, bool down)
         {
             if (down && !s_Pressed.Contains(key))
@@ -52,19 +52,13 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
-        public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
 
         // Unity's default input settings for the axes and buttons the code names.
-        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
-
-        public static float GetAxisRaw(string axisName)
+        public static float GetAxis(string axisName)
         {
             switch (axisName)
             {
@@ -98,7 +92,5 @@ namespace UnityEngine
         }
 
         public static bool GetButton(string buttonName) { return Array.Exists(ButtonKeys(buttonName), GetKey); }
-        public static bool GetButtonDown(string buttonName) { return Array.Exists(ButtonKeys(buttonName), GetKeyDown); }
-        public static bool GetButtonUp(string buttonName) { return Array.Exists(ButtonKeys(buttonName), GetKeyUp); }
     }
 }

@@ -35,27 +35,19 @@ namespace UnityEngine
                 if (n == (value == null ? 0 : 1) || n == 1)
                 {
                     IEnumerator routine = m.Invoke(this, n == 1 ? new object[] { value } : new object[0]) as IEnumerator;
-                    Coroutine c = StartCoroutine(routine);
-                    if (c != null)
-                        c.m_MethodName = methodName;
-                    return c;
+                    return StartCoroutine(routine);
                 }
             }
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
             return null;
         }
 
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, routine, null, null); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, null, routine, null); }
-        public void StopCoroutine(string methodName) { Coroutines.Stop(this, null, null, methodName); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
         public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Invokes.Cancel(this, null); }
         public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-        public bool IsInvoking() { return Invokes.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -107,11 +107,6 @@ namespace UnityEngine
                 Coroutines.Start(mb, routine);
         }
 
-        internal static bool HasMessage(Object target, string message)
-        {
-            return Messages.Find(target.GetType(), message).Any(x => x.GetParameters().Length == 0);
-        }
-
         // ---- activation ----
 
         static void Awaken(MonoBehaviour b)

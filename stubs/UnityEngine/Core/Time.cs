@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
         public static float unscaledTime { get { return s_UnscaledTime; } }
         public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float fixedTime { get { return s_FixedTime; } }
         public static float realtimeSinceStartup { get { return s_Realtime; } }
         public static int frameCount { get; internal set; }
 

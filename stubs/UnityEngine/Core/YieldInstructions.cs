@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine yield instructions: YieldInstruction, CustomYieldInstruction, WaitForSeconds,
-// WaitForSecondsRealtime, WaitUntil, WaitWhile, WaitForEndOfFrame, WaitForFixedUpdate, Coroutine, AsyncOperation.
+// WaitUntil, WaitWhile, WaitForEndOfFrame, WaitForFixedUpdate, Coroutine, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,13 +20,6 @@ namespace UnityEngine
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_Until;
-        public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
@@ -52,7 +45,6 @@ namespace UnityEngine
         internal MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal object m_Waiting;
         internal float m_WaitUntil;
         internal int m_YieldFrame;

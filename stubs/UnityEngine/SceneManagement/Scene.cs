@@ -1,6 +1,4 @@
 // Stand-in for Unity's Scene (UnityEngine.SceneManagement): a handle to a loaded scene.
-using System.Collections.Generic;
-
 namespace UnityEngine.SceneManagement
 {
     public struct Scene
@@ -18,15 +16,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded { get { return SceneManager.IsLoaded(m_Handle); } }
 
         public bool IsValid() { return m_Handle != 0; }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> roots = new List<GameObject>();
-            foreach (GameObject go in PlayerLoop.LiveGameObjects())
-                if (go.transform.parent == null && go.m_SceneHandle == m_Handle)
-                    roots.Add(go);
-            return roots.ToArray();
-        }
 
         public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }

@@ -34,7 +34,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
-        public static event UnityAction<Scene> sceneUnloaded;
 
         public static int sceneCount { get { return s_Loaded.Count; } }
 
@@ -42,7 +41,6 @@ namespace UnityEngine.SceneManagement
         {
             sceneLoaded = null;
             activeSceneChanged = null;
-            sceneUnloaded = null;
             s_Loaded.Clear();
             s_Pending.Clear();
             s_BuildScenes.Clear();
@@ -171,12 +169,7 @@ namespace UnityEngine.SceneManagement
                 foreach (GameObject go in PlayerLoop.LiveGameObjects())
                     if (go.transform.parent == null && go.m_SceneHandle != dontDestroyOnLoadHandle)
                         PlayerLoop.DestroyNow(go);
-                foreach (int handle in new List<int>(s_Loaded.Keys))
-                {
-                    s_Loaded.Remove(handle);
-                    if (sceneUnloaded != null)
-                        sceneUnloaded(new Scene(handle));
-                }
+                s_Loaded.Clear();
             }
             int created = NewScene(name);
             Scene scene = new Scene(created);
