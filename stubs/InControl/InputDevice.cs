@@ -40,9 +40,6 @@ namespace InControl
 		internal ulong LastInputTick { get; private set; }
 
 		public InputControl Action1 { get { return GetControl(InputControlType.Action1); } }
-		public InputControl Action2 { get { return GetControl(InputControlType.Action2); } }
-		public InputControl Action3 { get { return GetControl(InputControlType.Action3); } }
-		public InputControl Action4 { get { return GetControl(InputControlType.Action4); } }
 		public InputControl Command { get { return GetControl(InputControlType.Command); } }
 
 		public TwoAxisInputControl LeftStick { get; private set; }

@@ -3,7 +3,6 @@
 // and then of the player action sets, run before the scripts' Update.
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 
 namespace InControl
 {
@@ -20,11 +19,6 @@ namespace InControl
 
 		/// <summary>When false, devices and actions are not updated.</summary>
 		public static bool Enabled = true;
-
-		public static ReadOnlyCollection<InputDevice> Devices
-		{
-			get { return s_Devices.AsReadOnly(); }
-		}
 
 		public static InputDevice ActiveDevice
 		{

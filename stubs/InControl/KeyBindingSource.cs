@@ -23,9 +23,6 @@ namespace InControl
 			m_Keys = distinct.ToArray();
 		}
 
-		/// <summary>The keys, in the order given.</summary>
-		public Key[] Keys { get { return (Key[])m_Keys.Clone(); } }
-
 		public override string Name
 		{
 			get

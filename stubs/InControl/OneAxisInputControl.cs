@@ -7,13 +7,10 @@ namespace InControl
 	public class OneAxisInputControl
 	{
 		float m_Value;
-		float m_LastValue;
 		bool m_State;
 		bool m_LastState;
 
 		public float Value { get { return m_Value; } }
-
-		public float LastValue { get { return m_LastValue; } }
 
 		public bool IsPressed { get { return m_State; } }
 
@@ -21,12 +18,8 @@ namespace InControl
 
 		public bool WasReleased { get { return !m_State && m_LastState; } }
 
-		/// <summary>True on a frame whose update changed the value.</summary>
-		public bool HasChanged { get { return m_Value != m_LastValue; } }
-
 		internal void Commit(float value)
 		{
-			m_LastValue = m_Value;
 			m_LastState = m_State;
 			m_Value = value;
 			m_State = Mathf.Abs(value) > 0f;
@@ -35,18 +28,13 @@ namespace InControl
 		/// <summary>Back to 0 with no press or release pending.</summary>
 		internal void ClearState()
 		{
-			m_Value = m_LastValue = 0f;
+			m_Value = 0f;
 			m_State = m_LastState = false;
 		}
 
 		public static implicit operator bool(OneAxisInputControl control)
 		{
 			return control != null && control.IsPressed;
-		}
-
-		public static implicit operator float(OneAxisInputControl control)
-		{
-			return control == null ? 0f : control.Value;
 		}
 	}
 }

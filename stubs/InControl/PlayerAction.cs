@@ -87,12 +87,6 @@ namespace InControl
 
 		public bool IsListeningForBinding { get { return Owner.ListeningAction == this; } }
 
-		/// <summary>Listens for a new binding to add (only one action of a set listens at a time).</summary>
-		public void ListenForBinding()
-		{
-			ListenForBindingReplacing(null);
-		}
-
 		/// <summary>Listens for a new binding to put in the place of this one.</summary>
 		public void ListenForBindingReplacing(BindingSource binding)
 		{

@@ -44,8 +44,6 @@ namespace InControl
 		/// <summary>The kind of binding that last gave one of the actions a value.</summary>
 		public BindingSourceType LastInputType { get; private set; }
 
-		public bool IsListeningForBinding { get { return ListeningAction != null; } }
-
 		internal PlayerAction ListeningAction { get; private set; }
 
 		public PlayerAction CreatePlayerAction(string name)

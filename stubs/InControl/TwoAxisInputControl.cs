@@ -19,8 +19,6 @@ namespace InControl
 
 		public bool IsPressed { get { return m_Value != Vector2.zero; } }
 
-		public bool WasPressed { get { return m_Value != Vector2.zero && m_LastValue == Vector2.zero; } }
-
 		public bool WasReleased { get { return m_Value == Vector2.zero && m_LastValue != Vector2.zero; } }
 
 		public bool HasChanged { get { return m_Value != m_LastValue; } }
@@ -34,16 +32,6 @@ namespace InControl
 		internal void ClearState()
 		{
 			m_Value = m_LastValue = Vector2.zero;
-		}
-
-		public static implicit operator bool(TwoAxisInputControl control)
-		{
-			return control != null && control.IsPressed;
-		}
-
-		public static implicit operator Vector2(TwoAxisInputControl control)
-		{
-			return control == null ? Vector2.zero : control.Value;
 		}
 
 		public static implicit operator Vector3(TwoAxisInputControl control)
