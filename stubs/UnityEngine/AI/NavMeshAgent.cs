@@ -19,12 +19,6 @@ namespace UnityEngine.AI
         [NonSerialized] Vector3 m_Destination;
         [NonSerialized] Vector3 m_Velocity;
 
-        public float speed
-        {
-            get { return m_Speed; }
-            set { m_Speed = value; }
-        }
-
         public float radius
         {
             get { return m_Radius; }
@@ -122,10 +116,10 @@ namespace UnityEngine.AI
         }
 
         /// <summary>Traces the straight path to the target over the mesh. The open plane has no edge to stop
-        /// it, so it never hits: hit.position is the target and the answer is false.</summary>
+        /// it, so it never hits: the answer is false.</summary>
         public bool Raycast(Vector3 targetPosition, out NavMeshHit hit)
         {
-            hit = new NavMeshHit(false, targetPosition, Flat(targetPosition - SimPosition).magnitude);
+            hit = new NavMeshHit(false);
             return false;
         }
 
