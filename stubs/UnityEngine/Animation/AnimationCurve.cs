@@ -23,8 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return m_Keys.Length; } }
-
         public float Evaluate(float time)
         {
             Keyframe[] k = m_Keys ?? new Keyframe[0];

@@ -53,7 +53,6 @@ namespace UnityEngine
 
         public bool GetBool(string name) { Parameter p = Param(name, false); return p != null && p.value != 0f; }
         public void SetBool(string name, bool value) { Parameter p = Param(name, false); if (p != null) p.value = value ? 1f : 0f; }
-        public float GetFloat(string name) { Parameter p = Param(name, true); return p == null ? 0f : p.value; }
         public void SetFloat(string name, float value) { Parameter p = Param(name, true); if (p != null) p.value = p.type == AnimatorControllerParameterType.Int ? (float)(int)value : value; }
         public int GetInteger(string name) { Parameter p = Param(name, true); return p == null ? 0 : (int)p.value; }
         public void SetInteger(string name, int value) { Parameter p = Param(name, true); if (p != null) p.value = value; }
@@ -116,7 +115,7 @@ namespace UnityEngine
 
         AnimatorStateInfo Info(State s)
         {
-            return new AnimatorStateInfo(s.desc.name, s.desc.tag, Length(s), m_NormalizedTime);
+            return new AnimatorStateInfo(s.desc.name);
         }
 
         static float Length(State s)
