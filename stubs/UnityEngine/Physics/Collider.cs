@@ -53,7 +53,7 @@ namespace UnityEngine
             Vector3 normal;
             if (!Physics.RayBox(bounds, ray.origin, ray.direction, maxDistance, 0f, out distance, out normal))
                 return false;
-            hitInfo = new RaycastHit(this, ray.origin + ray.direction.normalized * distance, normal, distance);
+            hitInfo = new RaycastHit(this, ray.origin + ray.direction.normalized * distance, normal);
             return true;
         }
 

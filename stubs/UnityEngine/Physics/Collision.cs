@@ -10,8 +10,6 @@ namespace UnityEngine
             m_Collider = other;
         }
 
-        public Collider collider { get { return m_Collider; } }
         public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
     }
 }

@@ -57,8 +57,8 @@ namespace UnityEngine
             return Cast(origin, direction, radius, maxDistance, layerMask, out hitInfo);
         }
 
-        /// <summary>Every collider the swept sphere touches. One it overlaps at the start has distance 0,
-        /// point zero and the normal opposite to the sweep.</summary>
+        /// <summary>Every collider the swept sphere touches. One it overlaps at the start has point zero
+        /// and the normal opposite to the sweep.</summary>
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
@@ -72,13 +72,13 @@ namespace UnityEngine
                 Bounds b = c.bounds;
                 if (b.SqrDistance(origin) <= radius * radius)
                 {
-                    hits.Add(new RaycastHit(c, Vector3.zero, -dir, 0f));
+                    hits.Add(new RaycastHit(c, Vector3.zero, -dir));
                     continue;
                 }
                 float distance;
                 Vector3 normal;
                 if (RayBox(b, origin, dir, maxDistance, radius, out distance, out normal))
-                    hits.Add(new RaycastHit(c, origin + dir * distance - normal * radius, normal, distance));
+                    hits.Add(new RaycastHit(c, origin + dir * distance - normal * radius, normal));
             }
             return hits.ToArray();
         }
@@ -140,7 +140,7 @@ namespace UnityEngine
                 if (RayBox(b, origin, dir, maxDistance, radius, out distance, out normal) && distance < best)
                 {
                     best = distance;
-                    hitInfo = new RaycastHit(c, origin + dir * distance - normal * radius, normal, distance);
+                    hitInfo = new RaycastHit(c, origin + dir * distance - normal * radius, normal);
                     found = true;
                 }
             }
