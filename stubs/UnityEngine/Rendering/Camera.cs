@@ -1,5 +1,5 @@
 // Stand-in for Unity's Camera (UnityEngine): draws nothing, but projects between world and screen with a
-// perspective (fieldOfView) or orthographic (orthographicSize) view over the whole Screen.
+// perspective (field of view) or orthographic (orthographicSize) view over the whole Screen.
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -21,8 +21,6 @@ namespace UnityEngine
             }
         }
 
-        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
         static int pixelWidth { get { return Screen.width; } }

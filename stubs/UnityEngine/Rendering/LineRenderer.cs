@@ -29,8 +29,6 @@ namespace UnityEngine
             m_Positions[index] = position;
         }
 
-        public Vector3 GetPosition(int index) { return m_Positions[index]; }
-
         public float startWidth { get { return m_StartWidth; } set { m_StartWidth = value; } }
         public float endWidth { get { return m_EndWidth; } set { m_EndWidth = value; } }
 

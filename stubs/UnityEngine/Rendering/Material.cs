@@ -1,5 +1,5 @@
-// Stand-in for Unity's Material (UnityEngine): a shader and named colour, float and texture properties
-// (main colour "_Color", main texture "_MainTex" with its scale), vectors; draws nothing.
+// Stand-in for Unity's Material (UnityEngine): a shader and named colour, float, vector and texture
+// properties (main texture "_MainTex" with its scale); draws nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,9 +33,6 @@ namespace UnityEngine
             m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
         }
 
-        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
         public Vector2 mainTextureScale
@@ -47,9 +44,7 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { m_Colors[name] = value; }
         public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : new Color(0f, 0f, 0f, 0f); }
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
         public void SetVector(string name, Vector4 value) { m_Vectors[name] = value; }
-        public Vector4 GetVector(string name) { Vector4 v; return m_Vectors.TryGetValue(name, out v) ? v : Vector4.zero; }
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
     }
