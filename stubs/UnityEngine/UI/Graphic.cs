@@ -28,9 +28,6 @@ namespace UnityEngine.UI
         /// <summary>The nearest Canvas at or above this object.</summary>
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
-        /// <summary>The alpha the element is drawn with, as faded by CrossFadeAlpha.</summary>
-        internal float renderedAlpha { get { return m_RenderedAlpha; } }
-
         /// <summary>Fades the rendered alpha to alpha over duration seconds; the first step is taken at once.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
