@@ -71,14 +71,6 @@ int UnityUSB_SetPanelByte(int index, int value)
     return 0;
 }
 
-/* Host side: reply byte index (1..13) as set, or -1 for another index. */
-int UnityUSB_GetPanelByte(int index)
-{
-    if (index < 1 || index > 13)
-        return -1;
-    return panel[index];
-}
-
 /* Host side: copies the last well-formed request the board took (16 bytes, zeros before the first). */
 void UnityUSB_GetLastRequest(unsigned char *frame)
 {

@@ -7,7 +7,6 @@ namespace UnityUSB
     public static class UnityUSBPanel
     {
         [DllImport("UnityUSB")] private static extern int UnityUSB_SetPanelByte(int index, int value);
-        [DllImport("UnityUSB")] private static extern int UnityUSB_GetPanelByte(int index);
         [DllImport("UnityUSB")] private static extern void UnityUSB_GetLastRequest(byte[] frame);
         [DllImport("UnityUSB")] private static extern void UnityUSB_Reset();
 
@@ -22,16 +21,6 @@ namespace UnityUSB
             {
                 throw new System.ArgumentOutOfRangeException("index", index, "panel bytes are 1..13");
             }
-        }
-
-        public static byte Get(int index)
-        {
-            int value = UnityUSB_GetPanelByte(index);
-            if (value < 0)
-            {
-                throw new System.ArgumentOutOfRangeException("index", index, "panel bytes are 1..13");
-            }
-            return (byte)value;
         }
 
         /// <summary>The last well-formed 16-byte request the board took (all zero before the first).</summary>
