@@ -1,16 +1,21 @@
 // Stand-in for FMOD Studio's FMOD.Studio.EventInstance (the class-based 1.x API): one playing of an event.
-// There is no sound: the instance keeps its playback state (PLAYING from start() until stop(); there are no
-// event lengths, so it does not end by itself) and its parameters. After release() it becomes invalid once
-// stopped, and its calls answer ERR_INVALID_HANDLE.
+// There is no sound: the instance keeps its playback state and its parameters. With no sound banks to give
+// event lengths, a started instance plays for one placeholder length (PlaceholderLength, 2 s of the engine's
+// unscaled game time) and then reads STOPPED, unless stop() comes first. After release() it becomes invalid
+// once stopped, and its calls answer ERR_INVALID_HANDLE.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace FMOD.Studio
 {
     public class EventInstance
     {
+        const float PlaceholderLength = 2f;
+
         readonly string m_Path;
         readonly Dictionary<string, ParameterInstance> m_Parameters = new Dictionary<string, ParameterInstance>();
         bool m_Playing;
+        float m_EndTime;
         bool m_Released;
 
         internal EventInstance(string path)
@@ -20,11 +25,16 @@ namespace FMOD.Studio
 
         internal string path { get { return m_Path; } }
 
-        internal bool playing { get { return m_Playing && IsValid(); } }
+        internal bool playing { get { return Playing() && IsValid(); } }
+
+        bool Playing()
+        {
+            return m_Playing && Time.unscaledTime < m_EndTime;
+        }
 
         bool IsValid()
         {
-            return !(m_Released && !m_Playing);
+            return !(m_Released && !Playing());
         }
 
         public RESULT start()
@@ -32,6 +42,7 @@ namespace FMOD.Studio
             if (!IsValid())
                 return RESULT.ERR_INVALID_HANDLE;
             m_Playing = true;
+            m_EndTime = Time.unscaledTime + PlaceholderLength;
             FMODUnity.RuntimeManager.RecordStart(m_Path);
             return RESULT.OK;
         }
@@ -55,7 +66,7 @@ namespace FMOD.Studio
 
         public RESULT getPlaybackState(out PLAYBACK_STATE state)
         {
-            state = m_Playing ? PLAYBACK_STATE.PLAYING : PLAYBACK_STATE.STOPPED;
+            state = Playing() ? PLAYBACK_STATE.PLAYING : PLAYBACK_STATE.STOPPED;
             return IsValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
 

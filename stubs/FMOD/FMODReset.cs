@@ -1,4 +1,4 @@
-// Part of the FMOD stand-in (no FMOD counterpart): clears RuntimeManager's statics when the engine resets.
+// Part of the FMOD stand-in (no FMOD counterpart): clears RuntimeManager's statics and stops its instances when the engine resets.
 namespace UnityEngine
 {
     internal static partial class PlayerLoop

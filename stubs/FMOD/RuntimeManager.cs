@@ -83,6 +83,8 @@ namespace FMODUnity
 
         internal static void Reset()
         {
+            foreach (EventInstance instance in s_Instances)
+                instance.stop(STOP_MODE.IMMEDIATE);
             s_Instances.Clear();
             s_Buses.Clear();
             s_VCAs.Clear();

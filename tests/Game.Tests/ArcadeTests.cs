@@ -43,8 +43,6 @@ public class ArcadeTests : EngineTest
         PlayerManager.numberOfPlayersPlaying = 0;
         ArcadeScoreKeeper.playerPerformanceProfiles = null;
         ArcadeScoreKeeper.ticketConversionRate = 0.035f;
-        // The commentator's line of an earlier game would still be "playing".
-        typeof(AudioCalloutManager).GetField("currentCommentatorDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         StatsManager.p1Deaths = StatsManager.p1ArrowsFired = StatsManager.p1ArrowsHit = StatsManager.p1Kills = 0;
     }
 

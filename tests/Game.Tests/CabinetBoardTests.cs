@@ -14,8 +14,6 @@ public class CabinetBoardTests : EngineTest
     {
         UnityUSBPanel.Reset();
         ArcadeMachineCommunication.instance = null;
-        // The commentator line still "playing" from an earlier test would hold back the coin callout.
-        typeof(AudioCalloutManager).GetField("currentCommentatorDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         PersistantData.InitializeSaveData();
 
         RuntimeAnimatorController c = new RuntimeAnimatorController();

@@ -14,10 +14,9 @@ public class CalloutAudioTests : EngineTest
         type.GetField(field, Statics).SetValue(null, value);
     }
 
-    /// <summary>The commentator's shared line, the callout registry and the achievement sets outlive a test.</summary>
+    /// <summary>The callout registry and the achievement sets outlive a test.</summary>
     static void ResetGameStatics()
     {
-        SetStatic(typeof(AudioCalloutManager), "currentCommentatorDialogue", null);
         SetStatic(typeof(CalloutManager), "calloutDictionary", null);
         SetStatic(typeof(AchievementDataTracker), "achievementSets", null);
         StatsManager.p1DeathmatchScore = StatsManager.p2DeathmatchScore = StatsManager.p3DeathmatchScore = StatsManager.p4DeathmatchScore = 0;
@@ -139,6 +138,18 @@ public class CalloutAudioTests : EngineTest
         RuntimeManager.GetBus("bus:/Commentator").stopAllEvents(FMOD.Studio.STOP_MODE.IMMEDIATE);
         audio.PlayArenaPowerUpSound(PowerUpType.Armor, 2);
         Assert.True(RuntimeManager.IsPlaying("event:/Commentator/Arena Power Ups/Armour/2"));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void NextCommentatorLinePlaysOnceTheLastHasEnded()
+    {
+        AudioCalloutManager audio = new GameObject("Audio").AddComponent<AudioCalloutManager>();
+        EngineHost.RunFrame();
+        audio.PlayArenaPowerUpSound(PowerUpType.Scatter, 1);
+        EngineHost.RunSeconds(3f);
+        audio.PlayArenaPowerUpSound(PowerUpType.Armor, 1);
+        Assert.True(RuntimeManager.IsPlaying("event:/Commentator/Arena Power Ups/Armour/1"));
         Assert.Empty(EngineHost.exceptions);
     }
 

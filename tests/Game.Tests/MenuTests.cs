@@ -159,8 +159,6 @@ public class GoStateTests : ArenaTest
     [Fact]
     public void GoShowsThePromptConnectsThePlayersAndStartsTheClock()
     {
-        // The commentator's line of an earlier game would still be "playing".
-        SetStatic(typeof(AudioCalloutManager), "currentCommentatorDialogue", null);
         CanvasPreRound preRound = null;
         PlayerInput p1 = null;
         LoadArena(() =>
