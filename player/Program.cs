@@ -14,6 +14,7 @@ public static class Program
     public static int Main(string[] args)
     {
         bool arcadeMachine = false;
+        string language = "english";
         string dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-data");
         for (int i = 0; i < args.Length; i++)
         {
@@ -21,17 +22,20 @@ public static class Program
                 arcadeMachine = true;
             else if (args[i] == "--data" && i + 1 < args.Length)
                 dataDir = args[++i];
+            else if (args[i] == "--language" && i + 1 < args.Length)
+                language = args[++i];
             else if (args[i] == "+connect_lobby" && i + 1 < args.Length)
                 i++; // Steam's invite launch: the game's CommandLineChecker reads it from the command line
             else
             {
-                Console.Error.WriteLine("usage: player [--arcade-machine] [--data DIR] [+connect_lobby LOBBY_ID]");
+                Console.Error.WriteLine("usage: player [--arcade-machine] [--data DIR] [--language NAME] [+connect_lobby LOBBY_ID]");
                 return 2;
             }
         }
 
         EngineHost.Reset();
         EngineHost.SetPaths(Path.Combine(RepoRoot(), "Assets", "StreamingAssets"), dataDir);
+        Steamworks.SteamApps.SetLanguage(language);
         EngineHost.echo = Console.Out;
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("[scene] " + scene.name);
         FirstScene.Build(arcadeMachine);

@@ -8,6 +8,7 @@ namespace UnityEngine
             Steamworks.SteamAPI.Reset();
             Steamworks.SteamUserStats.Reset();
             SteamManager.ResetInstance();
+            Steamworks.SteamApps.s_Language = "english";
         }
     }
 }

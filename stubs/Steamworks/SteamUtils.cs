@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET's SteamUtils: the Steam client's UI language.
+// Stand-in for Steamworks.NET's SteamUtils: the Steam client's UI language, the one the host set (SteamApps.SetLanguage).
 namespace Steamworks
 {
     public static class SteamUtils
@@ -6,7 +6,7 @@ namespace Steamworks
         public static string GetSteamUILanguage()
         {
             SteamAPI.TestIfAvailable();
-            return "english";
+            return SteamApps.s_Language;
         }
     }
 }

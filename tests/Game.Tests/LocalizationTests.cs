@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Compression;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -36,6 +37,33 @@ public class LocalizationTests : EngineTest
         Assert.Contains(EngineHost.log, l => l.Contains("KEY NOT FOUND: noSuchKey"));
         Assert.Equal("Keep these changes?", LocalizationDictionary.GetTextFromKey("keepChanges"));
         Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void TextsComeFromTheColumnOfTheSteamClientsLanguage()
+    {
+        // The sheet's language columns all hold the English text: a copy gives German one text of its own.
+        string assets = Path.Combine(dataDir, "StreamingAssets");
+        string sheet = Path.Combine(assets, "Localization", "LocalizationDefinition.xlsx");
+        Directory.CreateDirectory(Path.GetDirectoryName(sheet));
+        File.Copy(Path.Combine(RepoRoot, "Assets", "StreamingAssets", "Localization", "LocalizationDefinition.xlsx"), sheet);
+        using (ZipArchive zip = ZipFile.Open(sheet, ZipArchiveMode.Update))
+        {
+            ZipArchiveEntry entry = zip.GetEntry("xl/worksheets/sheet1.xml");
+            string xml;
+            using (StreamReader reader = new StreamReader(entry.Open()))
+                xml = reader.ReadToEnd();
+            entry.Delete();
+            using (StreamWriter writer = new StreamWriter(zip.CreateEntry("xl/worksheets/sheet1.xml").Open()))
+                writer.Write(xml.Replace("r=\"E5\" t=\"inlineStr\"><is><t xml:space=\"preserve\">Keep these changes?", "r=\"E5\" t=\"inlineStr\"><is><t xml:space=\"preserve\">Änderungen behalten?"));
+        }
+        EngineHost.SetPaths(assets, dataDir);
+        ForgetLoadedDictionary();
+        Steamworks.SteamApps.SetLanguage("german");
+        new GameObject("SteamManager").AddComponent<SteamManager>();
+
+        Assert.Equal("Änderungen behalten?", LocalizationDictionary.GetTextFromKey("keepChanges"));
+        ForgetLoadedDictionary();
     }
 
     [Fact]
