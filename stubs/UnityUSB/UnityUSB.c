@@ -4,7 +4,8 @@
  * the host's send and receive frame counters in bytes 13 and 14, and in byte 15 the checksum
  * ~(sum of bytes 0..14) & 0xFF. The board answers each well-formed request once: byte 0 is 0xAA,
  * bytes 1..13 are the panel's state (buttons, sticks, coin and bill, ticket signals) as the host set
- * them, all 0 (released) until then, byte 14 is the board's own frame counter (1..250, then 1 again)
+ * them, until then as at power-on: all 0 (released) but bytes 12 and 13, 0x22 (each ticket dispenser
+ * idle: its "complete" bit set), byte 14 is the board's own frame counter (1..250, then 1 again)
  * and byte 15 the checksum, by the same rule. A reply is read by the call after the one that sent its
  * request, so a host that polls once per frame gets one reply per frame; a call that finds no reply
  * waiting sends the frame in its write buffer and returns 0. The board's USB ids are 0483:5750. */
@@ -13,8 +14,9 @@
 #define FRAME_LEN 16
 #define BOARD_VID 0x0483
 #define BOARD_PID 0x5750
+#define DISPENSERS_IDLE 0x22
 
-static unsigned char panel[FRAME_LEN];        /* bytes 1..13 are used */
+static unsigned char panel[FRAME_LEN] = { [12] = DISPENSERS_IDLE, [13] = DISPENSERS_IDLE }; /* bytes 1..13 are used */
 static unsigned char last_request[FRAME_LEN]; /* the last well-formed request taken */
 static int request_waiting;                   /* a request was taken and its reply not yet read */
 static int board_frames;                      /* counter of the last reply sent, 0 before the first */
@@ -77,10 +79,11 @@ void UnityUSB_GetLastRequest(unsigned char *frame)
     memcpy(frame, last_request, FRAME_LEN);
 }
 
-/* Host side: the board as at power-on: panel released, no request, counters back to the start. */
+/* Host side: the board as at power-on: panel released, dispensers idle, no request, counters back to the start. */
 void UnityUSB_Reset(void)
 {
     memset(panel, 0, sizeof panel);
+    panel[12] = panel[13] = DISPENSERS_IDLE;
     memset(last_request, 0, sizeof last_request);
     request_waiting = 0;
     board_frames = 0;

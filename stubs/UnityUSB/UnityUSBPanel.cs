@@ -31,7 +31,7 @@ namespace UnityUSB
             return frame;
         }
 
-        /// <summary>The board as at power-on: every signal released, no request waiting, counters restarted.</summary>
+        /// <summary>The board as at power-on: every signal released but each ticket dispenser idle, no request waiting, counters restarted.</summary>
         public static void Reset()
         {
             UnityUSB_Reset();

@@ -159,6 +159,17 @@ public class CabinetBoardTests : EngineTest
         Assert.Empty(EngineHost.exceptions);
     }
 
+    [Fact]
+    public void FreshBoardIsHandedTheOwedTicketsAsABatch()
+    {
+        BuildCabinet();
+        EngineHost.RunSeconds(1.5f);
+        ArcadeMachineCommunication.instance.GivePlayerTickets(4, 5);
+        EngineHost.RunFrame();
+        Assert.Equal(0x05, UnityUSBPanel.LastRequest()[6]);   // P4's nibble of the P3/P4 ticket byte
+        Assert.Empty(EngineHost.exceptions);
+    }
+
     internal static string StateName(Animator a)
     {
         foreach (string s in new[] { "AM Boot", "AM Attract", "AM Play", "AM Game Over", "AM Backend Interface" })
