@@ -14,8 +14,6 @@ public class CabinetBoardTests : EngineTest
     {
         UnityUSBPanel.Reset();
         ArcadeMachineCommunication.instance = null;
-        // The commentator line still "playing" from an earlier test would hold back the coin callout.
-        typeof(AudioCalloutManager).GetField("currentCommentatorDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         PersistantData.InitializeSaveData();
 
         RuntimeAnimatorController c = new RuntimeAnimatorController();
@@ -158,6 +156,17 @@ public class CabinetBoardTests : EngineTest
         EngineHost.RunSeconds(1f);
         Assert.Equal(19, ArcadeMachineCommunication.instance.ticketsToBePayedOut[0]);
         Assert.Equal(new[] { 0, 0, 0, 0 }, ArcadeBackendSettings.GetTicketsToBeGivenOut());
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void FreshBoardIsHandedTheOwedTicketsAsABatch()
+    {
+        BuildCabinet();
+        EngineHost.RunSeconds(1.5f);
+        ArcadeMachineCommunication.instance.GivePlayerTickets(4, 5);
+        EngineHost.RunFrame();
+        Assert.Equal(0x05, UnityUSBPanel.LastRequest()[6]);   // P4's nibble of the P3/P4 ticket byte
         Assert.Empty(EngineHost.exceptions);
     }
 
