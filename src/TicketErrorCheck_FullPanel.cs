@@ -21,7 +21,11 @@ public class TicketErrorCheck_FullPanel : MonoBehaviour
 	
 	void Update () 
 	{
-
+		if (PlayerErrored ()) {
+			DisplayErrorPanel ();
+		} else {
+			errorPanel.SetActive (false);
+		}
 	}
 
 	/// <summary>

@@ -161,6 +161,23 @@ public class CabinetBoardTests : EngineTest
         Assert.Empty(EngineHost.exceptions);
     }
 
+    [Fact]
+    public void FullPanelShowsWhileADispenserIsInError()
+    {
+        BuildCabinet();
+        TicketErrorCheck_FullPanel full = new GameObject("Ticket Error Full").AddComponent<TicketErrorCheck_FullPanel>();
+        full.errorPanel = new GameObject("Error Panel");
+        full.displayText = full.errorPanel.AddComponent<Text>();
+        EngineHost.RunSeconds(1.5f);
+        UnityUSBPanel.Set(13, 0x10);                 // P3 dispenser error
+        EngineHost.RunFrames(3);
+        Assert.True(full.errorPanel.activeSelf);
+        Assert.Contains("Player3", full.displayText.text);
+        UnityUSBPanel.Set(13, 0);
+        EngineHost.RunFrames(3);
+        Assert.False(full.errorPanel.activeSelf);
+    }
+
     internal static string StateName(Animator a)
     {
         foreach (string s in new[] { "AM Boot", "AM Attract", "AM Play", "AM Game Over", "AM Backend Interface" })
