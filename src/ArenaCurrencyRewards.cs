@@ -83,5 +83,11 @@ public class ArenaCurrencyRewards : MonoBehaviour
 
     public static void SetArcadeMachineBackendSettings()
     {
+        if (GameFlow.animator.GetBool("isArcadeMachine"))
+        {
+            rewardPool_2player = ArcadeBackendSettings.payoutSettings.jackpot2p;
+            rewardPool_3player = ArcadeBackendSettings.payoutSettings.jackpot3p;
+            rewardPool_4player = ArcadeBackendSettings.payoutSettings.jackpot4p;
+        }
     }
 }

@@ -140,4 +140,20 @@ public class ArcadeBackendTests : EngineTest
         Assert.True(byType.targetDisplayObjects[1].activeSelf);
         Assert.Contains("NEW PLAYER\nScore: 531\nTickets: 26", arcade.text);
     }
+
+    [Fact]
+    public void ArenaPayoutTakesTheOperatorsJackpots()
+    {
+        CabinetBoardTests.BuildCabinet();
+        Text arena = new GameObject("Arena").AddComponent<Text>();
+        arena.gameObject.AddComponent<AM_ArenaDisplayAverageTicketsAndScore>().displayText = arena;
+        EngineHost.RunSeconds(1.2f);
+        Object.FindObjectOfType<ArcadeBackendSettings>().ToggleSetting("Jackpot 4 Player");   // 150 -> 200
+        EngineHost.RunFrame();
+        Assert.Contains("4 Players Playing:\n1st: 150 Tickets", arena.text);
+        Assert.Contains("2 Players Playing:\n1st: 45 Tickets", arena.text);
+        ArenaCurrencyRewards.rewardPool_2player = 60f;
+        ArenaCurrencyRewards.rewardPool_3player = 80f;
+        ArenaCurrencyRewards.rewardPool_4player = 100f;
+    }
 }
