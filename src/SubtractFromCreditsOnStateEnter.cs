@@ -9,6 +9,6 @@ public class SubtractFromCreditsOnStateEnter : StateMachineBehaviour {
 
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-
+        ArcadeMachineCommunication.instance.SubtractFromAllPlayerPayements(valueToSubtract);
     }
 }

@@ -178,6 +178,21 @@ public class CabinetBoardTests : EngineTest
         Assert.False(full.errorPanel.activeSelf);
     }
 
+    [Fact]
+    public void EnteringTheStateSubtractsFromEveryPlayersCredits()
+    {
+        BuildCabinet();
+        RuntimeAnimatorController c = new RuntimeAnimatorController();
+        c.AddState("Game Start", 1f, ScriptableObject.CreateInstance<SubtractFromCreditsOnStateEnter>());
+        EngineHost.RunSeconds(1.5f);
+        ArcadeMachineCommunication amc = ArcadeMachineCommunication.instance;
+        amc.AddToAllPlayerPayments(2);
+        new GameObject("Game Start").AddComponent<Animator>().runtimeAnimatorController = c;
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, amc.GetPlayerCredits(1));
+        Assert.Equal(1, amc.GetPlayerCredits(4));
+    }
+
     internal static string StateName(Animator a)
     {
         foreach (string s in new[] { "AM Boot", "AM Attract", "AM Play", "AM Game Over", "AM Backend Interface" })
