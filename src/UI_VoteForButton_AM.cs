@@ -44,6 +44,7 @@ public class UI_VoteForButton_AM : MonoBehaviour
         // out of range.
         playerVoted = new bool[4];
         selectedButtonIndex = new int[4];
+        playerYInput = new float[4];
         playersPaid = new bool[4];
 
         votesForButtons = new int[ButtonOptions.Length];
@@ -52,6 +53,11 @@ public class UI_VoteForButton_AM : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
+        for (int i = 0; i < ButtonOptions.Length; i++)
+        {
+            ButtonOptions[i].CheckDisabled();
+        }
+        UpdateSelectedButton();
     }
 
     /// <summary>

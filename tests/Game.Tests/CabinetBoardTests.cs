@@ -193,6 +193,29 @@ public class CabinetBoardTests : EngineTest
         Assert.Equal(1, amc.GetPlayerCredits(4));
     }
 
+    [Fact]
+    public void VoteScreenSelectionFollowsAPaidPlayersStick()
+    {
+        BuildCabinet();
+        UI_VoteForButton_AM vote = new GameObject("Vote").AddComponent<UI_VoteForButton_AM>();
+        vote.ButtonOptions = new UI_VoteForButtonOption_AM[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject go = new GameObject("Option " + i);
+            go.AddComponent<Image>();
+            vote.ButtonOptions[i] = go.AddComponent<UI_VoteForButtonOption_AM>();
+            vote.ButtonOptions[i].targetButton = go.AddComponent<Button>();
+            vote.ButtonOptions[i].playerVoteIndicators = new GameObject[0];
+            vote.ButtonOptions[i].playerSelectionIndicators = new[] { new GameObject("P1 on " + i) };
+        }
+        EngineHost.RunSeconds(1.5f);
+        ArcadeMachineCommunication.instance.AddToPlayerPayment(1, 1);
+        UnityUSBPanel.Set(3, 0x04);                  // P1 stick down
+        EngineHost.RunFrames(3);
+        Assert.True(vote.ButtonOptions[1].playerSelectionIndicators[0].activeSelf);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
     internal static string StateName(Animator a)
     {
         foreach (string s in new[] { "AM Boot", "AM Attract", "AM Play", "AM Game Over", "AM Backend Interface" })
