@@ -197,7 +197,15 @@ public class ArcadeInputTest : MonoBehaviour
     }
     void CommunicationUpdate()
     {
-
+        UART_Write_buf[0] = 0x55;
+        UART_Write_buf[13] = (byte)miPCsendFrames;
+        UART_Write_buf[14] = (byte)miPCReceiveFrames;
+        int iSum = 0;
+        for (int i = 0; i < iWriteLen - 1; i++)
+        {
+            iSum += UART_Write_buf[i];
+        }
+        UART_Write_buf[iWriteLen - 1] = (byte)(~iSum & 0xff);
     }
     #endregion
 

@@ -216,6 +216,18 @@ public class CabinetBoardTests : EngineTest
         Assert.Empty(EngineHost.exceptions);
     }
 
+    [Fact]
+    public void InputTestScreenShowsTheBoardsReply()
+    {
+        UnityUSBPanel.Reset();
+        ArcadeInputTest test = new GameObject("Input Test").AddComponent<ArcadeInputTest>();
+        test.displayText = test.gameObject.AddComponent<Text>();
+        UnityUSBPanel.Set(3, 0x05);
+        EngineHost.RunFrames(3);
+        Assert.Contains("FrameData 0: 10101010 ", test.displayText.text);
+        Assert.Contains("FrameData 3: 00000101 ", test.displayText.text);
+    }
+
     internal static string StateName(Animator a)
     {
         foreach (string s in new[] { "AM Boot", "AM Attract", "AM Play", "AM Game Over", "AM Backend Interface" })
