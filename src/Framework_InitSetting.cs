@@ -16,6 +16,12 @@ public class Framework_InitSetting : MonoBehaviour
 
         // Settings are read before loading scene 1, which depends on them.
         GlobalSetting.GetLanguage();
+        GlobalSetting.DRAVALIX_htGameSetting = new Hashtable();
+        foreach (string key in new string[] { "Free Play", "Tickets Out", "AttractMode", "Save Coins", "Volume", "Coins Per Game" })
+        {
+            GlobalSetting.DRAVALIX_htGameSetting["Root.GameMode." + key] = IniConfig.ReadString("MenuSetting", "Root.GameMode." + key,
+                string.Empty, GlobalSetting.GetSettingPath() + "DRAVALIX_htGameSetting.ini");
+        }
 
         Application.LoadLevel(1);
 

@@ -143,4 +143,16 @@ public class DravalixFrameworkTests : EngineTest
         Assert.True(loaded.IsEqual(GlobalSetting.DRAVALIX_Coins));
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void MenuSettingsComeFromTheSettingsFile()
+    {
+        BootFramework(() => { });
+        string ini = Path.Combine(settingDir, "DRAVALIX_htGameSetting.ini");
+        File.WriteAllText(ini, File.ReadAllText(ini).Replace("Free Play = 0", "Free Play = 1").Replace("Volume = 10", "Volume = 7"));
+        new GameObject("InitSetting").AddComponent<Framework_InitSetting>();   // the cabinet restarts
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, GlobalSetting.IsFreePlay());
+        Assert.Equal(7, GlobalSetting.GetSysVolume());
+    }
 }
