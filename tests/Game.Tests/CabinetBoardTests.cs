@@ -170,6 +170,73 @@ public class CabinetBoardTests : EngineTest
         Assert.Empty(EngineHost.exceptions);
     }
 
+    [Fact]
+    public void FullPanelShowsWhileADispenserIsInError()
+    {
+        BuildCabinet();
+        TicketErrorCheck_FullPanel full = new GameObject("Ticket Error Full").AddComponent<TicketErrorCheck_FullPanel>();
+        full.errorPanel = new GameObject("Error Panel");
+        full.displayText = full.errorPanel.AddComponent<Text>();
+        EngineHost.RunSeconds(1.5f);
+        UnityUSBPanel.Set(13, 0x10);                 // P3 dispenser error
+        EngineHost.RunFrames(3);
+        Assert.True(full.errorPanel.activeSelf);
+        Assert.Contains("Player3", full.displayText.text);
+        UnityUSBPanel.Set(13, 0);
+        EngineHost.RunFrames(3);
+        Assert.False(full.errorPanel.activeSelf);
+    }
+
+    [Fact]
+    public void EnteringTheStateSubtractsFromEveryPlayersCredits()
+    {
+        BuildCabinet();
+        RuntimeAnimatorController c = new RuntimeAnimatorController();
+        c.AddState("Game Start", 1f, ScriptableObject.CreateInstance<SubtractFromCreditsOnStateEnter>());
+        EngineHost.RunSeconds(1.5f);
+        ArcadeMachineCommunication amc = ArcadeMachineCommunication.instance;
+        amc.AddToAllPlayerPayments(2);
+        new GameObject("Game Start").AddComponent<Animator>().runtimeAnimatorController = c;
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, amc.GetPlayerCredits(1));
+        Assert.Equal(1, amc.GetPlayerCredits(4));
+    }
+
+    [Fact]
+    public void VoteScreenSelectionFollowsAPaidPlayersStick()
+    {
+        BuildCabinet();
+        UI_VoteForButton_AM vote = new GameObject("Vote").AddComponent<UI_VoteForButton_AM>();
+        vote.ButtonOptions = new UI_VoteForButtonOption_AM[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject go = new GameObject("Option " + i);
+            go.AddComponent<Image>();
+            vote.ButtonOptions[i] = go.AddComponent<UI_VoteForButtonOption_AM>();
+            vote.ButtonOptions[i].targetButton = go.AddComponent<Button>();
+            vote.ButtonOptions[i].playerVoteIndicators = new GameObject[0];
+            vote.ButtonOptions[i].playerSelectionIndicators = new[] { new GameObject("P1 on " + i) };
+        }
+        EngineHost.RunSeconds(1.5f);
+        ArcadeMachineCommunication.instance.AddToPlayerPayment(1, 1);
+        UnityUSBPanel.Set(3, 0x04);                  // P1 stick down
+        EngineHost.RunFrames(3);
+        Assert.True(vote.ButtonOptions[1].playerSelectionIndicators[0].activeSelf);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void InputTestScreenShowsTheBoardsReply()
+    {
+        UnityUSBPanel.Reset();
+        ArcadeInputTest test = new GameObject("Input Test").AddComponent<ArcadeInputTest>();
+        test.displayText = test.gameObject.AddComponent<Text>();
+        UnityUSBPanel.Set(3, 0x05);
+        EngineHost.RunFrames(3);
+        Assert.Contains("FrameData 0: 10101010 ", test.displayText.text);
+        Assert.Contains("FrameData 3: 00000101 ", test.displayText.text);
+    }
+
     internal static string StateName(Animator a)
     {
         foreach (string s in new[] { "AM Boot", "AM Attract", "AM Play", "AM Game Over", "AM Backend Interface" })
