@@ -50,6 +50,7 @@ public class EnemyDifficultyManager : ChronosEffectedBehaviour {
         }
         float amount = baseKillIncrease * newToAdd;
         currentEnemyDifficulty = Mathf.Clamp01(currentEnemyDifficulty + amount);
+        timeLastEnemyKilled = timeline.time;
         UpdateEnemyDifficulty();
     }
 
@@ -60,6 +61,7 @@ public class EnemyDifficultyManager : ChronosEffectedBehaviour {
         float newToRemove = 1f + (1f - (maxTimeBetweenDeathsToMakeChange / timeBetweenDeaths));
         float amount = baseDeathDecrease * newToRemove;
         currentEnemyDifficulty = Mathf.Clamp01(currentEnemyDifficulty - amount);
+        timeLastPlayerDied = timeline.time;
         UpdateEnemyDifficulty();
     }
 

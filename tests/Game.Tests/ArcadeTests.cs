@@ -236,8 +236,13 @@ public class ArcadeTests : EngineTest
         EngineHost.RunSeconds(2.5f);
         Assert.False(GameFlow.animator.GetBool("WaveCleared"));
         Assert.Equal("Wave 2 / 2", waveText.text);
+        // Wave 1's kills in one frame took the difficulty to 0: two grunts at a time, the third
+        // comes with the first kill.
+        Assert.Equal(2, EnemyManager.instance.enemies.Count);
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        EngineHost.RunFrame();
         enemies = EnemyManager.instance.enemies.ToList();
-        Assert.Equal(3, enemies.Count);
+        Assert.Equal(2, enemies.Count);
         foreach (BaseEnemy e in enemies)
             KillEnemy(e, 1);
         EngineHost.RunFrame();
@@ -300,6 +305,20 @@ public class ArcadeTests : EngineTest
         Assert.True(GameFlow.animator.GetBool("PlayersDead"));
         Assert.Equal(0, ArcadeScoreKeeper.playerPerformanceProfiles[0].livesRemaining);
         Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void TheTimeBetweenKillsIsCountedFromTheLastKill()
+    {
+        // Kills 2.5 s apart add nothing (factor 0 with max 5); counted from the map's start, the
+        // second kill would add the full base.
+        BuildArcade(1, 3);
+        EngineHost.RunSeconds(2.5f);
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        float afterFirst = EnemyDifficultyManager.instance.currentEnemyDifficulty;
+        EngineHost.RunSeconds(2.5f);
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        Assert.Equal(afterFirst, EnemyDifficultyManager.instance.currentEnemyDifficulty, 3);
     }
 
     /// <summary>The map's power pebble gauge and wheel; the wheel's one option is `result`.</summary>
