@@ -67,7 +67,7 @@ public class PlayerRespawner : ChronosEffectedBehaviour
             // treats these slots as fallen.
             currentLife[i] = maxNumberOfLives + 1;
         }
-        for(int i = 0; i < StatsManager.instance.players.Count; i++)
+        for(int i = StatsManager.instance.players.Count - 1; i >= 0; i--)
         {
             StatsManager.instance.players[i].Die();
         }

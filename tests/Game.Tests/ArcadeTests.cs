@@ -321,6 +321,18 @@ public class ArcadeTests : EngineTest
         Assert.Equal(afterFirst, EnemyDifficultyManager.instance.currentEnemyDifficulty, 3);
     }
 
+    [Fact]
+    public void WhenTheWaveTimerRunsOutEveryPlayingPlayerDies()
+    {
+        // Player 2 plays too; each Die() takes its player out of StatsManager.players.
+        BuildArcade(1, 3, 10);
+        GameObject second = PlayerManager.GetPlayerByNumber(2);
+        second.SetActive(true);
+        EngineHost.RunSeconds(12f);
+        Assert.Null(PlayerManager.player1.GetComponent<DeathManager>());
+        Assert.Null(second.GetComponent<DeathManager>());
+    }
+
     /// <summary>The map's power pebble gauge and wheel; the wheel's one option is `result`.</summary>
     protected PowerPebbleManager BuildPebbleGauge(PowerPebblePowerUp result)
     {
