@@ -167,9 +167,9 @@ public class ArrowHeadsPlayerLink : Photon.PunBehaviour
     bool NotMyTurn()
     {
         bool result = false;
-        for (int i = 0; i < PlayerManager.instance.LocalPlayers.Count; ++i)
+        for (int i = 0; i < PlayerManager.instance.LocalPlayers.Count && PlayerManager.instance.LocalPlayers[i] != this; ++i)
         {
-            if (PlayerManager.instance.LocalPlayers[i] != this && PlayerManager.instance.LocalPlayers[i].m_PlayerSlot != null)
+            if (PlayerManager.instance.LocalPlayers[i].m_PlayerSlot == null)
             {
                 return true;
             }

@@ -175,6 +175,19 @@ public class PlayerJoinTests : LobbyTest
     }
 
     [Fact]
+    public void AfterTheRoomIsRejoinedEveryLocalPlayerGetsItsSlotBack()
+    {
+        Tap(KeyCode.Space);
+        PressPad(1);
+        List<ArrowHeadsPlayerLink> links = PlayerManager.instance.LocalPlayers;
+        NetworkingConnector.instance.StartCoroutine(NetworkingConnector.instance.PlayOffline());
+        EngineHost.RunSeconds(0.5f);
+        Assert.Same(links[0], Slot(0).m_ArrowHeadsPlayerLink);
+        Assert.Same(links[1], Slot(1).m_ArrowHeadsPlayerLink);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
     public void JoinNeedsAnOpenLobbyOneKeyboardAndAFreeSlot()
     {
         Assert.True(UIScreen.Click("Ready Button"));
