@@ -91,7 +91,8 @@ public class ShootArrow : MonoBehaviour, IShootable
    }
 
    /// <summary>
-   /// Before the pools exist, this only swaps the prefab; afterwards it rebuilds pool 0 in place.
+   /// Before the pools exist, this only swaps the prefab; afterwards pool 0 becomes the new
+   /// prefab's pool and the old one is destroyed unless it is that same pool.
    /// </summary>
    public void OverrideStandardArrow (CharacterArrow arrowPrefab)
    {
@@ -101,11 +102,12 @@ public class ShootArrow : MonoBehaviour, IShootable
       }
       else
       {
-         if (arrowPools[0] != null)
+         ObjectPool newPool = ObjectPool.GetObjectPool(arrowPrefab.GetPrefab(playerNumber), maximumAmountOfArrowsInScene);
+         if (arrowPools[0] != null && arrowPools[0] != newPool)
          {
             Destroy(arrowPools[0].gameObject);
          }
-         arrowPools[0] = ObjectPool.GetObjectPool(arrowPrefab.GetPrefab(playerNumber), maximumAmountOfArrowsInScene);
+         arrowPools[0] = newPool;
       }
    }
 

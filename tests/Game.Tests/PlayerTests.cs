@@ -193,6 +193,21 @@ public class PlayerTests : EngineTest
     }
 
     [Fact]
+    public void AnArrowOverriddenAgainStillComesFromThePool()
+    {
+        BuildMap(false);
+        ShootArrow shoot = BuildCharacter(1, Vector3.zero).GetComponent<ShootArrow>();
+        Join(1, Pad(1));
+        VirtualPad pad = VirtualPad.Attach(1);
+        EngineHost.RunFrames(3);
+        // Customization applied once more with the same arrow.
+        shoot.OverrideStandardArrow(shoot.arrowTypePrefabs[0]);
+        EngineHost.RunFrame();
+        Shoot(pad, 0, 1, 0.3f);
+        Assert.Contains(ArrowTracker.GetArrow(0).gameObject, shoot.arrowPools[0].objectArray);
+    }
+
+    [Fact]
     public void DashStunsTheOtherPlayerAndADeflectSendsTheArrowBackToItsShooter()
     {
         BuildMap(false);
