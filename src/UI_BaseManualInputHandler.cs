@@ -45,8 +45,21 @@ public class UI_BaseManualInputHandler : MonoBehaviour {
 			for (int i = 0; i < PlayerManager.instance.PlayerSlots.Length; i++) {
 				if (PlayerManager.instance.PlayerSlots [i].m_ArrowHeadsPlayerLink) {
 					if (PlayerManager.instance.PlayerSlots [i].m_ArrowHeadsPlayerLink.m_PlayerActions != null) {
+						// each slot is read on its own, then combined: any player's buttons, a non-zero stick
+						Vector2 move = Vector2.zero, aim = Vector2.zero;
+						bool submit = false, cancel = false, submitReleased = false, cancelReleased = false;
 						UpdateInputFromActions (PlayerManager.instance.PlayerSlots [i].m_ArrowHeadsPlayerLink.m_PlayerActions,
-							ref _moveInput, ref _aimInput, ref _submit, ref _cancel, ref _submitReleased, ref _cancelReleased);
+							ref move, ref aim, ref submit, ref cancel, ref submitReleased, ref cancelReleased);
+						if (move != Vector2.zero) {
+							_moveInput = move;
+						}
+						if (aim != Vector2.zero) {
+							_aimInput = aim;
+						}
+						_submit |= submit;
+						_cancel |= cancel;
+						_submitReleased |= submitReleased;
+						_cancelReleased |= cancelReleased;
 					}
 				}
 			}

@@ -650,6 +650,26 @@ public class ArcadeTests : EngineTest
     }
 
     [Fact]
+    public void TheNameEntryTakesPlayer1sKeysWhilePlayer2HasAPad()
+    {
+        BuildArcade(1, 3);
+        PersistantData.InitializeSaveData();
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        LoadPostMatch();
+        GameObject padPlayer = new GameObject("P2");
+        padPlayer.SetActive(false);
+        ArrowHeadsPlayerLink second = padPlayer.AddComponent<ArrowHeadsPlayerLink>();
+        second.m_PlayerActions = PlayerActions.CreateWithDefaultControllerBindings();
+        second.m_PlayerActions.Device = InControl.VirtualPad.Attach(1);
+        PlayerManager.instance.PlayerSlots[1].SetArrowHeadsPlayerLink(second);
+        Tap(KeyCode.S);
+        Assert.Equal("BAA", nameEntry.GetWord());
+    }
+
+    [Fact]
     public void AWeaponFromTheWheelPunchesItsNotificationImage()
     {
         BuildArcade(1, 3);
