@@ -116,10 +116,10 @@ public class Framework_Menu_YesNo : MonoBehaviour
         }
 
         //文字颜色
-        string str = Menu_entYesNoValue.GetComponent<TextMesh>().text;
+        string str = mStrYesNoTitle[GlobalSetting.iLanguage] + "\n" + mStrYesNo[GlobalSetting.iLanguage];
         string[] strArray = str.Split("\n"[0]);
-        // The text is title line then row lines, so row r is at index r + 1. The check stops the
-        // colour tag being wrapped again on every frame.
+        // The text is title line then row lines, so row r is at index r + 1. It is rebuilt from the
+        // ini rows each frame, so only the current row carries the colour tag.
         if (!strArray[iYesiCurrentRow + 1].Contains("[FF9933]"))
         {
             strArray[iYesiCurrentRow + 1] = "[FF9933]" + strArray[iYesiCurrentRow + 1] + "[-]";
@@ -131,6 +131,7 @@ public class Framework_Menu_YesNo : MonoBehaviour
             strResult += strArray[i];
             strResult += "\n";
         }
+        Menu_entYesNoValue.GetComponent<TextMesh>().text = strResult;
 
         //热区
         Menu_entYesNoHotBox.transform.localPosition = v3HotBoxPos[iYesiCurrentRow];

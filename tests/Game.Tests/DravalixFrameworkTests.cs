@@ -69,7 +69,7 @@ public class DravalixFrameworkTests : EngineTest
             root.SetActive(true);
         });
         EngineHost.RunFrames(3);
-        Assert.Equal("Are you sure?\nNo\nYes", menu.Menu_entYesNoValue.GetComponent<TextMesh>().text);
+        Assert.Equal("Are you sure?\n[FF9933]No[-]\nYes\n", menu.Menu_entYesNoValue.GetComponent<TextMesh>().text);
         Vector3 noRow = hotBox.transform.localPosition;
 
         UnityUSBPanel.Set(2, 0x80);                  // the panel's M key, held: one message on the press
@@ -80,6 +80,7 @@ public class DravalixFrameworkTests : EngineTest
         UnityUSBPanel.Set(2, 0);
         Assert.Equal("0", Framework_UART_Manager.UART_StrError.Substring(0, 1));
         Assert.NotEqual(noRow, hotBox.transform.localPosition);   // the Yes row is selected
+        Assert.Equal("Are you sure?\nNo\n[FF9933]Yes[-]\n", menu.Menu_entYesNoValue.GetComponent<TextMesh>().text);
 
         bool yes = false, no = false;
         EngineHost.SetKey(KeyCode.RightArrow, true);
