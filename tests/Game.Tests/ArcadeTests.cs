@@ -234,8 +234,13 @@ public class ArcadeTests : EngineTest
         EngineHost.RunSeconds(2.5f);
         Assert.False(GameFlow.animator.GetBool("WaveCleared"));
         Assert.Equal("Wave 2 / 2", waveText.text);
+        // Wave 1's kills in one frame took the difficulty to 0: two grunts at a time, the third
+        // comes with the first kill.
+        Assert.Equal(2, EnemyManager.instance.enemies.Count);
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        EngineHost.RunFrame();
         enemies = EnemyManager.instance.enemies.ToList();
-        Assert.Equal(3, enemies.Count);
+        Assert.Equal(2, enemies.Count);
         foreach (BaseEnemy e in enemies)
             KillEnemy(e, 1);
         EngineHost.RunFrame();
@@ -298,6 +303,32 @@ public class ArcadeTests : EngineTest
         Assert.True(GameFlow.animator.GetBool("PlayersDead"));
         Assert.Equal(0, ArcadeScoreKeeper.playerPerformanceProfiles[0].livesRemaining);
         Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void TheTimeBetweenKillsIsCountedFromTheLastKill()
+    {
+        // Kills 2.5 s apart add nothing (factor 0 with max 5); counted from the map's start, the
+        // second kill would add the full base.
+        BuildArcade(1, 3);
+        EngineHost.RunSeconds(2.5f);
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        float afterFirst = EnemyDifficultyManager.instance.currentEnemyDifficulty;
+        EngineHost.RunSeconds(2.5f);
+        KillEnemy(EnemyManager.instance.enemies[0], 1);
+        Assert.Equal(afterFirst, EnemyDifficultyManager.instance.currentEnemyDifficulty, 3);
+    }
+
+    [Fact]
+    public void WhenTheWaveTimerRunsOutEveryPlayingPlayerDies()
+    {
+        // Player 2 plays too; each Die() takes its player out of StatsManager.players.
+        BuildArcade(1, 3, 10);
+        GameObject second = PlayerManager.GetPlayerByNumber(2);
+        second.SetActive(true);
+        EngineHost.RunSeconds(12f);
+        Assert.Null(PlayerManager.player1.GetComponent<DeathManager>());
+        Assert.Null(second.GetComponent<DeathManager>());
     }
 
     /// <summary>The map's power pebble gauge and wheel; the wheel's one option is `result`.</summary>
@@ -614,6 +645,26 @@ public class ArcadeTests : EngineTest
         Assert.Contains(name, new[] { "LUV", "JOY", "AWE", "YAY", "FUN", "ILU", "WOW" });
         Assert.Equal("929", table.displayText.displayElements[0].score.text);
         Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void TheNameEntryTakesPlayer1sKeysWhilePlayer2HasAPad()
+    {
+        BuildArcade(1, 3);
+        PersistantData.InitializeSaveData();
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+        LoadPostMatch();
+        GameObject padPlayer = new GameObject("P2");
+        padPlayer.SetActive(false);
+        ArrowHeadsPlayerLink second = padPlayer.AddComponent<ArrowHeadsPlayerLink>();
+        second.m_PlayerActions = PlayerActions.CreateWithDefaultControllerBindings();
+        second.m_PlayerActions.Device = InControl.VirtualPad.Attach(1);
+        PlayerManager.instance.PlayerSlots[1].SetArrowHeadsPlayerLink(second);
+        Tap(KeyCode.S);
+        Assert.Equal("BAA", nameEntry.GetWord());
     }
 
     [Fact]
