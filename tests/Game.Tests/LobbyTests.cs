@@ -47,15 +47,7 @@ public abstract class LobbyTest : EngineTest
 
         EngineHost.RegisterScene("Player Lobby", () =>
         {
-            for (int n = 1; n <= 4; n++)
-            {
-                GameObject c = new GameObject("Player " + n);
-                c.AddComponent<PhotonView>();
-                c.AddComponent<Chronos.Timeline>();
-                c.AddComponent<PlayerInput>().playerNumber = n;
-                c.AddComponent<DeathManager>().playerNumber = n;
-                c.AddComponent<Character>();
-            }
+            Characters();
             ui = new GameObject("Canvas");
             ui.AddComponent<Canvas>();
             for (int n = 0; n < 4; n++)
@@ -84,6 +76,20 @@ public abstract class LobbyTest : EngineTest
     }
 
     protected virtual void BuildLobby() { }
+
+    /// <summary>The four characters that a lobby or map scene holds.</summary>
+    protected static void Characters()
+    {
+        for (int n = 1; n <= 4; n++)
+        {
+            GameObject c = new GameObject("Player " + n);
+            c.AddComponent<PhotonView>();
+            c.AddComponent<Chronos.Timeline>();
+            c.AddComponent<PlayerInput>().playerNumber = n;
+            c.AddComponent<DeathManager>().playerNumber = n;
+            c.AddComponent<Character>();
+        }
+    }
 
     protected virtual void AddFlowStates(RuntimeAnimatorController flow) { }
 
@@ -171,6 +177,26 @@ public class PlayerJoinTests : LobbyTest
         Assert.Empty(PlayerInputManager.playerControls);
         Assert.Equal(0, PlayerInputManager.GetKeyboardPlayer());
         Assert.Equal(LocalizationDictionary.GetTextFromKey("blue"), ui.transform.Find("Board 2/Name").GetComponent<Text>().text);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void JoinedPlayersKeepTheirSlotsThroughAMapLoad()
+    {
+        Tap(KeyCode.Space);
+        PressPad(1);
+        ArrowHeadsPlayerLink keyboard = Slot(0).m_ArrowHeadsPlayerLink, pad = Slot(1).m_ArrowHeadsPlayerLink;
+        GameFlow.animator.SetBool("isPlayerLobby", false);
+        GameFlow.animator.SetBool("isMap", true);
+        EngineHost.RegisterScene("BearHouse", Characters);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("BearHouse");
+        EngineHost.RunFrames(3);
+
+        Assert.Same(keyboard, Slot(0).m_ArrowHeadsPlayerLink);
+        Assert.Same(pad, Slot(1).m_ArrowHeadsPlayerLink);
+        Assert.True(Slot(0).m_ArrowHeadsPlayer != null && Slot(1).m_ArrowHeadsPlayer != null && Slot(2).m_Open);
+        Assert.True(Slot(0).m_Character.gameObject.activeSelf && Slot(1).m_Character.gameObject.activeSelf);
+        Assert.Equal(2, PlayerManager.instance.LocalPlayers.Count);
         Assert.Empty(EngineHost.exceptions);
     }
 
