@@ -49,7 +49,7 @@ public class PlayerTests : EngineTest
     }
 
     /// <summary>The character prefab of player n (as the map holds it, inactive until its player joins),
-    /// with a ragdoll whose hip carries the flop ghost.</summary>
+    /// with the skins' ragdoll prefab, whose Rig carries the flop ghost.</summary>
     protected static PlayerInput BuildCharacter(int n, Vector3 at)
     {
         GameObject arrow = EngineHost.CreatePrefab("Arrow " + n);
@@ -85,30 +85,12 @@ public class PlayerTests : EngineTest
 
         GameObject model = new GameObject("Model");
         model.transform.SetParent(p.transform, false);
-        GameObject bone = new GameObject("Hips") { tag = "Rig" };
-        bone.transform.SetParent(model.transform, false);
-        new GameObject("Foot").transform.SetParent(bone.transform, false);
-        GameObject ragdoll = new GameObject("Ragdoll");
-        ragdoll.transform.SetParent(p.transform, false);
-        GameObject hips = new GameObject("Hips") { tag = "Rig", layer = LayerMask.NameToLayer("Rig") };
-        hips.transform.SetParent(ragdoll.transform, false);
-        hips.AddComponent<Chronos.Timeline>().globalClockKey = "Players";
-        hips.AddComponent<Rigidbody>().drag = 10;
-        hips.AddComponent<BoxCollider>();
-        GameObject foot = new GameObject("Foot");
-        foot.transform.SetParent(hips.transform, false);
-        PlayerFlopController flop = hips.AddComponent<PlayerFlopController>();
-        flop.groundCheckPoints = new[] { foot.transform };
-        flop.minJumpHeight = 1; flop.maxJumpHeight = 3; flop.minJumpTime = flop.maxJumpTime = 0.6f;
-        flop.minMovementSpeed = flop.maxMovementSpeed = 2; flop.chargeTime = 0.5f;
-        flop.jumpCurve = new AnimationCurve(new Keyframe(0, 0, 4, 4), new Keyframe(0.5f, 1), new Keyframe(1, 0, -4, -4));
-        flop.movementSpeedCurve = Line();
-        RagdollManager rm = p.AddComponent<RagdollManager>();
-        rm.self = model;
-        rm.ragdoll = ragdoll;
+        new GameObject("Hips") { tag = "Rig" }.transform.SetParent(model.transform, false);
+        p.AddComponent<RagdollManager>().self = model;
 
         GameObject placed = Object.Instantiate(p, at, Quaternion.identity);
         placed.name = "Player " + n;
+        placed.GetComponent<RagdollManager>().ragdoll = Object.Instantiate(Resources.Load<GameObject>("Customization/Blank Ragdoll"), placed.transform);
         return placed.GetComponent<PlayerInput>();
     }
 
