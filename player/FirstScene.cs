@@ -50,8 +50,7 @@ public static class FirstScene
         networkingCheck.networkingManagerPrefab = networkingManager;
         networkingCheck.gameObject.SetActive(true);
 
-        if (!arcadeMachine)
-            Manager<PlatformManager>(managers, "PlatformManager").gameObject.SetActive(true);
+        Manager<PlatformManager>(managers, "PlatformManager").gameObject.SetActive(true);
         Manager<ArrowHeadsSceneManager>(managers, "ArrowHeadsSceneManager").gameObject.SetActive(true);
         PlayerManager playerManager = Manager<PlayerManager>(managers, "PlayerManager");
         playerManager.gameObject.AddComponent<PhotonView>();
