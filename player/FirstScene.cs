@@ -59,11 +59,12 @@ public static class FirstScene
         StatsManager stats = Manager<StatsManager>(managers, "StatsManager");
         stats.gameObject.AddComponent<PhotonView>();
         stats.gameObject.SetActive(true);
-        Manager<MusicManager>(managers, "MusicManager").gameObject.SetActive(true);
+        Manager<AudioConsoleMusic>(managers, "AudioConsoleMusic").gameObject.SetActive(true);
         Manager<AudioCalloutManager>(managers, "AudioCalloutManager").gameObject.SetActive(true);
         Manager<AudioMasterVolumeControl>(managers, "AudioMasterVolumeControl").gameObject.SetActive(true);
         JuiceEffects juice = Manager<JuiceEffects>(managers, "JuiceEffects");
         juice.sceneCamera = camera;
+        juice.gameObject.AddComponent<Timeline>().globalClockKey = "Root";   // not "Players", which its slow-motion slows
         juice.gameObject.SetActive(true);
 
         InputControllersCheck inputCheck = Manager<InputControllersCheck>(managers, "InputControllersCheck");

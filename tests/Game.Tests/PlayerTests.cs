@@ -389,6 +389,50 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.exceptions);
     }
 
+    /// <summary>On the start's first scene three pads join, the map's characters take them, an arrow kill
+    /// shakes the camera and a second death ends the round.</summary>
+    [Fact]
+    public void OnTheStartsManagersAnArrowKillShakesTheCameraAndTheLastOneStandingEndsTheArenaRound()
+    {
+        GameFlow.isMap = GameFlow.isPlayerLobby = false;   // the game's statics as at boot, not as earlier tests left them
+        StatsManager.deathMatchScoreLimit = 10;
+        FirstScene.Build(false);
+        StatsManager.instance.ResetPlayerScores();
+        EngineHost.RunFrame();
+        for (int n = 1; n <= 3; n++)
+        {
+            VirtualPad.Attach(n).SetButton(InputControlType.Action1, true);
+            EngineHost.RunFrame();
+            VirtualPad.Attach(n).SetButton(InputControlType.Action1, false);
+            EngineHost.RunFrames(2);
+        }
+        PlayerInput[] p = new PlayerInput[3];
+        EngineHost.RegisterScene("PirateShip", () =>
+        {
+            GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+            cam.AddComponent<Camera>();
+            for (int n = 0; n < 3; n++)
+                p[n] = BuildCharacter(n + 1, new Vector3(4 * n, 0, 0));
+        });
+        GameFlow.animator.SetBool("isMap", true);
+        GameFlow.animator.SetBool("isArenaMode", true);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("PirateShip");
+        EngineHost.RunFrames(2);
+
+        GameObject arrow = new GameObject("Arrow", typeof(Chronos.Timeline));
+        ArrowMovement hit = arrow.AddComponent<ArrowMovement>();
+        hit.playerThatShotArrow = 1;
+        p[1].GetComponent<DeathManager>().ArrowHit(hit, Vector3.right, 1);
+        bool shook = false;
+        for (int i = 0; i < 5; i++, EngineHost.RunFrame())
+            shook |= Camera.main.transform.position != Vector3.zero;
+        p[2].GetComponent<DeathManager>().Die(Vector3.up, 1);
+        EngineHost.RunFrames(2);
+        Assert.True(shook);
+        Assert.True(GameFlow.animator.GetBool("PlayersDead"));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
     [Fact]
     public void InArcadeAPlayerKilledByAHazardRespawnsWhereItDiedWhileLivesRemain()
     {
