@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Chronos;
 using InControl;
 using UnityEngine;
@@ -92,6 +93,8 @@ public static class FirstScene
         canvas.AddComponent<Canvas>();
         MessageDisplayFor(canvas, "Message Top", Message.Location.Top);
         MessageDisplayFor(canvas, "Message Middle", Message.Location.Middle);
+        MessageDisplayFor(canvas, "Message Middle Dismiss", Message.Location.Middle, "Dismiss");
+        MessageDisplayFor(canvas, "Message Middle Choice", Message.Location.Middle, "Cancel", "Submit");
 
         GameObject loading = new GameObject("Canvas_LoadingScreen", typeof(RectTransform));
         loading.AddComponent<DontDestroyThisGameObjectOnLoad>();
@@ -120,16 +123,29 @@ public static class FirstScene
         return controller;
     }
 
-    static void MessageDisplayFor(GameObject canvas, string name, Message.Location location)
+    /// <summary>A message display: Texts[0] the message, then a label and a button prompt per button
+    /// (Texts[1] dismiss/cancel, Texts[2] submit); MessageDisplayer picks it by location and prompt count.</summary>
+    static void MessageDisplayFor(GameObject canvas, string name, Message.Location location, params string[] buttons)
     {
         GameObject go = new GameObject(name, typeof(RectTransform));
         go.SetActive(false);
         go.transform.SetParent(canvas.transform, false);
         GameObject text = new GameObject("Text", typeof(RectTransform));
         text.transform.SetParent(go.transform, false);
+        List<Text> texts = new List<Text> { text.AddComponent<Text>() };
+        foreach (string button in buttons)
+        {
+            GameObject label = new GameObject(button, typeof(RectTransform));
+            label.transform.SetParent(go.transform, false);
+            texts.Add(label.AddComponent<Text>());
+            GameObject prompt = new GameObject(button + " Prompt", typeof(RectTransform));
+            prompt.transform.SetParent(go.transform, false);
+            prompt.AddComponent<Image>();
+            prompt.AddComponent<ButtonPromptDisplay>();
+        }
         MessageDisplay display = go.AddComponent<MessageDisplay>();
         display.m_Location = location;
-        display.Texts = new Text[] { text.AddComponent<Text>() };
+        display.Texts = texts.ToArray();
         go.SetActive(true);
     }
 

@@ -141,6 +141,19 @@ public class MessageTests : EngineTest
     }
 
     [Fact]
+    public void TheStartsMessageCanvasShowsGoOfflinesChoiceWithItsTwoLabels()
+    {
+        FirstScene.Build(false);
+        EngineHost.RunFrame();
+        new GameObject("Go Offline").AddComponent<UI_ButtonGenericFunctions>().GoOffline();
+        EngineHost.RunFrame();
+        List<string> screen = UIScreen.TakeChangedTexts();
+        Assert.Contains("Canvas - Messages/Message Middle Choice/Cancel: No", screen);
+        Assert.Contains("Canvas - Messages/Message Middle Choice/Submit: Yes", screen);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
     public void SubmitCancelHearsKeyboardAndPadsAndHeldCancelOncePerHold()
     {
         InputAsAtBoot();
