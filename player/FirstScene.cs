@@ -25,7 +25,7 @@ public static class FirstScene
 
         // GameFlow first: the others read GameFlow.animator when they wake.
         GameObject gameFlow = Child(managers, "GameFlow", false);
-        gameFlow.AddComponent<Animator>().runtimeAnimatorController = GameFlowController(arcadeMachine);
+        gameFlow.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("GameFlow");
         gameFlow.AddComponent<PhotonView>();
         gameFlow.AddComponent<GameFlow>();
         if (!arcadeMachine)
@@ -100,27 +100,6 @@ public static class FirstScene
         loading.AddComponent<DontDestroyThisGameObjectOnLoad>();
         loading.AddComponent<Canvas>();
         loading.AddComponent<Canvas_LoadingScreen>();
-    }
-
-    /// <summary>The GameFlow controller from Assets/Resources/GameFlow.json; while it is missing, a minimal one.</summary>
-    static RuntimeAnimatorController GameFlowController(bool arcadeMachine)
-    {
-        RuntimeAnimatorController controller = Resources.Load<RuntimeAnimatorController>("GameFlow");
-        if (controller != null)
-            return controller;
-        controller = new RuntimeAnimatorController();
-        foreach (string name in new[] { "isArcadeMachine", "isArenaMode", "isArcadeMode", "isPlayerLobby", "isMap", "isOnline",
-            "CanPlayersJoin", "StartMatch", "CommandButtonPressed", "CommandButtonReleased" })
-            controller.AddParameter(name, AnimatorControllerParameterType.Bool).defaultBool = name == "CanPlayersJoin" || (arcadeMachine && name == "isArcadeMachine");
-        foreach (string name in new[] { "Proceed", "SceneActivated", "GoBack", "FadeComplete", "AM-Backend" })
-            controller.AddParameter(name, AnimatorControllerParameterType.Trigger);
-        controller.AddState("Boot", 1f, ScriptableObject.CreateInstance<InitializeSaveData>(), ScriptableObject.CreateInstance<CommandLineChecker>());
-        controller.AddState("To Choose Game Mode");
-        controller.AddState("Testing Arena Mode");
-        controller.AddState("Player Lobby");
-        controller.AddState("AM Backend Interface");
-        controller.AddTransition("Boot", "To Choose Game Mode").AddCondition(AnimatorConditionMode.If, 0f, "Proceed");
-        return controller;
     }
 
     /// <summary>A message display: Texts[0] the message, then a label and a button prompt per button
