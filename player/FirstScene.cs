@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Chronos;
 using InControl;
 using UnityEngine;
@@ -24,7 +25,7 @@ public static class FirstScene
 
         // GameFlow first: the others read GameFlow.animator when they wake.
         GameObject gameFlow = Child(managers, "GameFlow", false);
-        gameFlow.AddComponent<Animator>().runtimeAnimatorController = GameFlowController(arcadeMachine);
+        gameFlow.AddComponent<Animator>().runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("GameFlow");
         gameFlow.AddComponent<PhotonView>();
         gameFlow.AddComponent<GameFlow>();
         if (!arcadeMachine)
@@ -50,8 +51,7 @@ public static class FirstScene
         networkingCheck.networkingManagerPrefab = networkingManager;
         networkingCheck.gameObject.SetActive(true);
 
-        if (!arcadeMachine)
-            Manager<PlatformManager>(managers, "PlatformManager").gameObject.SetActive(true);
+        Manager<PlatformManager>(managers, "PlatformManager").gameObject.SetActive(true);
         Manager<ArrowHeadsSceneManager>(managers, "ArrowHeadsSceneManager").gameObject.SetActive(true);
         PlayerManager playerManager = Manager<PlayerManager>(managers, "PlayerManager");
         playerManager.gameObject.AddComponent<PhotonView>();
@@ -60,11 +60,12 @@ public static class FirstScene
         StatsManager stats = Manager<StatsManager>(managers, "StatsManager");
         stats.gameObject.AddComponent<PhotonView>();
         stats.gameObject.SetActive(true);
-        Manager<MusicManager>(managers, "MusicManager").gameObject.SetActive(true);
+        Manager<AudioConsoleMusic>(managers, "AudioConsoleMusic").gameObject.SetActive(true);
         Manager<AudioCalloutManager>(managers, "AudioCalloutManager").gameObject.SetActive(true);
         Manager<AudioMasterVolumeControl>(managers, "AudioMasterVolumeControl").gameObject.SetActive(true);
         JuiceEffects juice = Manager<JuiceEffects>(managers, "JuiceEffects");
         juice.sceneCamera = camera;
+        juice.gameObject.AddComponent<Timeline>().globalClockKey = "Root";   // not "Players", which its slow-motion slows
         juice.gameObject.SetActive(true);
 
         InputControllersCheck inputCheck = Manager<InputControllersCheck>(managers, "InputControllersCheck");
@@ -92,6 +93,8 @@ public static class FirstScene
         canvas.AddComponent<Canvas>();
         MessageDisplayFor(canvas, "Message Top", Message.Location.Top);
         MessageDisplayFor(canvas, "Message Middle", Message.Location.Middle);
+        MessageDisplayFor(canvas, "Message Middle Dismiss", Message.Location.Middle, "Dismiss");
+        MessageDisplayFor(canvas, "Message Middle Choice", Message.Location.Middle, "Cancel", "Submit");
 
         GameObject loading = new GameObject("Canvas_LoadingScreen", typeof(RectTransform));
         loading.AddComponent<DontDestroyThisGameObjectOnLoad>();
@@ -99,37 +102,29 @@ public static class FirstScene
         loading.AddComponent<Canvas_LoadingScreen>();
     }
 
-    /// <summary>The GameFlow controller from Assets/Resources/GameFlow.json; while it is missing, a minimal one.</summary>
-    static RuntimeAnimatorController GameFlowController(bool arcadeMachine)
-    {
-        RuntimeAnimatorController controller = Resources.Load<RuntimeAnimatorController>("GameFlow");
-        if (controller != null)
-            return controller;
-        controller = new RuntimeAnimatorController();
-        foreach (string name in new[] { "isArcadeMachine", "isArenaMode", "isArcadeMode", "isPlayerLobby", "isMap", "isOnline",
-            "CanPlayersJoin", "StartMatch", "CommandButtonPressed", "CommandButtonReleased" })
-            controller.AddParameter(name, AnimatorControllerParameterType.Bool).defaultBool = name == "CanPlayersJoin" || (arcadeMachine && name == "isArcadeMachine");
-        foreach (string name in new[] { "Proceed", "SceneActivated", "GoBack", "FadeComplete", "AM-Backend" })
-            controller.AddParameter(name, AnimatorControllerParameterType.Trigger);
-        controller.AddState("Boot", 1f, ScriptableObject.CreateInstance<InitializeSaveData>(), ScriptableObject.CreateInstance<CommandLineChecker>());
-        controller.AddState("To Choose Game Mode");
-        controller.AddState("Testing Arena Mode");
-        controller.AddState("Player Lobby");
-        controller.AddState("AM Backend Interface");
-        controller.AddTransition("Boot", "To Choose Game Mode").AddCondition(AnimatorConditionMode.If, 0f, "Proceed");
-        return controller;
-    }
-
-    static void MessageDisplayFor(GameObject canvas, string name, Message.Location location)
+    /// <summary>A message display: Texts[0] the message, then a label and a button prompt per button
+    /// (Texts[1] dismiss/cancel, Texts[2] submit); MessageDisplayer picks it by location and prompt count.</summary>
+    static void MessageDisplayFor(GameObject canvas, string name, Message.Location location, params string[] buttons)
     {
         GameObject go = new GameObject(name, typeof(RectTransform));
         go.SetActive(false);
         go.transform.SetParent(canvas.transform, false);
         GameObject text = new GameObject("Text", typeof(RectTransform));
         text.transform.SetParent(go.transform, false);
+        List<Text> texts = new List<Text> { text.AddComponent<Text>() };
+        foreach (string button in buttons)
+        {
+            GameObject label = new GameObject(button, typeof(RectTransform));
+            label.transform.SetParent(go.transform, false);
+            texts.Add(label.AddComponent<Text>());
+            GameObject prompt = new GameObject(button + " Prompt", typeof(RectTransform));
+            prompt.transform.SetParent(go.transform, false);
+            prompt.AddComponent<Image>();
+            prompt.AddComponent<ButtonPromptDisplay>();
+        }
         MessageDisplay display = go.AddComponent<MessageDisplay>();
         display.m_Location = location;
-        display.Texts = new Text[] { text.AddComponent<Text>() };
+        display.Texts = texts.ToArray();
         go.SetActive(true);
     }
 

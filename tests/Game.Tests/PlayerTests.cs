@@ -49,7 +49,7 @@ public class PlayerTests : EngineTest
     }
 
     /// <summary>The character prefab of player n (as the map holds it, inactive until its player joins),
-    /// with a ragdoll whose hip carries the flop ghost.</summary>
+    /// with the skins' ragdoll prefab, whose Rig carries the flop ghost.</summary>
     protected static PlayerInput BuildCharacter(int n, Vector3 at)
     {
         GameObject arrow = EngineHost.CreatePrefab("Arrow " + n);
@@ -85,30 +85,12 @@ public class PlayerTests : EngineTest
 
         GameObject model = new GameObject("Model");
         model.transform.SetParent(p.transform, false);
-        GameObject bone = new GameObject("Hips") { tag = "Rig" };
-        bone.transform.SetParent(model.transform, false);
-        new GameObject("Foot").transform.SetParent(bone.transform, false);
-        GameObject ragdoll = new GameObject("Ragdoll");
-        ragdoll.transform.SetParent(p.transform, false);
-        GameObject hips = new GameObject("Hips") { tag = "Rig", layer = LayerMask.NameToLayer("Rig") };
-        hips.transform.SetParent(ragdoll.transform, false);
-        hips.AddComponent<Chronos.Timeline>().globalClockKey = "Players";
-        hips.AddComponent<Rigidbody>().drag = 10;
-        hips.AddComponent<BoxCollider>();
-        GameObject foot = new GameObject("Foot");
-        foot.transform.SetParent(hips.transform, false);
-        PlayerFlopController flop = hips.AddComponent<PlayerFlopController>();
-        flop.groundCheckPoints = new[] { foot.transform };
-        flop.minJumpHeight = 1; flop.maxJumpHeight = 3; flop.minJumpTime = flop.maxJumpTime = 0.6f;
-        flop.minMovementSpeed = flop.maxMovementSpeed = 2; flop.chargeTime = 0.5f;
-        flop.jumpCurve = new AnimationCurve(new Keyframe(0, 0, 4, 4), new Keyframe(0.5f, 1), new Keyframe(1, 0, -4, -4));
-        flop.movementSpeedCurve = Line();
-        RagdollManager rm = p.AddComponent<RagdollManager>();
-        rm.self = model;
-        rm.ragdoll = ragdoll;
+        new GameObject("Hips") { tag = "Rig" }.transform.SetParent(model.transform, false);
+        p.AddComponent<RagdollManager>().self = model;
 
         GameObject placed = Object.Instantiate(p, at, Quaternion.identity);
         placed.name = "Player " + n;
+        placed.GetComponent<RagdollManager>().ragdoll = Object.Instantiate(Resources.Load<GameObject>("Customization/Blank Ragdoll"), placed.transform);
         return placed.GetComponent<PlayerInput>();
     }
 
@@ -419,6 +401,50 @@ public class PlayerTests : EngineTest
         Assert.NotEqual(Vector3.zero, sign.transform.position);
         EngineHost.RunSeconds(0.6f);
         Assert.Equal(Vector3.zero, sign.transform.position);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    /// <summary>On the start's first scene three pads join, the map's characters take them, an arrow kill
+    /// shakes the camera and a second death ends the round.</summary>
+    [Fact]
+    public void OnTheStartsManagersAnArrowKillShakesTheCameraAndTheLastOneStandingEndsTheArenaRound()
+    {
+        GameFlow.isMap = GameFlow.isPlayerLobby = false;   // the game's statics as at boot, not as earlier tests left them
+        StatsManager.deathMatchScoreLimit = 10;
+        FirstScene.Build(false);
+        StatsManager.instance.ResetPlayerScores();
+        EngineHost.RunFrame();
+        for (int n = 1; n <= 3; n++)
+        {
+            VirtualPad.Attach(n).SetButton(InputControlType.Action1, true);
+            EngineHost.RunFrame();
+            VirtualPad.Attach(n).SetButton(InputControlType.Action1, false);
+            EngineHost.RunFrames(2);
+        }
+        PlayerInput[] p = new PlayerInput[3];
+        EngineHost.RegisterScene("PirateShip", () =>
+        {
+            GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+            cam.AddComponent<Camera>();
+            for (int n = 0; n < 3; n++)
+                p[n] = BuildCharacter(n + 1, new Vector3(4 * n, 0, 0));
+        });
+        GameFlow.animator.SetBool("isMap", true);
+        GameFlow.animator.SetBool("isArenaMode", true);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("PirateShip");
+        EngineHost.RunFrames(2);
+
+        GameObject arrow = new GameObject("Arrow", typeof(Chronos.Timeline));
+        ArrowMovement hit = arrow.AddComponent<ArrowMovement>();
+        hit.playerThatShotArrow = 1;
+        p[1].GetComponent<DeathManager>().ArrowHit(hit, Vector3.right, 1);
+        bool shook = false;
+        for (int i = 0; i < 5; i++, EngineHost.RunFrame())
+            shook |= Camera.main.transform.position != Vector3.zero;
+        p[2].GetComponent<DeathManager>().Die(Vector3.up, 1);
+        EngineHost.RunFrames(2);
+        Assert.True(shook);
+        Assert.True(GameFlow.animator.GetBool("PlayersDead"));
         Assert.Empty(EngineHost.exceptions);
     }
 
