@@ -197,6 +197,15 @@ public class ArcadeTests : EngineTest
         enemy.GetComponent<DeathManager>().Die(Vector3.forward, byPlayer);
     }
 
+    /// <summary>Lets the first wave spawn, then player 1 kills all of it.</summary>
+    protected static void ClearTheFirstWave()
+    {
+        EngineHost.RunSeconds(2.5f);
+        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
+            KillEnemy(e, 1);
+        EngineHost.RunFrame();
+    }
+
     static float Distance(Component a, Component b)
     {
         return Vector3.Distance(a.transform.position, b.transform.position);
@@ -496,10 +505,7 @@ public class ArcadeTests : EngineTest
     {
         BuildArcade(1, 3);
         PersistantData.InitializeSaveData();
-        EngineHost.RunSeconds(2.5f);
-        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
-            KillEnemy(e, 1);
-        EngineHost.RunFrame();
+        ClearTheFirstWave();
         float teamScore = ArcadeScoreKeeper.GetTeamScore();
         Assert.Equal(929, teamScore);
 
@@ -612,10 +618,7 @@ public class ArcadeTests : EngineTest
     {
         BuildArcade(1, 3);
         PersistantData.InitializeSaveData();
-        EngineHost.RunSeconds(2.5f);
-        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
-            KillEnemy(e, 1);
-        EngineHost.RunFrame();
+        ClearTheFirstWave();
         LoadPostMatch();
         nameEntry.enforceTimeLimit = true;
 
@@ -652,10 +655,7 @@ public class ArcadeTests : EngineTest
     {
         BuildArcade(1, 3);
         PersistantData.InitializeSaveData();
-        EngineHost.RunSeconds(2.5f);
-        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
-            KillEnemy(e, 1);
-        EngineHost.RunFrame();
+        ClearTheFirstWave();
         LoadPostMatch();
         GameObject padPlayer = new GameObject("P2");
         padPlayer.SetActive(false);
@@ -732,10 +732,7 @@ public class ArcadeTests : EngineTest
         int money = profile.GetBalence();
         // What the link's profile load (done in the lobby) sets.
         PlayerManager.instance.PlayerSlots[0].m_ArrowHeadsPlayer.CustomizationCode = profile.GetLastSelectedLoadout();
-        EngineHost.RunSeconds(2.5f);
-        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
-            KillEnemy(e, 1);
-        EngineHost.RunFrame();
+        ClearTheFirstWave();
 
         // The name is entered (AAA), the table stays up 4.5 s, then player 1's panel alone comes in, centred.
         UI_PostMatch_Manager_Arcade manager = LoadPostMatch();
@@ -815,10 +812,7 @@ public class ArcadeTests : EngineTest
         InControl.VirtualPad pad = InControl.VirtualPad.Attach(1);
         link.m_PlayerActions = PlayerActions.CreateWithDefaultControllerBindings();
         link.m_PlayerActions.Device = pad;
-        EngineHost.RunSeconds(2.5f);
-        foreach (BaseEnemy e in EnemyManager.instance.enemies.ToList())
-            KillEnemy(e, 1);
-        EngineHost.RunFrame();
+        ClearTheFirstWave();
 
         ArcadeStatsScreenManager screen = null;
         ArcadeModePlayerStatDisplay p1 = null;
