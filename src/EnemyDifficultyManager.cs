@@ -86,6 +86,10 @@ public class EnemyDifficultyManager : ChronosEffectedBehaviour {
     }
 
     void UpdateAimAssist() {
+        if (GameFlow.animator.GetBool("isArcadeMachine"))
+        {
+            AimAssist.ModifyAimAssist(currentEnemyDifficulty * arcadeMachineAimAssistCompensation);
+        }
     }
 
     /// <summary>

@@ -340,6 +340,29 @@ public class ArcadeTests : EngineTest
         Assert.Null(second.GetComponent<DeathManager>());
     }
 
+    [Fact]
+    public void OnTheCabinetAKillThatRaisesTheDifficultyPullsTheAimHarderTowardTheBears()
+    {
+        BuildArcade(1, 3);
+        EngineHost.RunSeconds(4f);
+        Transform player = PlayerManager.player1.transform;
+        // As player 1's input makes it in Start; made before the cabinet flag so the cabinet's static base strength does not outlive the test.
+        AimAssist aim = new AimAssist(player);
+        GameFlow.animator.SetBool("isArcadeMachine", true);
+        EnemyDifficultyManager difficulty = EnemyDifficultyManager.instance;
+        difficulty.ManuallyAddDifficulty(-difficulty.currentEnemyDifficulty);
+        // The bear to be killed stands behind player 1, so it is never the one aimed at.
+        BaseEnemy victim = EnemyManager.instance.enemies[0];
+        victim.transform.position = player.position - 5 * Vector3.forward;
+        Vector3 stick = new Vector3(1, 0, 1).normalized;
+        Vector3 atZero = aim.CaluclateAimAssist(stick);
+
+        KillEnemy(victim, 1);
+        Assert.True(difficulty.currentEnemyDifficulty > 0);
+        Assert.True(Vector3.Dot(stick, aim.CaluclateAimAssist(stick).normalized) < Vector3.Dot(stick, atZero.normalized) - 0.001f);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
     /// <summary>The map's power pebble gauge and wheel; the wheel's one option is `result`.</summary>
     protected PowerPebbleManager BuildPebbleGauge(PowerPebblePowerUp result)
     {
