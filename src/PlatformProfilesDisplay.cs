@@ -14,6 +14,11 @@ public class PlatformProfilesDisplay : MonoBehaviour
 	{
 	}
 
+	void Update()
+	{
+		UpdateDisplays();
+	}
+
 	void UpdateDisplays()
 	{
 		for(int i = 0; i < PlatformManager.instance.PlayerProfiles.Count; i++)

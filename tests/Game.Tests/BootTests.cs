@@ -4,6 +4,7 @@ using Chronos;
 using InControl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>J01 boot and J02 Steam launch: the first scene's managers and the GameFlow boot state.</summary>
@@ -89,6 +90,18 @@ public class BootTests : EngineTest
         Assert.NotNull(GameObject.Find("_InControl").GetComponent<InControlManager>());
         Assert.NotNull(GameObject.Find("_SteamManager"));
         Assert.True(File.Exists(Path.Combine(dataDir, "ArrowHeads_Settings.chirp")));
+    }
+
+    [Fact]
+    public void OnTheStartsFirstSceneAProfileDisplayShowsTheSteamNames()
+    {
+        FirstScene.Build(false);
+        PlatformProfilesDisplay display = new GameObject("Profiles").AddComponent<PlatformProfilesDisplay>();
+        display.NameDisplays = Enumerable.Range(1, 4).Select(i => new GameObject("Name " + i).AddComponent<Text>()).ToArray();
+        EngineHost.RunFrames(3);
+        string persona = Steamworks.SteamFriends.GetPersonaName();
+        Assert.Equal(new[] { persona, persona + " (1)", persona + " (2)", persona + " (3)" }, display.NameDisplays.Select(t => t.text));
+        Assert.Empty(EngineHost.exceptions);
     }
 
     [Fact]
