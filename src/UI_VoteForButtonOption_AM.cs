@@ -43,6 +43,7 @@ public class UI_VoteForButtonOption_AM : MonoBehaviour
 	/// switched off so only the vote logic can fire the actions.
 	/// </summary>
 	void Start () {
+        isArcadeMachine = GameFlow.animator.GetBool("isArcadeMachine");
         if (!isArcadeMachine)
         {
             targetButton.onClick.AddListener(() => CallButtonActions());

@@ -48,16 +48,20 @@ public class UI_VoteForButton_AM : MonoBehaviour
         playersPaid = new bool[4];
 
         votesForButtons = new int[ButtonOptions.Length];
+        InitializeSelectionGraphics();
     }
 	
 	// Update is called once per frame
 	void Update ()
     {
+        CheckPlayerPayments();
         for (int i = 0; i < ButtonOptions.Length; i++)
         {
             ButtonOptions[i].CheckDisabled();
         }
         UpdateSelectedButton();
+        VoteCheck();
+        CheckForConfirmation();
     }
 
     /// <summary>

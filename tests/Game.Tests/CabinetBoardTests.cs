@@ -1,5 +1,7 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityUSB;
 using Xunit;
@@ -202,26 +204,77 @@ public class CabinetBoardTests : EngineTest
         Assert.Equal(1, amc.GetPlayerCredits(4));
     }
 
-    [Fact]
-    public void VoteScreenSelectionFollowsAPaidPlayersStick()
+    /// <summary>The cabinet's vote screen: two options, each with a selection and a vote marker per player, a fill
+    /// bar, and its button listed to be switched off on the cabinet; fired[i] counts option i's actions.</summary>
+    static UI_VoteForButton_AM VoteScreen(int[] fired)
     {
-        BuildCabinet();
         UI_VoteForButton_AM vote = new GameObject("Vote").AddComponent<UI_VoteForButton_AM>();
         vote.ButtonOptions = new UI_VoteForButtonOption_AM[2];
         for (int i = 0; i < 2; i++)
         {
             GameObject go = new GameObject("Option " + i);
             go.AddComponent<Image>();
-            vote.ButtonOptions[i] = go.AddComponent<UI_VoteForButtonOption_AM>();
-            vote.ButtonOptions[i].targetButton = go.AddComponent<Button>();
-            vote.ButtonOptions[i].playerVoteIndicators = new GameObject[0];
-            vote.ButtonOptions[i].playerSelectionIndicators = new[] { new GameObject("P1 on " + i) };
+            UI_VoteForButtonOption_AM o = vote.ButtonOptions[i] = go.AddComponent<UI_VoteForButtonOption_AM>();
+            o.targetButton = go.AddComponent<Button>();
+            o.deactivateOnArcadeMachine = new MonoBehaviour[] { o.targetButton };
+            o.playerVoteIndicators = Enumerable.Range(1, 4).Select(p => new GameObject("P" + p + " voted " + i)).ToArray();
+            o.playerSelectionIndicators = Enumerable.Range(1, 4).Select(p => new GameObject("P" + p + " on " + i)).ToArray();
+            o.fillObject = new GameObject("Fill " + i);
+            o.fillImage = o.fillObject.AddComponent<Image>();
+            int n = i;
+            o.buttonActions = new UnityEvent();
+            o.buttonActions.AddListener(() => fired[n]++);
         }
+        return vote;
+    }
+
+    [Fact]
+    public void VoteScreenSelectionFollowsAPaidPlayersStick()
+    {
+        BuildCabinet();
+        UI_VoteForButton_AM vote = VoteScreen(new int[2]);
         EngineHost.RunSeconds(1.5f);
         ArcadeMachineCommunication.instance.AddToPlayerPayment(1, 1);
         UnityUSBPanel.Set(3, 0x04);                  // P1 stick down
         EngineHost.RunFrames(3);
         Assert.True(vote.ButtonOptions[1].playerSelectionIndicators[0].activeSelf);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void PaidPlayersVotesFireTheChosenOptionOnceAndTheLeaderFiresWhenTimeRunsOut()
+    {
+        BuildCabinet();
+        int[] fired = new int[2];
+        UI_VoteForButton_AM vote = VoteScreen(fired);
+        EngineHost.RunSeconds(1.5f);
+        UnityUSBPanel.Set(11, 0x80 | 0x20);          // P1 and P2 coins
+        EngineHost.RunFrames(4);
+        UnityUSBPanel.Set(11, 0);
+        Assert.True(vote.ButtonOptions[0].playerSelectionIndicators[1].activeSelf);
+        Assert.False(vote.ButtonOptions[0].playerSelectionIndicators[2].activeSelf);
+        UnityUSBPanel.Set(3, 0x04);                  // both sticks down, then both Jump
+        UnityUSBPanel.Set(5, 0x04);
+        EngineHost.RunFrames(3);
+        UnityUSBPanel.Set(4, 0x40);
+        UnityUSBPanel.Set(6, 0x40);
+        EngineHost.RunSeconds(1f);
+        Assert.Equal(new[] { 0, 1 }, fired);
+        Assert.True(vote.ButtonOptions[1].playerVoteIndicators[1].activeSelf);
+        vote.ButtonOptions[0].targetButton.onClick.Invoke();   // on the cabinet clicks are not wired
+        Assert.False(vote.ButtonOptions[0].targetButton.enabled);
+        Assert.Equal(new[] { 0, 1 }, fired);
+
+        // A new vote: P1 locks the first option, P2 (paid) does not vote; the leader fills, then fires.
+        UnityUSBPanel.Set(3, 0); UnityUSBPanel.Set(5, 0); UnityUSBPanel.Set(6, 0);   // P1 still holds Jump
+        fired = new int[2];
+        vote = VoteScreen(fired);
+        EngineHost.RunSeconds(vote.timeLimit + vote.holdTime / 2);
+        Assert.True(vote.ButtonOptions[0].fillObject.activeSelf);
+        Assert.InRange(vote.ButtonOptions[0].fillImage.fillAmount, 0.3f, 0.7f);
+        Assert.Equal(new[] { 0, 0 }, fired);
+        EngineHost.RunSeconds(vote.holdTime);
+        Assert.Equal(new[] { 1, 0 }, fired);
         Assert.Empty(EngineHost.exceptions);
     }
 
