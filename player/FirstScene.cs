@@ -63,10 +63,6 @@ public static class FirstScene
         Manager<AudioConsoleMusic>(managers, "AudioConsoleMusic").gameObject.SetActive(true);
         Manager<AudioCalloutManager>(managers, "AudioCalloutManager").gameObject.SetActive(true);
         Manager<AudioMasterVolumeControl>(managers, "AudioMasterVolumeControl").gameObject.SetActive(true);
-        JuiceEffects juice = Manager<JuiceEffects>(managers, "JuiceEffects");
-        juice.sceneCamera = camera;
-        juice.gameObject.AddComponent<Timeline>().globalClockKey = "Root";   // not "Players", which its slow-motion slows
-        juice.gameObject.SetActive(true);
 
         InputControllersCheck inputCheck = Manager<InputControllersCheck>(managers, "InputControllersCheck");
         GameObject inControl = EngineHost.CreatePrefab("InControl");

@@ -404,40 +404,54 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.exceptions);
     }
 
-    /// <summary>On the start's first scene three pads join, the map's characters take them, an arrow kill
-    /// shakes the camera and a second death ends the round.</summary>
-    [Fact]
-    public void OnTheStartsManagersAnArrowKillShakesTheCameraAndTheLastOneStandingEndsTheArenaRound()
+    /// <summary>On the start's first scene pads 1..n join and the arena map loads; each load of the map builds,
+    /// as the scene holds them, its own main camera (with the aberration effect), JuiceEffects and the characters.</summary>
+    static PlayerInput[] PlayArenaOnTheStartsManagers(int players)
     {
         GameFlow.isMap = GameFlow.isPlayerLobby = false;   // the game's statics as at boot, not as earlier tests left them
         StatsManager.deathMatchScoreLimit = 10;
         FirstScene.Build(false);
         StatsManager.instance.ResetPlayerScores();
         EngineHost.RunFrame();
-        for (int n = 1; n <= 3; n++)
+        for (int n = 1; n <= players; n++)
         {
             VirtualPad.Attach(n).SetButton(InputControlType.Action1, true);
             EngineHost.RunFrame();
             VirtualPad.Attach(n).SetButton(InputControlType.Action1, false);
             EngineHost.RunFrames(2);
         }
-        PlayerInput[] p = new PlayerInput[3];
+        PlayerInput[] p = new PlayerInput[players];
         EngineHost.RegisterScene("PirateShip", () =>
         {
             GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
             cam.AddComponent<Camera>();
-            for (int n = 0; n < 3; n++)
+            cam.AddComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>();
+            new GameObject("JuiceEffects", typeof(Chronos.Timeline)).AddComponent<JuiceEffects>();
+            for (int n = 0; n < players; n++)
                 p[n] = BuildCharacter(n + 1, new Vector3(4 * n, 0, 0));
         });
         GameFlow.animator.SetBool("isMap", true);
         GameFlow.animator.SetBool("isArenaMode", true);
         UnityEngine.SceneManagement.SceneManager.LoadScene("PirateShip");
         EngineHost.RunFrames(2);
+        return p;
+    }
 
-        GameObject arrow = new GameObject("Arrow", typeof(Chronos.Timeline));
-        ArrowMovement hit = arrow.AddComponent<ArrowMovement>();
+    /// <summary>Player 1's arrow hits the character.</summary>
+    static void ArrowKill(PlayerInput victim)
+    {
+        ArrowMovement hit = new GameObject("Arrow", typeof(Chronos.Timeline)).AddComponent<ArrowMovement>();
         hit.playerThatShotArrow = 1;
-        p[1].GetComponent<DeathManager>().ArrowHit(hit, Vector3.right, 1);
+        victim.GetComponent<DeathManager>().ArrowHit(hit, Vector3.right, 1);
+    }
+
+    /// <summary>On the start's first scene three pads join, the map's characters take them, an arrow kill
+    /// shakes the camera and a second death ends the round.</summary>
+    [Fact]
+    public void OnTheStartsManagersAnArrowKillShakesTheCameraAndTheLastOneStandingEndsTheArenaRound()
+    {
+        PlayerInput[] p = PlayArenaOnTheStartsManagers(3);
+        ArrowKill(p[1]);
         bool shook = false;
         for (int i = 0; i < 5; i++, EngineHost.RunFrame())
             shook |= Camera.main.transform.position != Vector3.zero;
@@ -445,6 +459,34 @@ public class PlayerTests : EngineTest
         EngineHost.RunFrames(2);
         Assert.True(shook);
         Assert.True(GameFlow.animator.GetBool("PlayersDead"));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    /// <summary>J28: a two-round match on the start's managers; each load of the map brings its own JuiceEffects.</summary>
+    [Fact]
+    public void EachMapHoldsItsOwnJuiceEffectsSoAfterALastKillTheNextRoundRunsAtNormalSpeedAndTakesTheKillPunch()
+    {
+        PlayerInput[] p = PlayArenaOnTheStartsManagers(2);
+        StatsManager.deathMatchScoreLimit = 2;
+        Chronos.GlobalClock players = Chronos.Timekeeper.instance.Clock("Players");
+        ArrowKill(p[1]);
+        EngineHost.RunFrames(2);
+        Assert.Equal(0.1f, players.localTimeScale);
+        Assert.True(GameFlow.animator.GetBool("PlayersDead") && !GameFlow.animator.GetBool("PlayerHasWon"));
+
+        UnityEngine.SceneManagement.SceneManager.LoadScene("PirateShip");
+        EngineHost.RunFrames(2);
+        Assert.Single(Object.FindObjectsOfType<JuiceEffects>());   // the reloaded map's: the start keeps none
+        Assert.Equal(1f, players.localTimeScale);
+        UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration vignette =
+            Camera.main.GetComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>();
+        ArrowKill(p[1]);
+        float punch = 0;
+        for (int i = 0; i < 10; i++, EngineHost.RunFrame())
+            punch = Mathf.Max(punch, vignette.chromaticAberration);
+        Assert.True(punch > 1, "punch " + punch);
+        Assert.Equal(2, StatsManager.p1DeathmatchScore);
+        Assert.True(GameFlow.animator.GetBool("PlayerHasWon"));
         Assert.Empty(EngineHost.exceptions);
     }
 
