@@ -145,6 +145,7 @@ public class ArcadeModePlayerStatDisplay : PlayerStatDisplayBase {
         iTween.PunchScale(ticketDisplayObject, Vector3.one * 2, 0.4f);
         scoreDisplayLerpPercentage = 0;
         showingTickets = true;
+        PayTickets();
     }
 
     void Update()

@@ -41,6 +41,10 @@ public class UI_PostMatch_Display_Arcade_AM : UI_PostMatch_Display_Arcade
 
     private void GiveTickets()
     {
+        if (ArcadeMachineCommunication.instance)
+        {
+            ArcadeMachineCommunication.instance.GivePlayerTickets((int)(m_PlayerColour) + 1, GetStatistic((int)Statistic.Currency));
+        }
     }
 
     protected override void UpdateGameModeSprites()

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityUSB;
 using Xunit;
 
 /// <summary>
@@ -43,11 +44,13 @@ public class ArcadeTests : EngineTest
         PlayerManager.numberOfPlayersPlaying = 0;
         ArcadeScoreKeeper.playerPerformanceProfiles = null;
         ArcadeScoreKeeper.ticketConversionRate = 0.035f;
-        StatsManager.p1Deaths = StatsManager.p1ArrowsFired = StatsManager.p1ArrowsHit = StatsManager.p1Kills = 0;
+        StatsManager.p1Deaths = StatsManager.p2Deaths = StatsManager.p1ArrowsFired = StatsManager.p1ArrowsHit = StatsManager.p1Kills = 0;
+        StatsManager.p1DeathmatchScore = StatsManager.p2DeathmatchScore = StatsManager.p3DeathmatchScore = StatsManager.p4DeathmatchScore = 0;
     }
 
-    /// <summary>The kept managers, player 1 joined, and the arcade map loaded with `waves` waves of `perWave` grunts.</summary>
-    protected void BuildArcade(int waves, int perWave, int timeLimit = 30)
+    /// <summary>The kept managers (on the cabinet with its board link), players 1 to `players` joined, and the arcade
+    /// map loaded with `waves` waves of `perWave` grunts.</summary>
+    protected void BuildArcade(int waves, int perWave, int timeLimit = 30, int players = 1, bool onCabinet = false)
     {
         ResetGameStatics();
         PhotonNetwork.offlineMode = true;
@@ -69,22 +72,22 @@ public class ArcadeTests : EngineTest
         audio.AddComponent<AudioCalloutManager>();
         audio.AddComponent<AudioConsoleMusic>();
         Object.DontDestroyOnLoad(audio);
-
-        // Player 1 as the lobby leaves it (its join and platform profile are the lobby's job): the
-        // link, inactive here, holds the keyboard actions, and the slot holds both as SetPlayerSlot sets them.
-        ArrowHeadsPlayer joined = Add<ArrowHeadsPlayer>("ArrowHeadsPlayer 1");
-        joined.m_PlayerSlotIdx = 0;
-        Object.DontDestroyOnLoad(joined.gameObject);
-        GameObject linkObject = new GameObject("P1");
-        linkObject.SetActive(false);
-        link = linkObject.AddComponent<ArrowHeadsPlayerLink>();
-        link.m_ArrowHeadsPlayer = joined;
-        link.m_PlayerName = "P1";
-        link.m_PlayerActions = PlayerActions.CreateWithDefaultKeyboardBindings();
-        link.m_PlayerSlot = pm.PlayerSlots[0];
-        Object.DontDestroyOnLoad(linkObject);
-        pm.PlayerSlots[0].SetArrowHeadsPlayer(joined);
-        pm.PlayerSlots[0].SetArrowHeadsPlayerLink(link);
+        if (onCabinet)
+        {
+            // The cabinet's first scene also holds the backend settings and the board link (the board at power-on).
+            UnityUSBPanel.Reset();
+            ArcadeMachineCommunication.instance = null;
+            PersistantData.InitializeSaveData();
+            GameFlow.animator.SetBool("isArcadeMachine", true);
+            GameObject machine = new GameObject("_ArcadeMachine");
+            machine.AddComponent<AudioMasterVolumeControl>();
+            machine.AddComponent<ArcadeBackendSettings>();
+            machine.AddComponent<ArcadeMachineCommunication>();
+            Object.DontDestroyOnLoad(machine);
+        }
+        link = Join(1);
+        for (int n = 2; n <= players; n++)
+            Join(n);
 
         gruntPrefab = EngineHost.CreatePrefab("Grunt");
         gruntPrefab.AddComponent<Chronos.Timeline>();
@@ -117,8 +120,30 @@ public class ArcadeTests : EngineTest
         EngineHost.RegisterScene("BearHouse", () => BuildMap(definition));
         SceneManager.LoadScene("BearHouse");
         EngineHost.RunFrame();
-        // What the link's own activeSceneChanged handler does on a map.
-        link.RequestConnectToCharacter();
+        // What each link's own activeSceneChanged handler does on a map.
+        for (int n = 0; n < players; n++)
+            PlayerManager.instance.PlayerSlots[n].m_ArrowHeadsPlayerLink.RequestConnectToCharacter();
+    }
+
+    /// <summary>Player n as the lobby leaves it (its join and platform profile are the lobby's job): the link,
+    /// inactive here, holds the keyboard actions, and the slot holds both as SetPlayerSlot sets them.</summary>
+    static ArrowHeadsPlayerLink Join(int n)
+    {
+        PlayerSlot slot = PlayerManager.instance.PlayerSlots[n - 1];
+        ArrowHeadsPlayer joined = Add<ArrowHeadsPlayer>("ArrowHeadsPlayer " + n);
+        joined.m_PlayerSlotIdx = n - 1;
+        Object.DontDestroyOnLoad(joined.gameObject);
+        GameObject linkObject = new GameObject("P" + n);
+        linkObject.SetActive(false);
+        ArrowHeadsPlayerLink l = linkObject.AddComponent<ArrowHeadsPlayerLink>();
+        l.m_ArrowHeadsPlayer = joined;
+        l.m_PlayerName = "P" + n;
+        l.m_PlayerActions = PlayerActions.CreateWithDefaultKeyboardBindings();
+        l.m_PlayerSlot = slot;
+        Object.DontDestroyOnLoad(linkObject);
+        slot.SetArrowHeadsPlayer(joined);
+        slot.SetArrowHeadsPlayerLink(l);
+        return l;
     }
 
     void BuildMap(EnemySpawnDefinition definition)
@@ -187,7 +212,8 @@ public class ArcadeTests : EngineTest
         spawner = spawnerObject.AddComponent<EnemySpawner>();
         spawner.spawnDefinition = definition;
         spawner.maxEnemiesInLevelOnEasy.forOnePlayer = 2;
-        spawner.maxEnemiesInLevelOnHard.forOnePlayer = 4;
+        spawner.maxEnemiesInLevelOnHard.forOnePlayer = spawner.maxEnemiesInLevelOnHard.forTwoPlayers = 4;
+        spawner.maxEnemiesInLevelOnEasy.forTwoPlayers = 2;
         spawner.waveIndicatorText = waveText = Add<Text>("WaveText", canvas.transform);
         spawnerObject.SetActive(true);
     }
@@ -427,8 +453,8 @@ public class ArcadeTests : EngineTest
     protected HighScoreManager table;
     protected TextEntryWordManager nameEntry;
 
-    /// <summary>The arcade post-match scene: high score table, name entry, team score and panels.</summary>
-    protected UI_PostMatch_Manager_Arcade LoadPostMatch()
+    /// <summary>The arcade post-match scene: high score table, name entry, team score and panels (the cabinet's own on it).</summary>
+    protected UI_PostMatch_Manager_Arcade LoadPostMatch(bool onCabinet = false)
     {
         UI_PostMatch_Manager_Arcade manager = null;
         EngineHost.RegisterScene("PostMatchLobbyArcade", () =>
@@ -439,7 +465,7 @@ public class ArcadeTests : EngineTest
             manager = managerObject.AddComponent<UI_PostMatch_Manager_Arcade>();
             for (int i = 0; i < 4; i++)
             {
-                manager.Displays[i] = Panel(i);
+                manager.Displays[i] = Panel(i, onCabinet);
             }
             table = Add<HighScoreManager>("High Scores");
             table.gameObject.SetActive(false);
@@ -467,11 +493,11 @@ public class ArcadeTests : EngineTest
     }
 
     /// <summary>A results panel as the scene holds it: the ten statistic texts on a scrolling page, the total, the images.</summary>
-    static UI_PostMatch_Display_Arcade Panel(int i)
+    static UI_PostMatch_Display_Arcade Panel(int i, bool onCabinet)
     {
         GameObject panel = new GameObject("Panel " + i, typeof(RectTransform));
         panel.SetActive(false);
-        UI_PostMatch_Display_Arcade d = panel.AddComponent<UI_PostMatch_Display_Arcade>();
+        UI_PostMatch_Display_Arcade d = onCabinet ? panel.AddComponent<UI_PostMatch_Display_Arcade_AM>() : panel.AddComponent<UI_PostMatch_Display_Arcade>();
         d.playerNameDisplay = Add<Text>("Name", panel.transform);
         d.m_TotalScore = Add<Text>("Total", panel.transform);
         d.m_Content = new GameObject("Content", typeof(RectTransform)).GetComponent<RectTransform>();
@@ -804,20 +830,13 @@ public class ArcadeTests : EngineTest
         EngineHost.RunFrames(2);
     }
 
-    [Fact]
-    public void TheStatsScreenRevealsTheRowsCountsUpTicketsAndWaitsForReady()
-    {
-        BuildArcade(1, 3);
-        // Player 1 on pad 1, as a pad join sets its actions.
-        InControl.VirtualPad pad = InControl.VirtualPad.Attach(1);
-        link.m_PlayerActions = PlayerActions.CreateWithDefaultControllerBindings();
-        link.m_PlayerActions.Device = pad;
-        ClearTheFirstWave();
+    protected EndOfMatchReadySystem ready;
+    protected GameObject eventSystem;
 
+    /// <summary>The arcade stats screen: the ready system and a stats column with badge and pose for each seat.</summary>
+    protected ArcadeStatsScreenManager LoadStatsScreen()
+    {
         ArcadeStatsScreenManager screen = null;
-        ArcadeModePlayerStatDisplay p1 = null;
-        GameObject eventSystem = null;
-        EndOfMatchReadySystem ready = null;
         EngineHost.RegisterScene("PostMatchLobby-inDev-Arcade", () =>
         {
             GameObject canvas = new GameObject("Canvas - Stats");
@@ -847,14 +866,27 @@ public class ArcadeTests : EngineTest
                 GameObject readyText = new GameObject("P" + n + " Ready");
                 typeof(EndOfMatchReadySystem).GetField("player" + n + "ReadyText").SetValue(ready, readyText);
                 typeof(EndOfMatchReadySystem).GetField("player" + n + "OffWhenReady").SetValue(ready, new[] { column.finalScoreDisplay.gameObject });
-                if (n == 1)
-                    p1 = column;
+                typeof(EndOfMatchReadySystem).GetField("player" + n + "StatManager").SetValue(ready, column);
             }
-            ready.player1StatManager = p1;
             canvas.SetActive(true);
         });
         SceneManager.LoadScene("PostMatchLobby-inDev-Arcade");
         EngineHost.RunFrame();
+        return screen;
+    }
+
+    [Fact]
+    public void TheStatsScreenRevealsTheRowsCountsUpTicketsAndWaitsForReady()
+    {
+        BuildArcade(1, 3);
+        // Player 1 on pad 1, as a pad join sets its actions.
+        InControl.VirtualPad pad = InControl.VirtualPad.Attach(1);
+        link.m_PlayerActions = PlayerActions.CreateWithDefaultControllerBindings();
+        link.m_PlayerActions.Device = pad;
+        ClearTheFirstWave();
+
+        ArcadeStatsScreenManager screen = LoadStatsScreen();
+        ArcadeModePlayerStatDisplay p1 = screen.playerDisplayReferences[0].playerStatsManager;
 
         // Only player 1's column shows; it ranks first, the empty seats after it; all waves were cleared.
         Assert.True(p1.gameObject.activeSelf);
@@ -892,6 +924,43 @@ public class ArcadeTests : EngineTest
         PressA(pad);
         Assert.True(ready.player1ReadyText.activeSelf);
         Assert.True(eventSystem.activeSelf);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    /// <summary>On the cabinet, after a two-player game, each post-match screen hands the board every player's tickets.</summary>
+    [Fact]
+    public void OnTheCabinetThePostMatchScreensHandTheBoardEachPlayersTickets()
+    {
+        BuildArcade(1, 3, players: 2, onCabinet: true);
+        InControl.VirtualPad pad = InControl.VirtualPad.Attach(1);
+        for (int n = 0; n < 2; n++)
+        {
+            PlayerSlot slot = PlayerManager.instance.PlayerSlots[n];
+            slot.m_ArrowHeadsPlayerLink.m_PlayerActions = PlayerActions.CreateWithDefaultControllerBindings();
+            slot.m_ArrowHeadsPlayerLink.m_PlayerActions.Device = InControl.VirtualPad.Attach(n + 1);
+            slot.m_ArrowHeadsPlayer.CustomizationCode = 0;   // the classic skin, as the lobby's profile load sets it
+        }
+        ClearTheFirstWave();
+        ArcadeMachineCommunication amc = ArcadeMachineCommunication.instance;
+
+        // The results panels: player 1's kills and the time bonus make 529, player 2 has the bonus (29); at the
+        // cabinet's 0.05 a point their Currency rows show 26 and 1. The dispensers report busy until the panels are up.
+        UnityUSBPanel.Set(12, 0);
+        UI_PostMatch_Manager_Arcade manager = LoadPostMatch(true);
+        pad.SetButton(InControl.InputControlType.Action1, true);   // the name entry; then the table and the team score
+        EngineHost.RunSeconds(2.1f);
+        pad.SetButton(InControl.InputControlType.Action1, false);
+        EngineHost.RunSeconds(9.1f);
+        Assert.True(manager.Displays[1].gameObject.activeSelf);
+        Assert.Equal(new[] { 26, 1, 0, 0 }, amc.ticketsToBePayedOut);
+        UnityUSBPanel.Set(12, 0x22);
+        EngineHost.RunFrame();
+        Assert.Equal(0xF1, UnityUSBPanel.LastRequest()[5]);   // first batch: 15 in P1's nibble, 1 in P2's
+
+        // The same game's stats screen: three lives treble each total, 1587 and 87 points make 79 and 4 tickets.
+        LoadStatsScreen();
+        EngineHost.RunSeconds(5f);
+        Assert.Equal(new[] { 79, 4, 0, 0 }, amc.ticketsToBePayedOut);
         Assert.Empty(EngineHost.exceptions);
     }
 }
