@@ -218,11 +218,11 @@ public static class AchievementDataTracker {
 	}
 
 	/// <summary>
-	/// The float total is summed on an int read, so a float stat on Steam is read as int here.
+	/// The float total is summed on a float read of the Steam stat.
 	/// </summary>
 	static void Platform_AddStat(int playerNumber, string statName, float value) {
 		if(!IsPrimarySteamPlayer(playerNumber)) return;
-		int storage = 0;
+		float storage = 0;
         Steamworks.SteamUserStats.GetUserStat(steamID, ArrowheadsAchievementStats.GetApiName(statName), out storage);
         Steamworks.SteamUserStats.SetStat(ArrowheadsAchievementStats.GetApiName(statName), storage + value);
 
@@ -247,7 +247,7 @@ public static class AchievementDataTracker {
 	static void Platform_SubmitMaxStat(int playerNumber, string statName, float value) {
 		if(!IsPrimarySteamPlayer(playerNumber)) return;
 
-		int storage = 0;
+		float storage = 0;
         Steamworks.SteamUserStats.GetUserStat(steamID, ArrowheadsAchievementStats.GetApiName(statName), out storage);
         if (value > storage)
         {

@@ -141,6 +141,12 @@ public class AchievementTests : EngineTest
         AchievementDataTracker.SubmitStatMax(1, "Most Deflects In One Round", 3);
         Assert.Equal(3, Stat("deflectsRound"));
         Assert.True(Achieved("getThoseWeakShotsOutOfMyFace"));
+        // A float best, the match accuracy, only rises too.
+        AchievementDataTracker.SubmitStatMax(1, "Best Accuracy In One Match", 40f);
+        AchievementDataTracker.SubmitStatMax(1, "Best Accuracy In One Match", 25f);
+        float accuracy;
+        SteamUserStats.GetUserStat(SteamUser.GetSteamID(), "accuracyBest", out accuracy);
+        Assert.Equal(40f, accuracy);
         Assert.Single(Analytics.sentEvents);
         Assert.Empty(EngineHost.exceptions);
     }
