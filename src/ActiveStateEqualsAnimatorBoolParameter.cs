@@ -16,6 +16,14 @@ public class ActiveStateEqualsAnimatorBoolParameter : MonoBehaviour {
 		}
 	}
 
+	private void Awake() {
+		Application.onBeforeRender += Update;
+	}
+
+	private void OnDestroy() {
+		Application.onBeforeRender -= Update;
+	}
+
 
 
 

@@ -15,6 +15,23 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         internal static bool s_QuitRequested;
 
+        // Raised once a frame after LateUpdate and the frame's destroys, where Unity renders.
+        public static event Events.UnityAction onBeforeRender;
+
+        internal static void BeforeRender()
+        {
+            if (onBeforeRender == null)
+                return;
+            try { onBeforeRender(); }
+            catch (Exception e) { PlayerLoop.ReportException(e); }
+        }
+
+        internal static void Reset()
+        {
+            s_QuitRequested = false;
+            onBeforeRender = null;
+        }
+
         public static void Quit()
         {
             s_QuitRequested = true;

@@ -373,6 +373,7 @@ namespace UnityEngine
             CallAll("LateUpdate");
             ComponentHooks(2);
             ProcessDestroys();
+            Application.BeforeRender();
             Coroutines.Run(Coroutines.Phase.EndOfFrame);
             FrameEndUI();
         }
@@ -398,7 +399,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Random.InitState(0);
-            Application.s_QuitRequested = false;
+            Application.Reset();
             SceneManagement.SceneManager.Reset();
             ResetPhysics();
             ResetRendering();
