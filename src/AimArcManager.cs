@@ -199,7 +199,7 @@ public class AimArcManager : ChronosEffectedBehaviour
 					Vector2 randomInCircle = Random.insideUnitCircle * shakeJitterSize;
 					// The new jitter goal is a random point in a horizontal disc of radius
 					// shakeJitterSize.
-					lerpToPos = curveEnd.position + new Vector3(randomInCircle.x, 0, randomInCircle.y);
+					lerpToPos = new Vector3(randomInCircle.x, 0, randomInCircle.y);
 				}
 			}
 

@@ -171,6 +171,17 @@ public class PlayerTests : EngineTest
         Assert.False(arrow.enabled);
         Assert.True(arrow.gameObject.activeInHierarchy);
         Assert.InRange(arrow.transform.position.z, wall.transform.position.z - 0.3f, wall.transform.position.z);
+
+        // Held at full draw into the shake phase (until just before the auto-release), the arc's end,
+        // 9 units out, jitters by no more than shakeJitterSize each way.
+        AimArcManager arc = p1.GetComponent<AimArcManager>();
+        float jitter = 0;
+        pad.SetRightStick(1, 0);
+        for (int i = 0; i < 85; i++, EngineHost.RunFrame())
+            if (arc.atMaxDraw)
+                jitter = Mathf.Max(jitter, Vector3.Distance(arc.GetReticalPos(), p1.transform.position + new Vector3(9, -1, 0)));
+        pad.SetRightStick(0, 0);
+        Assert.InRange(jitter, 0f, 0.2f);
         Assert.Empty(EngineHost.exceptions);
     }
 
