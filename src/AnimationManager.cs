@@ -88,6 +88,7 @@ public class AnimationManager : MonoBehaviour {
     public void ReplaceAnimator(Animator newAnimator)
     {
         m_Animator = newAnimator;
+        dataOUT = new TrackedData();
 
         if (playerInput)
         {
