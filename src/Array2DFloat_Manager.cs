@@ -109,7 +109,7 @@ public class Array2DFloat_Manager
             str_1[i] = str_1[i].Trim('\r');
             if (str_1[i].Length >= 1)
             {
-                iLines++;
+                str_1[iLines++] = str_1[i];
             }
         }
         if (iLines <= 0)

@@ -146,6 +146,20 @@ public class DravalixFrameworkTests : EngineTest
     }
 
     [Fact]
+    public void StatisticsFileWithABlankLineKeepsEveryRow()
+    {
+        BootFramework(() =>
+        {
+            File.WriteAllText(Path.Combine(settingDir, "DRAVALIX_Statistic.txt"), "Stage1\tForest\t2\n\nStage2\tCave\t1\n");
+            new GameObject("GameInformation").AddComponent<Framework_GameInformation>();
+        });
+        EngineHost.RunFrame();
+        Framework_GameInformation.AddInfor("Stage2", "Cave");
+        Assert.Equal(2, Framework_GameInformation.DRAVALIX_Infor.iRowCount);
+        Assert.Equal("2", Framework_GameInformation.DRAVALIX_Infor.GetCell(1, 2));
+    }
+
+    [Fact]
     public void MenuSettingsComeFromTheSettingsFile()
     {
         BootFramework(() => { });
