@@ -17,8 +17,8 @@ public class ArrowDropObjectOnHit : ArrowMovement
 
     public override void DisableMovement()
 	{
-        // A Player hit with attachToSelf spawns the object parented to this arrow rather than to
-        // the hit collider.
+        // A Player hit with attachToSelf spawns the object parented to the hit collider rather
+        // than to this arrow.
         if (attachToSelf && hit.collider && hit.collider.tag == "Player")
         {
             SpawnObject(hit.collider.transform);
@@ -80,7 +80,7 @@ public class ArrowDropObjectOnHit : ArrowMovement
     {
         GameObject po = Instantiate(targetObject, transform.position + Vector3.up, Quaternion.identity) as GameObject;
 
-        po.transform.parent = transform;
+        po.transform.parent = attachObject;
         po.transform.localScale = Vector3.one;
 
         if (disableSelfOnSpawn)

@@ -73,7 +73,7 @@ public class ArrowDropObjectOnHitSphereCollision : ArrowMovement
     void SpawnObject(Transform attachObject)
     {
         GameObject po = Instantiate(targetObject, transform.position + Vector3.up, Quaternion.identity) as GameObject;
-        po.transform.parent = transform;
+        po.transform.parent = attachObject;
         po.transform.localScale = Vector3.one;
 
         if (disableSelfOnSpawn)

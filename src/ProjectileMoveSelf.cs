@@ -17,8 +17,8 @@ public class ProjectileMoveSelf : ArrowMovement
     {
         base.DisableMovement();
 
-        // When it hits a player and attachToSelf is set, the spawned object is parented to this
-        // arrow. Any other hit spawns it free, except a "Hit Effect" hit, which spawns nothing.
+        // When it hits a player and attachToSelf is set, the spawned object is parented to the
+        // hit collider. Any other hit spawns it free, except a "Hit Effect" hit, which spawns nothing.
         if (attachToSelf && hit.collider && hit.collider.tag == "Player")
         {
             SpawnObject(hit.collider.transform);
@@ -127,9 +127,9 @@ public class ProjectileMoveSelf : ArrowMovement
     void SpawnObject(Transform attachObject)
     {
         GameObject spawnedObject = Instantiate(targetObject, transform.position + (Vector3.up * 1), Quaternion.identity);
-        // Parenting makes the object follow this arrow; the scale is reset to one relative to the
-        // new parent.
-        spawnedObject.transform.parent = transform;
+        // Parenting makes the object follow the hit collider; the scale is reset to one relative to
+        // the new parent.
+        spawnedObject.transform.parent = attachObject;
         spawnedObject.transform.localScale = Vector3.one;
 
         if(disableSelfOnSpawn)
