@@ -139,8 +139,7 @@ public class ArrowHeadsSceneManager : MonoBehaviour
                 latestLogMessage = playersLoaded + "/" + PlayerManager.numberOfPlayersPlaying + " players have loaded " + sceneName + "... (Time: " + Time.time + "s)";
             }
 
-            // After 60 s the game goes offline and shows a message, but the loop does not break
-            // and these steps repeat on every frame afterwards until the count matches.
+            // After 60 s the game goes offline and shows a message, then the loop ends.
             if (timeOutTimer >= (60.0f))
             {
                 MessageDisplayer.QueueMessage(
@@ -151,6 +150,7 @@ public class ArrowHeadsSceneManager : MonoBehaviour
                 NetworkingConnector.instance.StartCoroutine(NetworkingConnector.instance.PlayOffline());
 
                 GameFlow.animator.Play("Testing Arena Mode");
+                break;
             }
 
             yield return null;

@@ -80,5 +80,21 @@ public class SceneChangeTests : EngineTest
         Vector3[] placed = PlayerManager.instance.PlayerSlots.Select(s => s.m_Character.transform.position).ToArray();
         Assert.Equal(spawns.OrderBy(v => v.x), placed.OrderBy(v => v.x));
         Assert.Empty(EngineHost.exceptions);
+
+        // A remote player who never reports loaded: after 60 s the time-out shows once and the map is let go.
+        GameObject networking = new GameObject("_NetworkingManager");
+        networking.AddComponent<DontDestroyThisGameObjectOnLoad>();
+        networking.AddComponent<NetworkingConnector>();
+        GameObject remote = new GameObject("Remote Player");
+        remote.AddComponent<DontDestroyThisGameObjectOnLoad>();
+        remote.AddComponent<PhotonView>();
+        PlayerManager.instance.PlayerSlots[1].SetArrowHeadsPlayer(remote.AddComponent<ArrowHeadsPlayer>());
+        EngineHost.RunSeconds(3f);
+        ArrowHeadsSceneManager.LoadScene("reload", false, true);
+        EngineHost.RunSeconds(70f);
+        Assert.Single(EngineHost.log, l => l.StartsWith("Message: " + LocalizationDictionary.GetTextFromKey("connectTimeOut")));
+        Assert.False(loadingScreen.activeSelf);
+        Assert.False(players.paused);
+        Assert.Empty(EngineHost.exceptions);
     }
 }
