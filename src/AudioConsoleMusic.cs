@@ -180,6 +180,7 @@ public class AudioConsoleMusic : MonoBehaviour
 			case playerLobbyTutorialScene:
 			case playerLobbyDefault:
 				CheckIfComingFromLevel();
+				CheckIfComingFromPostLobby();
 
 				// Every lobby variant reaches this point, so the title track is always cut here
 				// whether or not it was playing.
@@ -192,6 +193,7 @@ public class AudioConsoleMusic : MonoBehaviour
 			// Game Mode Selection Scene
 			case gameModeSelectScene:
 				CheckIfComingFromPostLobby();
+				CheckIfComingFromPlayerLobby();
 
 				// Game mode select shares the title track, so coming from the menus lets it
 				// continue uninterrupted.

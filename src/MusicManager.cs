@@ -128,6 +128,7 @@ public class MusicManager : MonoBehaviour
                 // Entering a lobby stops level music and fades out the title track before starting
                 // lobby music. There is no already-playing check here.
                 CheckIfComingFromLevel();
+                CheckIfComingFromPostLobby();
 
                 PlayTitleScreen.stop(STOP_MODE.ALLOWFADEOUT);
                 PlayPlayerLobby.start();
@@ -140,6 +141,7 @@ public class MusicManager : MonoBehaviour
                 // The main menu keeps the title track if it is still playing from the title
                 // screen, and starts it otherwise.
                 CheckIfComingFromPostLobby();
+                CheckIfComingFromPlayerLobby();
 
                 hitOrMiss = CheckIfComingFromOwnScene(PlayTitleScreen);
 

@@ -198,6 +198,19 @@ public class CalloutAudioTests : EngineTest
         EngineHost.RunFrame();
         Assert.False(RuntimeManager.IsPlaying(post));
         Assert.True(RuntimeManager.IsPlaying(title));
+
+        // Post-match back to a player lobby, then on to game mode select: each leaves one track playing.
+        foreach (string scene in new[] { "PostMatchLobby-inDev-Arena", "PlayerLobby" })
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            EngineHost.RunFrame();
+        }
+        Assert.False(RuntimeManager.IsPlaying(post));
+        Assert.True(RuntimeManager.IsPlaying(lobby));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("GameModeSelect");
+        EngineHost.RunFrame();
+        Assert.False(RuntimeManager.IsPlaying(lobby));
+        Assert.True(RuntimeManager.IsPlaying(title));
         Assert.Empty(EngineHost.exceptions);
     }
 
@@ -224,6 +237,15 @@ public class CalloutAudioTests : EngineTest
         Assert.False(RuntimeManager.IsPlaying(skyFall));
         Assert.True(RuntimeManager.IsPlaying(title));
         Assert.Equal(2, Started(title));
+
+        // From the lobby to the main menu only the title track plays.
+        foreach (string scene in new[] { "PlayerLobby-Console", "MainMenu" })
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            EngineHost.RunFrame();
+        }
+        Assert.False(RuntimeManager.IsPlaying(lobby));
+        Assert.True(RuntimeManager.IsPlaying(title));
         Assert.Empty(EngineHost.exceptions);
     }
 
