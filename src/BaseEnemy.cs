@@ -94,8 +94,10 @@ public class BaseEnemy : BaseCharacterInput {
 
         // The agent only plans paths; the character's own movement moves the body, and MoveToPoint
         // copies the real position back to the agent.
-        agent.updatePosition = false;
-        agent.updateRotation = false;
+        if (agent) {
+            agent.updatePosition = false;
+            agent.updateRotation = false;
+        }
 
         difficultyDefinition = GetComponent<EnemyDifficultyDefinition>();
 
@@ -214,9 +216,14 @@ public class BaseEnemy : BaseCharacterInput {
                 targetCheckIter = 0;
             }
 
-            // Needs at least two targets and a non-null currentTarget.
+            // Needs at least two targets. A destroyed entry is skipped, and a destroyed currentTarget
+            // counts as farther than any live one.
+            if (localTargetList[targetCheckIter] == null) {
+                targetCheckIter++;
+                return;
+            }
             float sqrDisToTargetIter = (localTargetList[targetCheckIter].position - transform.position).sqrMagnitude;
-            float sqrDisToCurrentTarget = (currentTarget.position - transform.position).sqrMagnitude;
+            float sqrDisToCurrentTarget = currentTarget != null ? (currentTarget.position - transform.position).sqrMagnitude : Mathf.Infinity;
 
             if (sqrDisToTargetIter < emergencyTargetDistance * emergencyTargetDistance || timeline.time - timeLastTargetAquired > minimumTargetFocusTime) {
                 if(localTargetList[targetCheckIter] != null && localTargetList[targetCheckIter] != currentTarget && sqrDisToTargetIter < sqrDisToCurrentTarget) {
@@ -400,7 +407,7 @@ public class BaseEnemy : BaseCharacterInput {
                 avoid = false;
             }
 
-            if (agent || agent.isOnNavMesh || agent.remainingDistance < avoidanceTargetReachQualification) {
+            if (agent && agent.isOnNavMesh && agent.remainingDistance < avoidanceTargetReachQualification) {
                 avoid = false;
             }
 
