@@ -25,7 +25,7 @@ public class BombDropper : ChronosEffectedBehaviour
     float dropRadius = 6;
 
     /// <summary>
-    /// Network time when dropping began; the drop delay grows from this point, so every client with
+    /// Network time when dropping began; the drop delay moves from this point, so every client with
     /// the same PhotonNetwork.time gets the same delay.
     /// </summary>
     float timeOfFirstDrop;
@@ -100,9 +100,9 @@ public class BombDropper : ChronosEffectedBehaviour
             }
         }
 
-        //use the network time to get the progress through the fight, then multiply it
-        //by the range between the two drop rates and then add it to the starting rate to get the next drop delay.
-        float nextBombDrop = (((float)PhotonNetwork.time - timeOfFirstDrop) / (timeToReachFinalDropRate)) * Mathf.Abs(startingTimeBetweenDrops - endingTimeBetweenDrops) + startingTimeBetweenDrops;
+        //use the network time to get the progress through the fight, then blend from the starting
+        //rate toward the ending rate by that progress (held at the ending rate) to get the next drop delay.
+        float nextBombDrop = Mathf.Lerp(startingTimeBetweenDrops, endingTimeBetweenDrops, ((float)PhotonNetwork.time - timeOfFirstDrop) / (timeToReachFinalDropRate));
 
         // Each drop plans the next one on the Chronos timeline, so slowing or pausing the timeline
         // also slows the bombs.

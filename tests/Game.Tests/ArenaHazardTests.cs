@@ -142,4 +142,35 @@ public class ArenaHazardTests : ArenaTest
         Assert.Equal(2, FMODUnity.RuntimeManager.startedEvents.Count(e => e == "event:/Environment/Crate Falling"));
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void TheBombDropperShortensItsDelayToTheEndingOneAndHoldsIt()
+    {
+        // Two players, so the round goes on; the bombs drop near them onto the ground below.
+        LoadArena(() => { Player(1, Vector3.zero); Player(2, new Vector3(4, 0, 0)); });
+        GameObject ground = new GameObject("Ground");
+        ground.AddComponent<BoxCollider>().transform.localScale = new Vector3(40, 1, 40);
+        ground.transform.position = new Vector3(0, -1, 0);
+        GameObject bombPrefab = EngineHost.CreatePrefab("Bomb");
+        DropBomb bomb = bombPrefab.AddComponent<DropBomb>();
+        bomb.targetPrefab = new GameObject("Target");
+        bomb.explosionPrefab = new GameObject("Explosion");
+        bomb.targetLayer = ~0;
+        GameObject dropperObject = new GameObject("Bomb Dropper");
+        dropperObject.SetActive(false);
+        dropperObject.transform.position = new Vector3(0, 10, 0);
+        dropperObject.AddComponent<Chronos.Timeline>();
+        BombDropper dropper = dropperObject.AddComponent<BombDropper>();
+        dropper.bombPrefab = bomb;
+        dropper.timeToDrop = 1f;
+        dropperObject.SetActive(true);
+
+        // The delay goes from 2 s to 1 s over the first 10 s of dropping, then stays at 1 s.
+        EngineHost.RunSeconds(21f);
+        int before = FMODUnity.RuntimeManager.startedEvents.Count(e => e == "event:/Environment/Crate Falling");
+        EngineHost.RunSeconds(10f);
+        int dropped = FMODUnity.RuntimeManager.startedEvents.Count(e => e == "event:/Environment/Crate Falling") - before;
+        Assert.InRange(dropped, 9, 11);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
