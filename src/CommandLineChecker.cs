@@ -38,20 +38,21 @@ public class CommandLineChecker : StateMachineBehaviour {
     // OnStateUpdate is called on each Update frame between OnStateEnter and OnStateExit callbacks
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        // Proceeding also waits for Steam. If Steam is not initialized on an update, canProceed is
-        // cleared and only a new entry sets it again.
+        // Proceeding also waits for Steam. If Steam is not initialized on an update, that frame
+        // does not proceed and a later frame checks again.
+        bool readyToProceed;
         if(SteamManager.Initialized == true && canProceed == true)
         {
-            canProceed = true;
+            readyToProceed = true;
         }
 
         else
         {
-            canProceed = false;
+            readyToProceed = false;
         }
 
         //if you ready to proceed and haven't proceeded, move onto the next state
-        if(canProceed == true && hasProceeded == false)
+        if(readyToProceed == true && hasProceeded == false)
         {
             // hasProceeded is never reset, so Proceed fires at most once for this behaviour
             // instance.
