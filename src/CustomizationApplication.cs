@@ -48,7 +48,7 @@ public class CustomizationApplication : MonoBehaviour
 
     void Start()
     {
-        if (dontApplyOnAwake == false)
+        if (dontApplyOnAwake == false && !applied)
         {
             ApplyCustomization();
             dontApplyOnAwake = true;

@@ -144,4 +144,19 @@ public class CustomizationTests : CustomizationLobbyTest
         Assert.Equal(new[] { 0, 1 }, skins);
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void ThePreviewWearsTheSavedLoadoutWhenTheMenuOpens()
+    {
+        // A skin bought and worn in an earlier session.
+        PersistantData.StoreIntArray(0, SaveDataStorageType.GameData, "owned skins", new[] { 0, 1 });
+        PersistantData.StoreInt(0, SaveDataStorageType.GameData, "last custom code", 1);
+        PersistantData.SaveData(0, SaveDataStorageType.GameData, null);
+        Tap(KeyCode.Space);
+        Tap(KeyCode.Return);
+        Assert.True(UIScreen.Click("Customize"));
+        EngineHost.RunFrames(2);
+        Assert.Equal(1, panels[0].characterPreview.previewCharacter.customizationCode);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }
