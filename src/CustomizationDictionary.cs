@@ -115,8 +115,9 @@ public class CustomizationDictionary : ScriptableObject
 
     public static Sprite GetPlaceImage(int customizationCode, PlayerColour colour, int place)
     {
-        // Throws if place is out of range for the chosen colour's array, or if that array is null.
-        return GetPlaceImages(customizationCode, colour)[place];
+        // Throws if place is out of range for the chosen colour's array; no image when there is no array.
+        Sprite[] placeImages = GetPlaceImages(customizationCode, colour);
+        return placeImages != null ? placeImages[place] : null;
     }
 
     public static Sprite[] GetPlaceImages(int customizationCode, PlayerColour colour)
@@ -132,6 +133,11 @@ public class CustomizationDictionary : ScriptableObject
 
             Sprite[] sprites = new Sprite[4];
             SkinEntry entry = GetSkinEntry(bytes[0]);
+
+            if (entry == null)
+            {
+                return null;
+            }
 
             Sprite[] selection = null;
 
