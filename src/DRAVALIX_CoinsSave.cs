@@ -105,15 +105,15 @@ public class DRAVALIX_CoinsSave : MonoBehaviour {
         for (i = 0; i < iColumns; i++)
             fieldsType[i] = "0";
 
-        // Missing rows are padded with zeros, but the rows already read are discarded and an empty
-        // string is returned instead.
+        // Missing rows are padded with zeros and appended to the rows already read.
         for (; Tk < iRows; Tk++)
         {
             fieldsType[i] = Tk.ToString();
             sqlCoins.Insert("DRAVALIX_Coins", fieldsType);
+            strData += "_" + string.Join(",", fieldsType, 0, iColumns);
         }
 
-        return string.Empty;
+        return strData;
     }
 
     public static void SqlSaveCoin( string[] strValue , string strID , int iColumns )
