@@ -117,7 +117,7 @@ public class LOGFORMAT
     public override string ToString()
     {
         string time = string.Format("{0:00}:{1:00}", runOfTimeHour, runOfTimeMinute);
-        string strLogFormat = date + "\t" + week + "\t" + time + "\t" + coin + "\t" + ticket + "\t" + outTicketRate.ToString("f2");
+        string strLogFormat = date + "\t" + week + "\t" + time + "\t" + coin + "\t" + ticket + "\t" + outTicketRate.ToString("f2", System.Globalization.CultureInfo.InvariantCulture);
 
         return strLogFormat;
     }
@@ -136,8 +136,7 @@ public class LOGFORMAT
             return false;
         }
         string intRegex = "^\\d+$";
-        // The rate needs a dot and digits on both sides, so a comma decimal separator from the
-        // current culture would fail this check.
+        // The rate needs a dot and digits on both sides, as ToString writes it.
         string floatRegex = "^\\d+\\.\\d+$";
 
         //log[0]: YYYY-MM-DD

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityUSB;
@@ -157,6 +158,31 @@ public class DravalixFrameworkTests : EngineTest
         Framework_GameInformation.AddInfor("Stage2", "Cave");
         Assert.Equal(2, Framework_GameInformation.DRAVALIX_Infor.iRowCount);
         Assert.Equal("2", Framework_GameInformation.DRAVALIX_Infor.GetCell(1, 2));
+    }
+
+    [Fact]
+    public void DailyRecordKeepsTheDayOverARestartUnderACommaCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            DRAVALIX_DailyRecord record = null;
+            BootFramework(() => record = new GameObject("DailyRecord").AddComponent<DRAVALIX_DailyRecord>());
+            EngineHost.RunFrame();
+            DRAVALIX_DailyRecord.SetCoin(4);
+            DRAVALIX_DailyRecord.SetTicket(2);
+            EngineHost.RunSeconds(31f);
+            UnityEngine.Object.Destroy(record.gameObject);   // the cabinet restarts
+            new GameObject("DailyRecord").AddComponent<DRAVALIX_DailyRecord>();
+            EngineHost.RunFrame();
+            string day = File.ReadAllText(Path.Combine(settingDir, "DRAVALIX_Counter_EachDay_Coins_" + LOGFORMAT.GetYearAndMonthByNow() + ".txt"));
+            Assert.Contains("\t00:00\t4\t2\t0.50", day);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]
