@@ -11,7 +11,7 @@ public class DRAVALIX_LanguageTexture : MonoBehaviour
         // 檢查有無掛 Material
         MeshRenderer MR = this.GetComponent<MeshRenderer>();
         MeshFilter MF = this.GetComponent<MeshFilter>();
-        if (MR != null && MF != null && this.gameObject.GetComponent<Renderer>().sharedMaterial != null)
+        if (MR != null && MF != null && this.gameObject.GetComponent<Renderer>().sharedMaterial != null && this.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture != null)
         {
             // if Need Load Texture According Language
 			string resourcePath = GlobalSetting.GetLangPath("Textures");
