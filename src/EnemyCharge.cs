@@ -92,6 +92,7 @@ public class EnemyCharge : BaseEnemy {
     /// </summary>
     private void ChargeAtPlayer() {
         timeSinceDash = 0f;
+        startPosition = transform.position;
         dashManager.Dash(transform.forward);
         canMove = true;
         chargeState = EnemyChargeState.PostCharge;

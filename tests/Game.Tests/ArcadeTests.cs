@@ -355,6 +355,22 @@ public class ArcadeTests : EngineTest
     }
 
     [Fact]
+    public void AfterItsChargeAGruntBacksOffToWhereTheDashBegan()
+    {
+        // Player 1 stands 3 units from the world's origin; the grunt walks up to it and charges from
+        // within its charge distance of 1.
+        BuildArcade(1, 1);
+        Vector3 player = PlayerManager.player1.transform.position;
+        EngineHost.RunSeconds(2.5f);
+        NavMeshAgent agent = EnemyManager.instance.enemies.Single().GetComponent<NavMeshAgent>();
+        for (int frame = 0; frame < 60 * 12 && agent.destination == player; frame++)
+            EngineHost.RunFrame();
+        Assert.NotEqual(player, agent.destination);
+        Assert.True(Vector3.Distance(player, agent.destination) < 1f);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
     public void WhenTheWaveTimerRunsOutEveryPlayingPlayerDies()
     {
         // Player 2 plays too; each Die() takes its player out of StatsManager.players.
