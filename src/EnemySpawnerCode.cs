@@ -253,7 +253,7 @@ public class EnemySpawner : ChronosEffectedBehaviour {
 				AchievementDataTracker.ActivateAchievement(i + 1, "Bear-ly Made It");
                 // Awarded when the player's remaining lives have not risen more than one above
                 // what starting lives allow against the maximum.
-                if (PlayerRespawner.instance.currentLife[
+                if (PlayerRespawner.instance && PlayerRespawner.instance.currentLife[
                     PlayerRespawner.instance.PlayerNumberToRespawnIndex(i + 1)] <=
 					(PlayerRespawner.instance.maxNumberOfLives
                     - PlayerRespawner.instance.startingNumberOfLives + 1))
