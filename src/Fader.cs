@@ -29,8 +29,8 @@ public class Fader : MonoBehaviour
     public IEnumerator Fade(FadeStates desiredState, bool animatorWaitForFadeComplete)
     {
         myGraphic.CrossFadeAlpha(desiredState.GetHashCode(), fadeInSeconds, true);
-        // Exact float equality; this relies on the cross-fade landing exactly on 0 or 1.
-        yield return new WaitUntil(() => myGraphic.color.a == desiredState.GetHashCode() );
+        // Waits on the canvas renderer alpha, which is what the cross-fade drives, until it reaches 0 or 1.
+        yield return new WaitUntil(() => Mathf.Approximately(myGraphic.canvasRenderer.GetAlpha(), desiredState.GetHashCode()) );
         if(animatorWaitForFadeComplete)
         {
             GameFlow.animator.SetTrigger("FadeComplete");

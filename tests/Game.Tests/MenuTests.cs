@@ -56,6 +56,13 @@ public class MenuTests : CustomizationLobbyTest
         flow.AddState("Fade Out", 1f, fade);
         flow.AddState("Map Intro", 1f, ScriptableObject.CreateInstance<DisablePauseOnStateEnter>());
         flow.AddTransition("Fade Out", "Map Intro").AddCondition(AnimatorConditionMode.If, 0f, "FadeComplete");
+        Fade fadeIn = ScriptableObject.CreateInstance<Fade>();
+        fadeIn.onEnter = true;
+        fadeIn.onEnterBecome = Fader.FadeStates.Transparent;
+        fadeIn.animatorWaitForFadeComplete = true;
+        flow.AddState("Fade In", 1f, fadeIn);
+        flow.AddState("Match");
+        flow.AddTransition("Fade In", "Match").AddCondition(AnimatorConditionMode.If, 0f, "FadeComplete");
     }
 
     [Fact]
@@ -103,6 +110,10 @@ public class MenuTests : CustomizationLobbyTest
         EngineHost.RunSeconds(0.5f);
         Assert.True(GameFlow.animator.GetCurrentAnimatorStateInfo(0).IsName("Map Intro"));
         Assert.False(pauseMenu.activeSelf);
+        // Fading back in also waits for the fade, then moves on.
+        GameFlow.animator.Play("Fade In");
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(GameFlow.animator.GetCurrentAnimatorStateInfo(0).IsName("Match"));
         Assert.Empty(EngineHost.exceptions);
     }
 }

@@ -8,8 +8,6 @@ namespace UnityEngine.UI
     {
         Color m_Color = Color.white;
 
-        // The alpha the canvas renderer draws with; CrossFadeAlpha changes this, not color (as in Unity).
-        [NonSerialized] float m_RenderedAlpha = 1f;
         [NonSerialized] bool m_Fading;
         [NonSerialized] float m_FadeFrom;
         [NonSerialized] float m_FadeTo;
@@ -23,6 +21,16 @@ namespace UnityEngine.UI
             set { m_Color = value; }
         }
 
+        /// <summary>Draws this element; CrossFadeAlpha fades its alpha, not color (as in Unity).</summary>
+        public CanvasRenderer canvasRenderer
+        {
+            get
+            {
+                CanvasRenderer r = GetComponent<CanvasRenderer>();
+                return r != null ? r : gameObject.AddComponent<CanvasRenderer>();
+            }
+        }
+
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         /// <summary>The nearest Canvas at or above this object.</summary>
@@ -31,12 +39,12 @@ namespace UnityEngine.UI
         /// <summary>Fades the rendered alpha to alpha over duration seconds; the first step is taken at once.</summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            if (m_RenderedAlpha == alpha)
+            if (canvasRenderer.GetAlpha() == alpha)
             {
                 m_Fading = false;
                 return;
             }
-            m_FadeFrom = m_RenderedAlpha;
+            m_FadeFrom = canvasRenderer.GetAlpha();
             m_FadeTo = alpha;
             m_FadeDuration = duration;
             m_FadeElapsed = 0f;
@@ -45,7 +53,7 @@ namespace UnityEngine.UI
             // An inactive object or no duration takes the end value straight away.
             if (!gameObject.activeInHierarchy || duration <= 0f)
             {
-                m_RenderedAlpha = alpha;
+                canvasRenderer.SetAlpha(alpha);
                 m_Fading = false;
                 return;
             }
@@ -61,7 +69,7 @@ namespace UnityEngine.UI
         void StepFade()
         {
             m_FadeElapsed += m_FadeIgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-            m_RenderedAlpha = Mathf.Lerp(m_FadeFrom, m_FadeTo, Mathf.Clamp01(m_FadeElapsed / m_FadeDuration));
+            canvasRenderer.SetAlpha(Mathf.Lerp(m_FadeFrom, m_FadeTo, Mathf.Clamp01(m_FadeElapsed / m_FadeDuration)));
             if (m_FadeElapsed >= m_FadeDuration)
                 m_Fading = false;
         }
