@@ -108,9 +108,8 @@ public class Fire : ChronosEffectedBehaviour, IClaimable
 
     public void SetFire()
     {
-        // Uses a Unity Invoke scaled by the time scale at ignition. For example, 4 s at a scale of
-        // 0.5 fires after 2 s, and later scale changes are not followed.
-        Invoke("KillPlayer", timeToKill * timeline.timeScale);
+        // Planned on the timeline, so the delay follows slowed or paused timeline time.
+        timeline.Plan(timeToKill, KillPlayer);
         
         if (particles)
             particles.Play();

@@ -48,12 +48,17 @@ public class ArenaHazardTests : ArenaTest
         EngineHost.RunFrame();
         PlayerManager.instance.PlayerSlots[0].m_ArrowHeadsPlayer.SpawnPowerUpPrefab(PowerUpPrefabType.Fire, new Vector3(10, 0, 5));
         EngineHost.RunFrame();
+        Chronos.GlobalClock root = Chronos.Timekeeper.instance.Clock("Root");
+        root.localTimeScale = 0.5f;   // the fire's timeline runs slowed: the burn lasts twice as long
         p[1].transform.position = new Vector3(10, 0, 5);
         EngineHost.RunFrames(2);
         Assert.Single(p[1].GetComponentsInChildren<Fire>());
         Assert.NotNull(p[1].GetComponent<DeathManager>());
         EngineHost.RunSeconds(4.1f);
+        Assert.NotNull(p[1].GetComponent<DeathManager>());
+        EngineHost.RunSeconds(4f);
         Assert.Null(p[1].GetComponent<DeathManager>());
+        root.localTimeScale = 1;
         Assert.Equal(1, StatsManager.p1Kills);
         Assert.Equal(1, StatsManager.p1DeathmatchScore);
 
