@@ -609,7 +609,7 @@ public class Framework_UART_Manager : MonoBehaviour
         
         if (iZeroLoop != 0)
         {
-            for (i = 0; i < iZeroLoop; i++)
+            for (i = 0; i < iReadReturnLen - iZeroLoop; i++)
             {
                 UART_Read_buf[i] = UART_Read_buf[i + iZeroLoop];
             }
