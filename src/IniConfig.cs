@@ -18,7 +18,7 @@ public class IniConfig
 
     public void Traversing()
     {
-        string data = ReadFile(this.filePath);
+        string data = ReadFile(this.filePath) ?? string.Empty;
         StringReader sr = new StringReader(data);
 
         string line = null;
@@ -429,8 +429,8 @@ public class IniConfig
     {
         string strVec = ReadString(section, key, string.Empty, filePath);
 
-        // Accepts "(1,2,3)" or "1,2,3". A missing key gives an empty string, so fewer than three
-        // parts makes the index access throw instead of returning zeros.
+        // Accepts "(1,2,3)" or "1,2,3". A missing key gives an empty string, and any missing
+        // parts are read as zeros.
         strVec = strVec.Replace("(", string.Empty);
         strVec = strVec.Replace(")", string.Empty);
         string[] strValues = strVec.Split(",".ToCharArray());
@@ -438,8 +438,8 @@ public class IniConfig
         float x, y, z;
 
         if (!float.TryParse(strValues[0], out x))  x = 0f;
-        if (!float.TryParse(strValues[1], out y))  y = 0f;
-        if (!float.TryParse(strValues[2], out z))  z = 0f;
+        if (strValues.Length < 2 || !float.TryParse(strValues[1], out y))  y = 0f;
+        if (strValues.Length < 3 || !float.TryParse(strValues[2], out z))  z = 0f;
 
         Vector3 vec = new Vector3(x, y, z);
 
@@ -457,7 +457,7 @@ public class IniConfig
         float x, y;
 
         if (!float.TryParse(strValues[0], out x))  x = 0f;
-        if (!float.TryParse(strValues[1], out y))  y = 0f;
+        if (strValues.Length < 2 || !float.TryParse(strValues[1], out y))  y = 0f;
 
         // Stored as a Vector3 with z 0 and turned back into a Vector2 on return.
         Vector3 vec = new Vector2(x, y);
