@@ -27,7 +27,10 @@ public class IterateConditionalGameObject : ChronosEffectedBehaviour
 	void Start()
 	{
         // Panel starts hidden; the first iteration reactivates it after switching the shown entry.
-        animationTarget.gameObject.SetActive( false );
+        if (animationTarget)
+        {
+            animationTarget.gameObject.SetActive( false );
+        }
         if ( onStart )
         {
             // Planned on the timeline so the initial delay follows Chronos time scaling.
@@ -50,8 +53,8 @@ public class IterateConditionalGameObject : ChronosEffectedBehaviour
         {
             animStartPosition = animationTarget.GetStartPosition();
         }
-        // With looping false the coroutine ends without showing anything.
-        while (looping)
+        // With looping false the entries are cycled once and the coroutine ends.
+        do
         {
             for (int i = 0; i < target.gameObjects.Length; i++ )
             {
@@ -77,7 +80,7 @@ public class IterateConditionalGameObject : ChronosEffectedBehaviour
 
                 yield return new WaitForSeconds( delay );
             }
-        }
+        } while (looping);
     }
 
 }
