@@ -146,7 +146,7 @@ public class JuiceEffects : ChronosEffectedBehaviour {
       Vector3 deltaPos = focusPosition - sceneCamera.transform.position; // this will put the top down camera (looking at a 24 unit wide capsule) looking down at the center of the sphere.
       // Only the camera-right and camera-up parts of the offset are kept, so the camera slides in
       // its own plane and keeps its depth.
-      Vector3 targetCameraPosition = new Vector3(Vector3.Dot(sceneCamera.transform.right, deltaPos), Vector3.Dot(sceneCamera.transform.up, deltaPos), 0);
+      Vector3 targetCameraPosition = sceneCamera.transform.right * Vector3.Dot(sceneCamera.transform.right, deltaPos) + sceneCamera.transform.up * Vector3.Dot(sceneCamera.transform.up, deltaPos);
       targetCameraPosition = sceneCamera.transform.position + targetCameraPosition;
 
       PositionBounds bounding = sceneCamera.GetComponent<PositionBounds>();

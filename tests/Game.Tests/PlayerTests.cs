@@ -356,8 +356,8 @@ public class PlayerTests : EngineTest
         GameObject cam = Camera.main.gameObject;
         UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration vignette = cam.AddComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>();
         PositionBoundsDefinition bounds = ScriptableObject.CreateInstance<PositionBoundsDefinition>();
-        bounds.topLeftCorner = new Vector3(-5, 22, -5);
-        bounds.bottomRightCorner = new Vector3(5, 18, 5);
+        bounds.topLeftCorner = new Vector3(-5, 22, -2);
+        bounds.bottomRightCorner = new Vector3(5, 18, 2);
         cam.AddComponent<PositionBounds>().positionBoundsDefinition = bounds;
         JuiceEffects.SetScreenShakeEnabled(true);
         GameObject juice = new GameObject("Juice");
@@ -402,7 +402,7 @@ public class PlayerTests : EngineTest
         Assert.Equal(7f, cam.GetComponent<Camera>().orthographicSize);
         Vector3 scale = seed.transform.localScale;
         EngineHost.RunSeconds(1);
-        Assert.Equal(new Vector3(0, 22, 0), cam.transform.position);
+        Assert.Equal(new Vector3(0, 20, 2), cam.transform.position);
         Assert.Equal(0f, vignette.chromaticAberration);
         Assert.InRange((seed.transform.localScale - scale).magnitude, 0.01f, 0.5f);
 
