@@ -53,6 +53,15 @@ public class KeyRebindMenu : MonoBehaviour {
     }
 
     /// <summary>
+    /// Restores the listen callbacks cleared by OnDisable when the menu is enabled again.
+    /// </summary>
+    private void OnEnable () {
+        if (keyboardActions != null) {
+            SetListenOptions();
+        }
+    }
+
+    /// <summary>
     /// Clears the listen callbacks so a disabled menu is not invoked when a binding is found or
     /// added.
     /// </summary>

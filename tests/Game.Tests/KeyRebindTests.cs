@@ -61,6 +61,9 @@ public class KeyRebindTests : EngineTest
             Object.FindObjectsOfType<KeyRebindButton>().Select(b => b.nameDisplay.text).OrderBy(n => n, System.StringComparer.Ordinal));
         GameObject jump = GameObject.Find("Jump");
         Assert.Equal("Space", jump.GetComponent<KeyRebindButton>().boundKeyDisplay.text);
+        // The page is closed and opened again before the rebind.
+        menu.gameObject.SetActive(false);
+        menu.gameObject.SetActive(true);
 
         // The keyboard's submit (Space) presses the button: Space is still held as listening starts.
         EventSystem.current.SetSelectedGameObject(jump);
