@@ -77,8 +77,8 @@ public class LavaControl : ChronosEffectedBehaviour
         }
 
         // currentPos is still the old value here, because RPC_Step applies the move later on a
-        // timer.
-        if (currentPos == targetPosition.Length - 1)
+        // timer, so moves tells whether the jump to the top was just sent.
+        if (moves == 0)
         {
             // No rising sound is planned for the pause at the top.
             timeline.Plan(timeAtHighest, LavaStep);

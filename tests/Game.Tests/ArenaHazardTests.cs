@@ -32,6 +32,29 @@ public class ArenaHazardTests : ArenaTest
     }
 
     [Fact]
+    public void RisingLavaPausesAtTheTopForTimeAtHighest()
+    {
+        GameObject lava = null;
+        LoadArena(() =>
+        {
+            Player(1, new Vector3(-5, 0, 0));
+            Player(2, new Vector3(5, 0, 0));
+            GameObject go = new GameObject("Lava Control");
+            go.AddComponent<PhotonView>();
+            go.AddComponent<Chronos.Timeline>();
+            LavaControl control = go.AddComponent<LavaControl>();
+            control.targetPosition = new[] { -5f, 0f, 5f }.Select(y => new GameObject("Height " + y) { transform = { position = new Vector3(0, y, 0) } }.transform).ToArray();
+            control.movesBetweenHighest = new Vector2(1, 1);   // one step up, then the jump to the top
+            control.lavaObject = lava = new GameObject("Lava");
+        });
+        EngineHost.RunSeconds(23f);   // up one step at 10 s, to the top at 20 s
+        Assert.Equal(5f, lava.transform.position.y, 2);
+        EngineHost.RunSeconds(6f);    // down again timeAtHighest (6 s) after the jump
+        Assert.Equal(0f, lava.transform.position.y, 2);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
     public void ClaimedFireCreditsItsOwnerAndABearTrapStunsForItsTime()
     {
         PlayerInput[] p = new PlayerInput[3];
