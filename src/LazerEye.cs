@@ -37,6 +37,7 @@ public class LazerEye : ChronosEffectedBehaviour
     float timeAiming;
     bool aiming;
     bool shooting;
+    Coroutine aimRoutine;
 
     float maxLineDrawDistance = 50;
 
@@ -78,9 +79,10 @@ public class LazerEye : ChronosEffectedBehaviour
             // The aim line fades from aimLineColor to fully transparent at its far end.
             lineDrawer.SetColors(aimLineColor, new Color(1, 1, 1, 0));
 
-            // A new coroutine starts on each player entry; an older one keeps running while aiming
-            // stays true.
-            StartCoroutine(AimUpdate());
+            // A new coroutine starts on each player entry; any older one is stopped first.
+            if (aimRoutine != null)
+                StopCoroutine(aimRoutine);
+            aimRoutine = StartCoroutine(AimUpdate());
         }
     }
 

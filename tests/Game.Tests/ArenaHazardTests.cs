@@ -201,4 +201,29 @@ public class ArenaHazardTests : ArenaTest
         Assert.InRange(dropped, 9, 11);
         Assert.Empty(EngineHost.exceptions);
     }
+
+    [Fact]
+    public void ALazerEyeAimsForItsFullTimeWhenASecondPlayerWalksIn()
+    {
+        PlayerInput p1 = null, p2 = null;
+        LoadArena(() => { p1 = Player(1, new Vector3(0, 0, -20)); p2 = Player(2, new Vector3(2, 0, -20)); });
+        GameObject eyeObject = new GameObject("Lazer Eye");
+        eyeObject.AddComponent<BoxCollider>().isTrigger = true;
+        eyeObject.transform.localScale = new Vector3(20, 4, 20);
+        eyeObject.AddComponent<LineRenderer>();
+        LazerEye eye = eyeObject.AddComponent<LazerEye>();
+        eye.timeUntilShoot = 2f;
+        eye.timeToShoot = 1f;
+        EngineHost.RunFrame();
+
+        // Player 2 walks in 1 s after player 1: the eye turns to it and aims 2 s from then.
+        p1.transform.position = new Vector3(0, 0, 5);
+        EngineHost.RunSeconds(1f);
+        p2.transform.position = new Vector3(2, 0, 5);
+        EngineHost.RunSeconds(1.5f);
+        Assert.DoesNotContain("event:/Environment/Laser_Eye", FMODUnity.RuntimeManager.startedEvents);
+        EngineHost.RunSeconds(1f);
+        Assert.Contains("event:/Environment/Laser_Eye", FMODUnity.RuntimeManager.startedEvents);
+        Assert.Empty(EngineHost.exceptions);
+    }
 }

@@ -42,6 +42,8 @@ namespace UnityEngine
             return null;
         }
 
+        public void StopCoroutine(Coroutine routine) { routine.m_Done = true; }
+
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
         public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
