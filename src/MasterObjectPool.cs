@@ -44,11 +44,14 @@ public class MasterObjectPool : Photon.PunBehaviour
 			{
 				//Non master clients just create empty pools.
 				CreateArrowPools(0, 0);
-				FindReferencesForArrowPools();
 			}
 			// Collects every ObjectPool on this object after creation, including the ones just
 			// added.
 			myObjectPools = GetComponents<ObjectPool>();
+			if(!PhotonNetwork.isMasterClient)
+			{
+				FindReferencesForArrowPools();
+			}
 		}
 
 		Debug.Log("Finished making all the arrow pools.", this);
