@@ -463,8 +463,8 @@ public class NetworkingConnector : Photon.PunBehaviour
 	public CSteamID m_SteamIDLobby { get; private set; } // The lobby we are connected to.
 	
 	/// <summary>
-	/// Registered only by JoinSteamLobbyAndPUNRoom; an ID of 0 means the enter failed and the
-	/// stored lobby is left unset.
+	/// Registered only by JoinSteamLobbyAndPUNRoom; an ID of 0 or an unsuccessful response means
+	/// the enter failed, the stored lobby is left unset and play returns offline.
 	/// </summary>
 	private void OnLobbyEntered(LobbyEnter_t pResult)
 	{
@@ -472,9 +472,12 @@ public class NetworkingConnector : Photon.PunBehaviour
 		// pResult.ChatPermissions - permissions of the current user
 		// pResult.EChatRoomEnterResponse - response for this lobby join.
 
-		if (pResult.m_ulSteamIDLobby == 0)
+		if (pResult.m_ulSteamIDLobby == 0 || pResult.m_EChatRoomEnterResponse != (uint)EChatRoomEnterResponse.k_EChatRoomEnterResponseSuccess)
 		{
 			Debug.LogError("There was an error entering a Steam Lobby.");
+			StopAllCoroutines();
+			MessageDisplayer.QueueMessage(new Message(LocalizationDictionary.GetTextFromKey("gameConnectFail"), Message.Location.Middle, Message.Duration.Two));
+			StartCoroutine(PlayOffline());
 			return;
 		}
 
@@ -673,11 +676,12 @@ public class NetworkingConnector : Photon.PunBehaviour
 				}
 				
 				// Joins the first lobby that has a room name and at least one player, then stops
-				// the search; searching stays true.
+				// the search and clears searching.
 				if (lobbyName != string.Empty && numberPlaying != 0)
 				{
 					StartCoroutine(JoinSteamLobbyAndPUNRoom(steamLobby));
 					search = false;
+					searching = false;
 					return;
 				}
 			}
