@@ -35,5 +35,6 @@ public class PauseMenuAudio : MonoBehaviour
             yield return null;
         }
 
+        gameObject.SetActive(false);
     }
 }

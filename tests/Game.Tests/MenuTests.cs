@@ -42,6 +42,9 @@ public class MenuTests : CustomizationLobbyTest
 
         pauseMenu = Child(ui, "Pause Menu");
         pauseMenu.AddComponent<CanvasPauseMenu>();
+        pauseMenu.AddComponent<AudioSource>();
+        PauseMenuAudio pauseAudio = pauseMenu.AddComponent<PauseMenuAudio>();
+        Child(pauseMenu, "Resume").AddComponent<Button>().onClick.AddListener(pauseAudio.PlayMenuOutAudioThenUnpause);
         Fader fader = Child(ui, "Fader").AddComponent<Fader>();
         fader.myGraphic = fader.gameObject.AddComponent<Image>();
     }
@@ -109,6 +112,11 @@ public class MenuTests : CustomizationLobbyTest
         GameFlow.animator.Play("Fade Out");
         EngineHost.RunSeconds(0.5f);
         Assert.True(GameFlow.animator.GetCurrentAnimatorStateInfo(0).IsName("Map Intro"));
+        Assert.False(pauseMenu.activeSelf);
+        // Resume plays the closing sound and closes the pause menu.
+        pauseMenu.SetActive(true);
+        Assert.True(UIScreen.Click("Resume"));
+        EngineHost.RunFrame();
         Assert.False(pauseMenu.activeSelf);
         // Fading back in also waits for the fade, then moves on.
         GameFlow.animator.Play("Fade In");
