@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public static class PersistantData
@@ -626,6 +627,7 @@ public static class PersistantData
 		if (File.Exists (GameDataFilePath ())) {
 			
 			BinaryFormatter bf = new BinaryFormatter ();
+			bf.Binder = new SaveDataBinder ();
 			FileStream file = File.Open (GameDataFilePath (), FileMode.Open);
 			SaveDataStorage loadedData = (SaveDataStorage)bf.Deserialize (file);
 			file.Close ();
@@ -678,6 +680,7 @@ public static class PersistantData
 		if (File.Exists (SettingsDataFilePath ())) {
 			
 			BinaryFormatter bf = new BinaryFormatter ();
+			bf.Binder = new SaveDataBinder ();
 			FileStream file = File.Open (SettingsDataFilePath (), FileMode.Open);
 			SaveDataStorage loadedData = (SaveDataStorage)bf.Deserialize (file);
 			file.Close ();
@@ -692,6 +695,19 @@ public static class PersistantData
 		if (loadFinishedCallback != null)
 			loadFinishedCallback ();
 		
+	}
+	private sealed class SaveDataBinder : SerializationBinder
+	{
+		public override System.Type BindToType (string assemblyName, string typeName)
+		{
+			System.Type type = System.Type.GetType (typeName + ", " + assemblyName);
+			System.Type element = type;
+			while (element != null && element.IsArray)
+				element = element.GetElementType ();
+			if (element == null || !(element.IsPrimitive || element == typeof(string) || element.Assembly == typeof(SaveDataStorage).Assembly))
+				throw new SerializationException ("Unexpected type in save data: " + typeName);
+			return type;
+		}
 	}
 	#endregion 
 	
