@@ -195,11 +195,11 @@ public class SaveDataStringArray : GenericSaveData<string[]>
 		List<byte> collatedData = new List<byte> ();
 		for (int stringArr = 0; stringArr < target.Length; stringArr++) {
 			byte[] asciiBytes = System.Text.Encoding.ASCII.GetBytes (target [stringArr]);
-			collatedData.Add ((byte)asciiBytes.Length);
+			collatedData.Add ((byte)Math.Min (asciiBytes.Length, 255));
 			if (asciiBytes.Length > 255) {
 				UnityEngine.Debug.LogWarning ("String is too Long to Save!!!");
 			}
-			for (int j = 0; j < asciiBytes.Length; j++) {
+			for (int j = 0; j < Math.Min (asciiBytes.Length, 255); j++) {
 				collatedData.Add (asciiBytes [j]);
 			}
 		}
