@@ -282,7 +282,7 @@ public class PlayerFlopController : ChronosEffectedBehaviour {
 	{
 		if (hipRigidBody != null && childRigidBodies != null && childRigidBodies.Length > 0)
 		{
-			// The hip is moved first; each limb is then placed from its own transform using its
+			// The hip is moved first; each limb is then placed from its parent's transform using its
 			// stored rest offset.
 			hipRigidBody.position = position;
 			for (int i = 0; i < childRigidBodies.Length; i++)
@@ -290,7 +290,7 @@ public class PlayerFlopController : ChronosEffectedBehaviour {
 				childRigidBodies[i].ResetInertiaTensor();
 				if (childRigidBodies[i]!= hipRigidBody)
 				{
-					childRigidBodies[i].position = childRigidBodies[i].transform.TransformPoint(childLocalPositions[i]);
+					childRigidBodies[i].position = childRigidBodies[i].transform.parent.TransformPoint(childLocalPositions[i]);
 					// Limb collisions stay off at launch so limbs do not snag the ground;
 					// JumpUpdate turns them back on past a quarter of the jump.
 					childRigidBodies[i].detectCollisions = false;
@@ -553,13 +553,14 @@ public class PlayerFlopController : ChronosEffectedBehaviour {
 					RaycastHit hit;
 					if (Physics.Raycast(groundCheckPoints[i].position, Vector3.down, out hit, groundCheckRayLength, groundCheckLayerMask))
 					{
-						// One hit from any probe point is enough; when no ray hits, grounded keeps
-						// its previous value.
+						// One hit from any probe point is enough; when no ray hits, grounded is
+						// set false.
 						grounded = true;
 						return;
 					}
 				}
 			}
+			grounded = false;
 		}
 		else
 		{

@@ -285,6 +285,15 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(0.2f);
         Assert.True(ghost.jumping);
         Assert.True(ghost.transform.position.y > rest + 0.5f);
+
+        // Landed, then slid off the ground's edge: falling, it can neither charge nor flop.
+        EngineHost.RunSeconds(2);
+        ghost.transform.position = new Vector3(40, rest, 0);
+        pad2.SetButton(InputControlType.Action1, true);
+        EngineHost.RunSeconds(0.2f);
+        pad2.SetButton(InputControlType.Action1, false);
+        EngineHost.RunFrames(2);
+        Assert.False(ghost.jumping);
         Assert.Empty(EngineHost.exceptions);
     }
 
