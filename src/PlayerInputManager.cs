@@ -48,15 +48,23 @@ public class PlayerInputManager : MonoBehaviour
         {
             if (instance != this)
                 Destroy(gameObject);
+            else
+            {
+                joystickListener = PlayerActions.CreateWithDefaultControllerBindings();
+                keyboardListener = PlayerActions.CreateWithDefaultKeyboardBindings();
+                LoadBindings();
+            }
         }
     }
 
     /// <summary>
-    /// Destroys the shared listeners even when this is a duplicate being torn down, so the
-    /// surviving instance's listeners are destroyed too.
+    /// Destroys the shared listeners only when this is the singleton; they are rebuilt when it is
+    /// enabled again.
     /// </summary>
     private void OnDisable()
     {
+        if (instance != this)
+            return;
         joystickListener.Destroy();
         keyboardListener.Destroy();
     }

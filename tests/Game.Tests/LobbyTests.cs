@@ -181,6 +181,17 @@ public class PlayerJoinTests : LobbyTest
     }
 
     [Fact]
+    public void ASecondInputManagerGoesAwayAndPlayersStillJoin()
+    {
+        new GameObject("PlayerInputManager").AddComponent<PlayerInputManager>();
+        EngineHost.RunFrames(2);
+        Tap(KeyCode.Space);
+        PressPad(1);
+        Assert.Equal(2, PlayerManager.instance.LocalPlayers.Count);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
     public void AfterTheRoomIsRejoinedEveryLocalPlayerGetsItsSlotBack()
     {
         Tap(KeyCode.Space);
