@@ -54,10 +54,13 @@ public class PlayerStatsDisplayManager : MonoBehaviour {
 	List<RectTransform> playerPoses = new List<RectTransform>();
 
 	/// <summary>
-	/// The lists are added to on every enable and never cleared, so a second enable appends the
-	/// same panels again and the count no longer matches any layout case below.
+	/// The lists are cleared and refilled on every enable, so the count always matches the
+	/// number of active players.
 	/// </summary>
 	void OnEnable(){
+		playerStatsRT.Clear ();
+		playerBadges.Clear ();
+		playerPoses.Clear ();
 
 		if (PlayerManager.player1IsPlaying == true) {
 			playerStatsRT.Add (player1Stats);
