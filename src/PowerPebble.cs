@@ -20,8 +20,8 @@ public class PowerPebble : MonoBehaviour, ISpawnEffect {
 
 	public void OnSpawn ()
     {
-        // Randomisation scales only the sideways jitter; the upward part is a fixed unit.
-        Vector3 force = Vector3.up + Random.onUnitSphere * (onSpawnForceRandomization) * (onSpawnForce);
+        // Randomisation adds sideways jitter to a unit upward direction; the whole is scaled by the spawn force.
+        Vector3 force = (Vector3.up + Random.onUnitSphere * (onSpawnForceRandomization)) * (onSpawnForce);
         // Forces the impulse upward so pebbles never fire into the ground.
         force.y = Mathf.Abs(force.y);
         physics.AddForce(force, ForceMode.Impulse);

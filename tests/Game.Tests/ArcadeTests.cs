@@ -467,6 +467,8 @@ public class ArcadeTests : EngineTest
         // A bear shot by player 1 drops three pebbles; picking them up fills the first gauge (30).
         KillEnemy(EnemyManager.instance.enemies[0], 1);
         Assert.Equal(3, Object.FindObjectsOfType<PowerPebble>().Length);
+        EngineHost.RunFrame();
+        Assert.All(Object.FindObjectsOfType<PowerPebble>(), p => Assert.True(p.GetComponent<Rigidbody>().velocity.y > 10));   // thrown up by the spawn force
         CollectPebbles();
         Assert.Empty(Object.FindObjectsOfType<PowerPebble>());
         Assert.Equal(1f, manager.powerPebbleGaugeImage.fillAmount);
