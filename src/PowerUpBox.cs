@@ -451,7 +451,8 @@ public class PowerUpBox : ChronosEffectedBehaviour, IArrowHitable, IDashHitable,
 
             // The target is hidden and returned to the pool only after the pop-in punch has
             // played.
-            timeline.Plan(targetPopInTime, delegate { OnTargetDisappear(powerUpID); });
+            GameObject takenTarget = unavailableTargets[powerUpID];
+            timeline.Plan(targetPopInTime, delegate { OnTargetDisappear(unavailableTargets.IndexOf(takenTarget)); });
 
             if (totalPowerUpsInScene > 0)
             {

@@ -89,6 +89,34 @@ public class ArenaPowerUpTests : ArenaTest
         Assert.Empty(EngineHost.exceptions);
     }
 
+    [Fact]
+    public void TwoPowerUpsPickedUpTogetherBothReturnTheirTargets()
+    {
+        PlayerInput p1 = null, p2 = null;
+        PowerUpBox box = null;
+        LoadArena(() =>
+        {
+            p1 = Player(1, new Vector3(-10, 0, 20));
+            p2 = Player(2, new Vector3(10, 0, 20));
+            box = DeliverySystem(Vector3.zero, new Vector3(-3, 0, 0), new Vector3(3, 0, 0), new Vector3(0, 0, -3));
+            box.maxPowerUpsInScene = 2;
+            box.targetPopInTime = 0.5f;
+        });
+
+        EngineHost.RunSeconds(2.5f);   // the first crate lands on its target
+        box.ArrowHit(null, Vector3.forward, 2);
+        EngineHost.RunSeconds(2f);     // the second one lands on another
+        box.ArrowHit(null, Vector3.forward, 2);
+        GameObject[] targets = box.unavailableTargets.ToArray();
+        Assert.Equal(2, targets.Length);
+        p1.transform.position = targets[0].transform.position;
+        p2.transform.position = targets[1].transform.position;
+        EngineHost.RunSeconds(1f);
+        Assert.All(targets, t => Assert.False(t.activeSelf));
+        Assert.Equal(3, box.availableTargets.Count);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
     /// <summary>The "PowerUpDeliverySystem" object of an arena map: the crate, two delivery spots, the target prefab.</summary>
     static PowerUpBox DeliverySystem(Vector3 at, params Vector3[] spots)
     {
