@@ -775,9 +775,9 @@ public class StatsManager : MonoBehaviour, IPunObservable
     public float GetTicketsEarned(int playerNumber)
     {
         int numberOfPlayersInMatch = PlayerManager.numberOfPlayersPlaying;
-        // Called to refresh the playerPlaces field that the reward calls below read; the return
-        // value is not used.
-        GetPlayerPlaces();
+        // Stores the places for the current mode in the playerPlaces field that the reward calls
+        // below read.
+        playerPlaces = GetPlayerPlaces();
         if (PlayerManager.player1IsPlaying && playerNumber == 1)
         {
             return ArenaCurrencyRewards.GetTicketsEarned(0, playerPlaces, numberOfPlayersInMatch);
