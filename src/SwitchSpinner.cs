@@ -48,12 +48,12 @@ public class SwitchSpinner : MonoBehaviour {
 
 		Quaternion fromAngle = objectToFlip.transform.rotation;
 		Quaternion toAngle = Quaternion.Euler(objectToFlip.transform.eulerAngles + amountToRotate);
-		// The loop stops with t just under 1 and never sets toAngle exactly, so each flip can fall
-		// a little short.
+		// The loop stops with t just under 1, so toAngle is set exactly once it ends.
 		for(var t = 0f; t < 1; t += Time.deltaTime / timeToRotate) {
 			objectToFlip.transform.rotation = Quaternion.Lerp(fromAngle, toAngle, t);
 			yield return null;
 		}
+		objectToFlip.transform.rotation = toAngle;
 
 		isRunning = false;
 	}
