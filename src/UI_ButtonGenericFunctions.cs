@@ -79,6 +79,7 @@ public class UI_ButtonGenericFunctions : MonoBehaviour
         // find the current local player that matches this input module device and destroy them. Then if that was the last player, reset to offline single player. 
         InControl.InControlInputModule currentInputModule = UnityEngine.EventSystems.EventSystem.current.currentInputModule as InControl.InControlInputModule;
         // Removes only the first local player whose device matches the one driving the UI.
+        bool droppedDevicePlayer = false;
         foreach (ArrowHeadsPlayerLink link in PlayerManager.instance.LocalPlayers)
         {
             if (link.m_PlayerActions != null && link.m_PlayerActions.Device != null)
@@ -86,6 +87,7 @@ public class UI_ButtonGenericFunctions : MonoBehaviour
                 if (link.m_PlayerActions.Device == currentInputModule.Device)
                 {
                     link.DestroyPlayer();
+                    droppedDevicePlayer = true;
                     break;
                 }
             }
@@ -95,7 +97,7 @@ public class UI_ButtonGenericFunctions : MonoBehaviour
         foreach (ArrowHeadsPlayerLink link in PlayerManager.instance.LocalPlayers)
         {
 
-            if (link.m_PlayerActions.IsKeyboard())
+            if (!droppedDevicePlayer && link.m_PlayerActions != null && link.m_PlayerActions.IsKeyboard())
             {
                 link.DestroyPlayer();
                 break;

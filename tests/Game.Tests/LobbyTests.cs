@@ -167,15 +167,15 @@ public class PlayerJoinTests : LobbyTest
         Assert.True(ui.transform.Find("Board 2/Ready").gameObject.activeSelf);
         Assert.False(ui.transform.Find("Board 2/Bird").gameObject.activeSelf);
 
-        // The pad drives the UI and drops out; the keyboard player is dropped with it.
+        // The pad drives the UI and drops out; the keyboard player stays.
         ((InControlInputModule)EventSystem.current.currentInputModule).Device = pad;
         Assert.True(UIScreen.Click("Drop Out Button"));
         EngineHost.RunFrames(2);
-        Assert.Empty(PlayerManager.instance.LocalPlayers);
-        Assert.True(Slot(0).m_Open && Slot(1).m_Open);
+        Assert.Same(PlayerInputManager.keyboardListener, Assert.Single(PlayerManager.instance.LocalPlayers).m_PlayerActions);
+        Assert.True(!Slot(0).m_Open && Slot(1).m_Open);
         Assert.False(Slot(1).m_Character.gameObject.activeSelf);
         Assert.Empty(PlayerInputManager.playerControls);
-        Assert.Equal(0, PlayerInputManager.GetKeyboardPlayer());
+        Assert.Equal(1, PlayerInputManager.GetKeyboardPlayer());
         Assert.Equal(LocalizationDictionary.GetTextFromKey("blue"), ui.transform.Find("Board 2/Name").GetComponent<Text>().text);
         Assert.Empty(EngineHost.exceptions);
     }
