@@ -62,8 +62,8 @@ public class UI_HoldToActivate : MonoBehaviour
 	{
 		for (int i = 0; i < PlayerManager.instance.PlayerSlots.Length; i++)
 		{
-			// Any player slot holding submit counts; every slot must have a player link.
-			if (PlayerManager.instance.PlayerSlots [i].m_ArrowHeadsPlayerLink.m_PlayerActions != null && PlayerManager.instance.PlayerSlots [i].m_ArrowHeadsPlayerLink.m_PlayerActions.Submit)
+			// Any player slot holding submit counts; slots without a player link are skipped.
+			if (PlayerManager.instance.PlayerSlots [i].m_ArrowHeadsPlayerLink != null && PlayerManager.instance.PlayerSlots [i].m_ArrowHeadsPlayerLink.m_PlayerActions != null && PlayerManager.instance.PlayerSlots [i].m_ArrowHeadsPlayerLink.m_PlayerActions.Submit)
 			{
 				return true;
 			}
