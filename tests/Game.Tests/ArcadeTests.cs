@@ -355,6 +355,22 @@ public class ArcadeTests : EngineTest
     }
 
     [Fact]
+    public void AfterItsChargeAGruntBacksOffToWhereTheDashBegan()
+    {
+        // Player 1 stands 3 units from the world's origin; the grunt walks up to it and charges from
+        // within its charge distance of 1.
+        BuildArcade(1, 1);
+        Vector3 player = PlayerManager.player1.transform.position;
+        EngineHost.RunSeconds(2.5f);
+        NavMeshAgent agent = EnemyManager.instance.enemies.Single().GetComponent<NavMeshAgent>();
+        for (int frame = 0; frame < 60 * 12 && agent.destination == player; frame++)
+            EngineHost.RunFrame();
+        Assert.NotEqual(player, agent.destination);
+        Assert.True(Vector3.Distance(player, agent.destination) < 1f);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
     public void WhenTheWaveTimerRunsOutEveryPlayingPlayerDies()
     {
         // Player 2 plays too; each Die() takes its player out of StatsManager.players.
@@ -451,6 +467,8 @@ public class ArcadeTests : EngineTest
         // A bear shot by player 1 drops three pebbles; picking them up fills the first gauge (30).
         KillEnemy(EnemyManager.instance.enemies[0], 1);
         Assert.Equal(3, Object.FindObjectsOfType<PowerPebble>().Length);
+        EngineHost.RunFrame();
+        Assert.All(Object.FindObjectsOfType<PowerPebble>(), p => Assert.True(p.GetComponent<Rigidbody>().velocity.y > 10));   // thrown up by the spawn force
         CollectPebbles();
         Assert.Empty(Object.FindObjectsOfType<PowerPebble>());
         Assert.Equal(1f, manager.powerPebbleGaugeImage.fillAmount);

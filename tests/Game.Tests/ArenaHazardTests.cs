@@ -32,6 +32,29 @@ public class ArenaHazardTests : ArenaTest
     }
 
     [Fact]
+    public void RisingLavaPausesAtTheTopForTimeAtHighest()
+    {
+        GameObject lava = null;
+        LoadArena(() =>
+        {
+            Player(1, new Vector3(-5, 0, 0));
+            Player(2, new Vector3(5, 0, 0));
+            GameObject go = new GameObject("Lava Control");
+            go.AddComponent<PhotonView>();
+            go.AddComponent<Chronos.Timeline>();
+            LavaControl control = go.AddComponent<LavaControl>();
+            control.targetPosition = new[] { -5f, 0f, 5f }.Select(y => new GameObject("Height " + y) { transform = { position = new Vector3(0, y, 0) } }.transform).ToArray();
+            control.movesBetweenHighest = new Vector2(1, 1);   // one step up, then the jump to the top
+            control.lavaObject = lava = new GameObject("Lava");
+        });
+        EngineHost.RunSeconds(23f);   // up one step at 10 s, to the top at 20 s
+        Assert.Equal(5f, lava.transform.position.y, 2);
+        EngineHost.RunSeconds(6f);    // down again timeAtHighest (6 s) after the jump
+        Assert.Equal(0f, lava.transform.position.y, 2);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
     public void ClaimedFireCreditsItsOwnerAndABearTrapStunsForItsTime()
     {
         PlayerInput[] p = new PlayerInput[3];
@@ -48,12 +71,17 @@ public class ArenaHazardTests : ArenaTest
         EngineHost.RunFrame();
         PlayerManager.instance.PlayerSlots[0].m_ArrowHeadsPlayer.SpawnPowerUpPrefab(PowerUpPrefabType.Fire, new Vector3(10, 0, 5));
         EngineHost.RunFrame();
+        Chronos.GlobalClock root = Chronos.Timekeeper.instance.Clock("Root");
+        root.localTimeScale = 0.5f;   // the fire's timeline runs slowed: the burn lasts twice as long
         p[1].transform.position = new Vector3(10, 0, 5);
         EngineHost.RunFrames(2);
         Assert.Single(p[1].GetComponentsInChildren<Fire>());
         Assert.NotNull(p[1].GetComponent<DeathManager>());
         EngineHost.RunSeconds(4.1f);
+        Assert.NotNull(p[1].GetComponent<DeathManager>());
+        EngineHost.RunSeconds(4f);
         Assert.Null(p[1].GetComponent<DeathManager>());
+        root.localTimeScale = 1;
         Assert.Equal(1, StatsManager.p1Kills);
         Assert.Equal(1, StatsManager.p1DeathmatchScore);
 
@@ -140,6 +168,62 @@ public class ArenaHazardTests : ArenaTest
             Assert.False(bombObject.activeSelf);
         }
         Assert.Equal(2, FMODUnity.RuntimeManager.startedEvents.Count(e => e == "event:/Environment/Crate Falling"));
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void TheBombDropperShortensItsDelayToTheEndingOneAndHoldsIt()
+    {
+        // Two players, so the round goes on; the bombs drop near them onto the ground below.
+        LoadArena(() => { Player(1, Vector3.zero); Player(2, new Vector3(4, 0, 0)); });
+        GameObject ground = new GameObject("Ground");
+        ground.AddComponent<BoxCollider>().transform.localScale = new Vector3(40, 1, 40);
+        ground.transform.position = new Vector3(0, -1, 0);
+        GameObject bombPrefab = EngineHost.CreatePrefab("Bomb");
+        DropBomb bomb = bombPrefab.AddComponent<DropBomb>();
+        bomb.targetPrefab = new GameObject("Target");
+        bomb.explosionPrefab = new GameObject("Explosion");
+        bomb.targetLayer = ~0;
+        GameObject dropperObject = new GameObject("Bomb Dropper");
+        dropperObject.SetActive(false);
+        dropperObject.transform.position = new Vector3(0, 10, 0);
+        dropperObject.AddComponent<Chronos.Timeline>();
+        BombDropper dropper = dropperObject.AddComponent<BombDropper>();
+        dropper.bombPrefab = bomb;
+        dropper.timeToDrop = 1f;
+        dropperObject.SetActive(true);
+
+        // The delay goes from 2 s to 1 s over the first 10 s of dropping, then stays at 1 s.
+        EngineHost.RunSeconds(21f);
+        int before = FMODUnity.RuntimeManager.startedEvents.Count(e => e == "event:/Environment/Crate Falling");
+        EngineHost.RunSeconds(10f);
+        int dropped = FMODUnity.RuntimeManager.startedEvents.Count(e => e == "event:/Environment/Crate Falling") - before;
+        Assert.InRange(dropped, 9, 11);
+        Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void ALazerEyeAimsForItsFullTimeWhenASecondPlayerWalksIn()
+    {
+        PlayerInput p1 = null, p2 = null;
+        LoadArena(() => { p1 = Player(1, new Vector3(0, 0, -20)); p2 = Player(2, new Vector3(2, 0, -20)); });
+        GameObject eyeObject = new GameObject("Lazer Eye");
+        eyeObject.AddComponent<BoxCollider>().isTrigger = true;
+        eyeObject.transform.localScale = new Vector3(20, 4, 20);
+        eyeObject.AddComponent<LineRenderer>();
+        LazerEye eye = eyeObject.AddComponent<LazerEye>();
+        eye.timeUntilShoot = 2f;
+        eye.timeToShoot = 1f;
+        EngineHost.RunFrame();
+
+        // Player 2 walks in 1 s after player 1: the eye turns to it and aims 2 s from then.
+        p1.transform.position = new Vector3(0, 0, 5);
+        EngineHost.RunSeconds(1f);
+        p2.transform.position = new Vector3(2, 0, 5);
+        EngineHost.RunSeconds(1.5f);
+        Assert.DoesNotContain("event:/Environment/Laser_Eye", FMODUnity.RuntimeManager.startedEvents);
+        EngineHost.RunSeconds(1f);
+        Assert.Contains("event:/Environment/Laser_Eye", FMODUnity.RuntimeManager.startedEvents);
         Assert.Empty(EngineHost.exceptions);
     }
 }

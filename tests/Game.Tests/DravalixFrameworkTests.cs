@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityUSB;
@@ -143,6 +144,45 @@ public class DravalixFrameworkTests : EngineTest
         Assert.True(loaded.ArrayLoad("DRAVALIX_Coins.txt", false, 0));
         Assert.True(loaded.IsEqual(GlobalSetting.DRAVALIX_Coins));
         Assert.Empty(EngineHost.exceptions);
+    }
+
+    [Fact]
+    public void StatisticsFileWithABlankLineKeepsEveryRow()
+    {
+        BootFramework(() =>
+        {
+            File.WriteAllText(Path.Combine(settingDir, "DRAVALIX_Statistic.txt"), "Stage1\tForest\t2\n\nStage2\tCave\t1\n");
+            new GameObject("GameInformation").AddComponent<Framework_GameInformation>();
+        });
+        EngineHost.RunFrame();
+        Framework_GameInformation.AddInfor("Stage2", "Cave");
+        Assert.Equal(2, Framework_GameInformation.DRAVALIX_Infor.iRowCount);
+        Assert.Equal("2", Framework_GameInformation.DRAVALIX_Infor.GetCell(1, 2));
+    }
+
+    [Fact]
+    public void DailyRecordKeepsTheDayOverARestartUnderACommaCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            DRAVALIX_DailyRecord record = null;
+            BootFramework(() => record = new GameObject("DailyRecord").AddComponent<DRAVALIX_DailyRecord>());
+            EngineHost.RunFrame();
+            DRAVALIX_DailyRecord.SetCoin(4);
+            DRAVALIX_DailyRecord.SetTicket(2);
+            EngineHost.RunSeconds(31f);
+            UnityEngine.Object.Destroy(record.gameObject);   // the cabinet restarts
+            new GameObject("DailyRecord").AddComponent<DRAVALIX_DailyRecord>();
+            EngineHost.RunFrame();
+            string day = File.ReadAllText(Path.Combine(settingDir, "DRAVALIX_Counter_EachDay_Coins_" + LOGFORMAT.GetYearAndMonthByNow() + ".txt"));
+            Assert.Contains("\t00:00\t4\t2\t0.50", day);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -171,6 +171,17 @@ public class PlayerTests : EngineTest
         Assert.False(arrow.enabled);
         Assert.True(arrow.gameObject.activeInHierarchy);
         Assert.InRange(arrow.transform.position.z, wall.transform.position.z - 0.3f, wall.transform.position.z);
+
+        // Held at full draw into the shake phase (until just before the auto-release), the arc's end,
+        // 9 units out, jitters by no more than shakeJitterSize each way.
+        AimArcManager arc = p1.GetComponent<AimArcManager>();
+        float jitter = 0;
+        pad.SetRightStick(1, 0);
+        for (int i = 0; i < 85; i++, EngineHost.RunFrame())
+            if (arc.atMaxDraw)
+                jitter = Mathf.Max(jitter, Vector3.Distance(arc.GetReticalPos(), p1.transform.position + new Vector3(9, -1, 0)));
+        pad.SetRightStick(0, 0);
+        Assert.InRange(jitter, 0f, 0.2f);
         Assert.Empty(EngineHost.exceptions);
     }
 
@@ -274,6 +285,15 @@ public class PlayerTests : EngineTest
         EngineHost.RunSeconds(0.2f);
         Assert.True(ghost.jumping);
         Assert.True(ghost.transform.position.y > rest + 0.5f);
+
+        // Landed, then slid off the ground's edge: falling, it can neither charge nor flop.
+        EngineHost.RunSeconds(2);
+        ghost.transform.position = new Vector3(40, rest, 0);
+        pad2.SetButton(InputControlType.Action1, true);
+        EngineHost.RunSeconds(0.2f);
+        pad2.SetButton(InputControlType.Action1, false);
+        EngineHost.RunFrames(2);
+        Assert.False(ghost.jumping);
         Assert.Empty(EngineHost.exceptions);
     }
 
@@ -345,8 +365,8 @@ public class PlayerTests : EngineTest
         GameObject cam = Camera.main.gameObject;
         UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration vignette = cam.AddComponent<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>();
         PositionBoundsDefinition bounds = ScriptableObject.CreateInstance<PositionBoundsDefinition>();
-        bounds.topLeftCorner = new Vector3(-5, 22, -5);
-        bounds.bottomRightCorner = new Vector3(5, 18, 5);
+        bounds.topLeftCorner = new Vector3(-5, 22, -2);
+        bounds.bottomRightCorner = new Vector3(5, 18, 2);
         cam.AddComponent<PositionBounds>().positionBoundsDefinition = bounds;
         JuiceEffects.SetScreenShakeEnabled(true);
         GameObject juice = new GameObject("Juice");
@@ -391,7 +411,7 @@ public class PlayerTests : EngineTest
         Assert.Equal(7f, cam.GetComponent<Camera>().orthographicSize);
         Vector3 scale = seed.transform.localScale;
         EngineHost.RunSeconds(1);
-        Assert.Equal(new Vector3(0, 22, 0), cam.transform.position);
+        Assert.Equal(new Vector3(0, 20, 2), cam.transform.position);
         Assert.Equal(0f, vignette.chromaticAberration);
         Assert.InRange((seed.transform.localScale - scale).magnitude, 0.01f, 0.5f);
 
