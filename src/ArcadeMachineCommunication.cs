@@ -325,7 +325,7 @@ public class ArcadeMachineCommunication : ArcadeInputBase
             timeLastPolled = Time.unscaledTime;
 
             // This shows updates per second, measured over the real time between calls.
-            debugPollingRate.text = ((float)1 / time).ToString("0.00000");
+            debugPollingRate.text = (1f / time).ToString("0.00000");
         }
 
         #region Input Values From Arcade Machine Over Serial (Copies Byte Array & Converts To String)

@@ -123,7 +123,7 @@ public class BoulderController : ChronosEffectedBehaviour
         JuiceEffects.instance.CameraShake(0.5f, 3.0f);
         FMODUnity.RuntimeManager.PlayOneShot("event:/Environment/Lava Rising");
         // The int max is exclusive, so this gives 1 for left or 2 for right.
-        dropSide = (int)Random.Range(1, 3);
+        dropSide = Random.Range(1, 3);
 
         AudioCalloutManager.instance.PlayCommentator("event:/Commentator/Environment/Boulder Incoming");
 

@@ -441,9 +441,7 @@ public class IniConfig
         if (strValues.Length < 2 || !float.TryParse(strValues[1], out y))  y = 0f;
         if (strValues.Length < 3 || !float.TryParse(strValues[2], out z))  z = 0f;
 
-        Vector3 vec = new Vector3(x, y, z);
-
-        return vec;
+        return new Vector3(x, y, z);
     }
 
     public static Vector2 ReadVector2(string section, string key, string filePath)
@@ -459,10 +457,7 @@ public class IniConfig
         if (!float.TryParse(strValues[0], out x))  x = 0f;
         if (strValues.Length < 2 || !float.TryParse(strValues[1], out y))  y = 0f;
 
-        // Stored as a Vector3 with z 0 and turned back into a Vector2 on return.
-        Vector3 vec = new Vector2(x, y);
-
-        return vec;
+        return new Vector2(x, y);
     }
 
     public static int Write(string section, string key, string strVal, string filePath)
