@@ -25,7 +25,7 @@ public class DRAVALIX_CoinsSave : MonoBehaviour {
         string strData = string.Empty;
 
         int i;
-        int Tk;
+        int iRow;
 
         int iColumnsNew = iColumns + 1;
 
@@ -60,10 +60,10 @@ public class DRAVALIX_CoinsSave : MonoBehaviour {
                 fieldsType[i] = "0";
             }
 
-            Tk = 0;
-            for (; Tk < iRows; Tk++)
+            iRow = 0;
+            for (; iRow < iRows; iRow++)
             {
-                fieldsType[i] = Tk.ToString();
+                fieldsType[i] = iRow.ToString();
                 sqlCoins.Insert("DRAVALIX_Coins", fieldsType);
             }
 
@@ -76,19 +76,19 @@ public class DRAVALIX_CoinsSave : MonoBehaviour {
         if (false == reader.Read())
             return string.Empty;
 
-        Tk = 0;
+        iRow = 0;
 
         while (true)
         {
-            for (int Qx = 0; Qx < iColumnsNew - 1 ; )
+            for (int iColumn = 0; iColumn < iColumnsNew - 1 ; )
             {
-                strData += reader.GetValue(Qx);
-                Qx++;
-                if (Qx < iColumnsNew - 1)
+                strData += reader.GetValue(iColumn);
+                iColumn++;
+                if (iColumn < iColumnsNew - 1)
                     strData += ",";
             }
 
-            Tk++;
+            iRow++;
             if (reader.Read())
             {
                 strData += "_";
@@ -97,7 +97,7 @@ public class DRAVALIX_CoinsSave : MonoBehaviour {
                 break;
         }
         /// <remarks> 这里会出现没数据的情况 </remarks>
-        if (Tk >= iRows)
+        if (iRow >= iRows)
         {
             return strData;
         }
@@ -106,9 +106,9 @@ public class DRAVALIX_CoinsSave : MonoBehaviour {
             fieldsType[i] = "0";
 
         // Missing rows are padded with zeros and appended to the rows already read.
-        for (; Tk < iRows; Tk++)
+        for (; iRow < iRows; iRow++)
         {
-            fieldsType[i] = Tk.ToString();
+            fieldsType[i] = iRow.ToString();
             sqlCoins.Insert("DRAVALIX_Coins", fieldsType);
             strData += "_" + string.Join(",", fieldsType, 0, iColumns);
         }

@@ -169,11 +169,11 @@ public class DeathManager : ChronosEffectedBehaviour, IArrowHitable, IArrowNewor
 	#endregion
 	#region Death Functions
 	public void ArrowHit(ArrowMovement arrow, Vector3 hitDirection, int playerHitBy) {
-        var DM = GetComponent<CharMovement>();
+        var charMovement = GetComponent<CharMovement>();
         // Deflection takes priority over damage. An arrow the character fired itself never hurts
         // it, and a character that is already dead is ignored.
-        if (DM && arrow.deflectable && DM.deflecting) {
-            DeflectArrow(arrow, playerHitBy, DM);
+        if (charMovement && arrow.deflectable && charMovement.deflecting) {
+            DeflectArrow(arrow, playerHitBy, charMovement);
         } else if (arrow.playerThatShotArrow != playerNumber && canDie) {
             if (JuiceEffects.instance) {
                 JuiceEffects.instance.Playerkilled(hitDirection.magnitude);

@@ -305,10 +305,10 @@ public class GlobalSetting : MonoBehaviour {
         // does nothing if GetTotalPlayers has not yet loaded it.
         if (bCallSetGameStart)
             return;
-        for (int Tk = 0; Tk < iTotalPlayers; Tk++)
+        for (int iPlayer = 0; iPlayer < iTotalPlayers; iPlayer++)
         {
-            if( GetRestTickets( Tk ) > 0 )
-                DRAVALIX_Coins.SetCell(Tk, 1, GetRestTickets(Tk));
+            if( GetRestTickets( iPlayer ) > 0 )
+                DRAVALIX_Coins.SetCell(iPlayer, 1, GetRestTickets(iPlayer));
         }
         bCallSetGameStart = true;
     }

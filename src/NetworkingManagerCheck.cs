@@ -8,20 +8,20 @@ public class NetworkingManagerCheck : MonoBehaviour
 	
 	void OnEnable()
 	{
-		FindTimeKeeper();
+		FindNetworkingManager();
 	}
 	
 	
-	void FindTimeKeeper()
+	void FindNetworkingManager()
 	{
 		// The object is found by name, so the prefab instance is renamed to match and a second
 		// copy is not created.
-		GameObject tk = GameObject.Find(networkingManagerObjectName);
+		GameObject networkingManager = GameObject.Find(networkingManagerObjectName);
 		
-		if (!tk)
+		if (!networkingManager)
 		{
-			tk = (GameObject)Instantiate(networkingManagerPrefab, Vector3.zero, Quaternion.identity);
-			tk.name = networkingManagerObjectName;
+			networkingManager = (GameObject)Instantiate(networkingManagerPrefab, Vector3.zero, Quaternion.identity);
+			networkingManager.name = networkingManagerObjectName;
 		}
 	}
 }

@@ -202,16 +202,14 @@ public class ShootArrow : MonoBehaviour, IShootable
 
    private void NormalShoot (QuadBezierCurve movementPath, bool doubleSpeed, bool deflectable, double networkTimeShot)
    {
-      GameObject tempAnk = arrow;
-
       // arrowType is used as the pool index, so the enum order must match arrowTypePrefabs.
-      tempAnk = arrowPools[(int)arrowType].ReturnObject();
-      tempAnk.transform.SetParent(null);
+      GameObject arrowObject = arrowPools[(int)arrowType].ReturnObject();
+      arrowObject.transform.SetParent(null);
 
-      ArrowMovement arrowMovement = tempAnk.GetComponent<ArrowMovement>();
+      ArrowMovement arrowMovement = arrowObject.GetComponent<ArrowMovement>();
       if (!arrowMovement)
       {
-         arrowMovement = tempAnk.AddComponent<ArrowMovement>();
+         arrowMovement = arrowObject.AddComponent<ArrowMovement>();
       }
       arrowMovement.GetArrowId();
       arrowMovement.enabled = true;
@@ -226,7 +224,7 @@ public class ShootArrow : MonoBehaviour, IShootable
 
       arrowMovement.deflectable = deflectable;
 
-      tempAnk.transform.position = arrowMovement.movementPath.GetPointAtTime(0);
+      arrowObject.transform.position = arrowMovement.movementPath.GetPointAtTime(0);
 
       if (networkTimeShot > 0)
       {

@@ -269,7 +269,7 @@ public class UI_PostMatch_Display : MonoBehaviour {
         int stat = 0;
         return stat;
     }
-    protected virtual void CheckForPageAdvancement(int _int) {
+    protected virtual void CheckForPageAdvancement(int lastStat) {
 
     }
 

@@ -164,10 +164,10 @@ public class UI_PostMatch_Display_Arcade : UI_PostMatch_Display
         return r;
     }
 
-    protected override void CheckForPageAdvancement(int _int)
+    protected override void CheckForPageAdvancement(int lastStat)
     {
         // Advances at most one statistic per call, until the index passed in is reached.
-        if (m_CurrentStatistic.GetHashCode() < (int)_int)
+        if (m_CurrentStatistic.GetHashCode() < lastStat)
         {
             m_CurrentStatistic = (UI_PostMatch_Display.Statistic)(m_CurrentStatistic + 1);
         }

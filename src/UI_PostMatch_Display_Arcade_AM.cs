@@ -100,9 +100,9 @@ public class UI_PostMatch_Display_Arcade_AM : UI_PostMatch_Display_Arcade
     /// <summary>
     /// There is no content scrolling, because the shorter list fits on one page.
     /// </summary>
-    protected override void CheckForPageAdvancement(int _int)
+    protected override void CheckForPageAdvancement(int lastStat)
     {
-        if (m_CurrentStatistic.GetHashCode() < (int)_int)
+        if (m_CurrentStatistic.GetHashCode() < lastStat)
         {
             m_CurrentStatistic = (UI_PostMatch_Display.Statistic)(m_CurrentStatistic + 1);
         }

@@ -98,9 +98,9 @@ public class UI_PostMatch_Display_Arena : UI_PostMatch_Display
         return r;
     }
 
-    protected override void CheckForPageAdvancement(int _int)
+    protected override void CheckForPageAdvancement(int lastStat)
     {
-        if (m_CurrentStatistic.GetHashCode() < (int)_int)
+        if (m_CurrentStatistic.GetHashCode() < lastStat)
         {
             m_CurrentStatistic = (UI_PostMatch_Display.Statistic)(m_CurrentStatistic + 1);
         }

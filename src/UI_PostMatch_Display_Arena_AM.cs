@@ -69,9 +69,9 @@ public class UI_PostMatch_Display_Arena_AM : UI_PostMatch_Display_Arena
     /// <summary>
     /// Advances one statistic per call with no page scrolling.
     /// </summary>
-    protected override void CheckForPageAdvancement(int _int)
+    protected override void CheckForPageAdvancement(int lastStat)
     {
-        if (m_CurrentStatistic.GetHashCode() < (int)_int)
+        if (m_CurrentStatistic.GetHashCode() < lastStat)
         {
             m_CurrentStatistic = (UI_PostMatch_Display.Statistic)(m_CurrentStatistic + 1);
         }

@@ -61,7 +61,7 @@ namespace UnityEngine
                     if (m_Loop)
                         m_Time %= m_Clip.length;
                     else
-                        Stop1();
+                        StopClip();
                 }
             }
             if (m_OneShotsLeft != null)
@@ -72,7 +72,7 @@ namespace UnityEngine
             }
         }
 
-        void Stop1()
+        void StopClip()
         {
             m_Playing = false;
             m_Time = 0f;
