@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using Xunit;
 
-/// <summary>J23: achievements and stats kept on Steam for the machine's first player, and analytics events.</summary>
+/// <summary>Achievements and stats kept on Steam for the machine's first player, and analytics events.</summary>
 public class AchievementTests : EngineTest
 {
     const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using UnityUSB;
 using Xunit;
 
-/// <summary>J25: the operator backend: opened by the test button or M, settings toggled by its buttons, shown,
+/// <summary>The operator backend: opened by the test button or M, settings toggled by its buttons, shown,
 /// saved; bookkeeping and payout estimates.</summary>
 public class ArcadeBackendTests : EngineTest
 {

@@ -8,7 +8,7 @@ using UnityUSB;
 using Xunit;
 
 /// <summary>
-/// J19-J21: arcade mode, built as the arcade scene holds it: the kept managers (GameFlow, players,
+/// Arcade mode, built as the arcade scene holds it: the kept managers (GameFlow, players,
 /// stats, audio) in an offline Photon room, then a map scene with the four characters, the score
 /// keeper and its HUD, the respawner, the difficulty manager, a spawn area and the enemy spawner.
 /// </summary>

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J18: arena hazards: kill volumes, claimed hazards crediting their owner, traps stunning.</summary>
+/// <summary>Arena hazards: kill volumes, claimed hazards crediting their owner, traps stunning.</summary>
 public class ArenaHazardTests : ArenaTest
 {
     [Fact]

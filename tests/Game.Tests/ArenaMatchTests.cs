@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J16: an arena match: kills, round and match end, places, post-match seeds.</summary>
+/// <summary>An arena match: kills, round and match end, places, post-match seeds.</summary>
 public class ArenaMatchTests : ArenaTest
 {
     [Fact]

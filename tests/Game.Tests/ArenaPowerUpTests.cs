@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J17: arena power-up crates: delivery timeline, crate drop, break, pick-up.</summary>
+/// <summary>Arena power-up crates: delivery timeline, crate drop, break, pick-up.</summary>
 public class ArenaPowerUpTests : ArenaTest
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J01 boot and J02 Steam launch: the first scene's managers and the GameFlow boot state.</summary>
+/// <summary>Boot and Steam launch: the first scene's managers and the GameFlow boot state.</summary>
 public class BootTests : EngineTest
 {
     /// <summary>The GameFlow object: its boot state loads the save data and waits for Steam, then "Proceed".</summary>

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityUSB;
 using Xunit;
 
-/// <summary>J24: the cabinet's I/O board link: panel signals in the board's replies decoded by the game into
+/// <summary>The cabinet's I/O board link: panel signals in the board's replies decoded by the game into
 /// credits, stick input, tickets and animator parameters on the GameFlow cabinet states.</summary>
 public class CabinetBoardTests : EngineTest
 {

@@ -4,7 +4,7 @@ using FMODUnity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J22: callouts, the commentator and the music, observed as the FMOD events they start and stop.</summary>
+/// <summary>Callouts, the commentator and the music, observed as the FMOD events they start and stop.</summary>
 public class CalloutAudioTests : EngineTest
 {
     const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;

@@ -77,7 +77,7 @@ public abstract class CustomizationLobbyTest : LobbyTest
 }
 
 /// <summary>
-/// J12: in the player lobby a joined player opens the lobby menu with Start, picks Customize, browses, buys and
+/// In the player lobby a joined player opens the lobby menu with Start, picks Customize, browses, buys and
 /// equips with the menu keys; closing the menu saves the profile and dresses the character.
 /// </summary>
 public class CustomizationTests : CustomizationLobbyTest

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityUSB;
 using Xunit;
 
-/// <summary>J26: the DRAVALIX cabinet framework: settings boot, board keys over the message bus to the Yes/No
+/// <summary>The DRAVALIX cabinet framework: settings boot, board keys over the message bus to the Yes/No
 /// menu, keyboard coins into the coin ledger, daily record, statistics file and SQLite coin table.</summary>
 public class DravalixFrameworkTests : EngineTest
 {

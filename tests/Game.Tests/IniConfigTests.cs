@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J26: the cabinet framework's INI settings, read and written through IniConfig.</summary>
+/// <summary>The cabinet framework's INI settings, read and written through IniConfig.</summary>
 public class IniConfigTests : EngineTest
 {
     [Fact]

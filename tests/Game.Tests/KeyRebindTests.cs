@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J05 keyboard rebinding from the key rebind menu.</summary>
+/// <summary>Keyboard rebinding from the key rebind menu.</summary>
 public class KeyRebindTests : EngineTest
 {
     KeyRebindMenu menu;
@@ -17,26 +17,26 @@ public class KeyRebindTests : EngineTest
     {
         PlayerInputManager.keyboardListener = PlayerActions.CreateWithDefaultKeyboardBindings();
         PersistantData.InitializeSaveData(PlayerInputManager.LoadBindings);
-        Transform canvas = UiJobsKit.Canvas();
+        Transform canvas = UiSceneKit.Canvas();
 
-        GameObject buttonPrefab = UiJobsKit.Ui("Rebind Button", null, 300f, 40f, true);
+        GameObject buttonPrefab = UiSceneKit.Ui("Rebind Button", null, 300f, 40f, true);
         KeyRebindButton button = buttonPrefab.AddComponent<KeyRebindButton>();
-        UiJobsKit.Set(button, "targetButton", buttonPrefab.AddComponent<Button>());
-        button.nameDisplay = UiJobsKit.Label("Name", buttonPrefab.transform, true);
-        button.boundKeyDisplay = UiJobsKit.Label("Key", buttonPrefab.transform, true);
+        UiSceneKit.Set(button, "targetButton", buttonPrefab.AddComponent<Button>());
+        button.nameDisplay = UiSceneKit.Label("Name", buttonPrefab.transform, true);
+        button.boundKeyDisplay = UiSceneKit.Label("Key", buttonPrefab.transform, true);
 
-        GameObject page = UiJobsKit.Ui("Key Rebind", canvas, 800f, 600f);
+        GameObject page = UiSceneKit.Ui("Key Rebind", canvas, 800f, 600f);
         page.SetActive(false);
         menu = page.AddComponent<KeyRebindMenu>();
-        listening = UiJobsKit.Ui("Listening", page.transform);
+        listening = UiSceneKit.Ui("Listening", page.transform);
         listening.SetActive(false);
-        prompt = UiJobsKit.Label("Prompt", listening.transform);
-        UiJobsKit.Set(menu, "rebindButtonPrefab", button);
-        UiJobsKit.Set(menu, "menuParent", UiJobsKit.Ui("Rows", page.transform, 300f, 600f).GetComponent<RectTransform>());
-        UiJobsKit.Set(menu, "listeningForButtonMenu", listening);
-        UiJobsKit.Set(menu, "listeingForButtonMenuText", prompt);
-        UiJobsKit.Ui("Reset", page.transform).AddComponent<Button>().onClick.AddListener(menu.ResetBindings);
-        UiJobsKit.Ui("Cancel", page.transform).AddComponent<Button>().onClick.AddListener(menu.CancelListening);
+        prompt = UiSceneKit.Label("Prompt", listening.transform);
+        UiSceneKit.Set(menu, "rebindButtonPrefab", button);
+        UiSceneKit.Set(menu, "menuParent", UiSceneKit.Ui("Rows", page.transform, 300f, 600f).GetComponent<RectTransform>());
+        UiSceneKit.Set(menu, "listeningForButtonMenu", listening);
+        UiSceneKit.Set(menu, "listeingForButtonMenuText", prompt);
+        UiSceneKit.Ui("Reset", page.transform).AddComponent<Button>().onClick.AddListener(menu.ResetBindings);
+        UiSceneKit.Ui("Cancel", page.transform).AddComponent<Button>().onClick.AddListener(menu.CancelListening);
         page.SetActive(true);
         EngineHost.RunFrames(2);
         // Each button is named after its action, so that it can be clicked.
@@ -74,7 +74,7 @@ public class KeyRebindTests : EngineTest
         EngineHost.RunFrame();
         EngineHost.SetKey(KeyCode.Space, false);
         EngineHost.RunFrame();
-        UiJobsKit.Tap(KeyCode.K);
+        UiSceneKit.Tap(KeyCode.K);
 
         Assert.False(listening.activeSelf);
         Assert.Equal("K", jump.GetComponent<KeyRebindButton>().boundKeyDisplay.text);
@@ -103,7 +103,7 @@ public class KeyRebindTests : EngineTest
         PlayerActions keys = PlayerInputManager.keyboardListener;
 
         UIScreen.Click("Dash");
-        UiJobsKit.Tap(KeyCode.Escape);
+        UiSceneKit.Tap(KeyCode.Escape);
         Assert.False(listening.activeSelf);
         Assert.False(keys.Dash.IsListeningForBinding);
         Assert.Equal("Left Shift", keys.Dash.Bindings[0].Name);
@@ -111,7 +111,7 @@ public class KeyRebindTests : EngineTest
 
         // Reset waits while a key is awaited; the Cancel button ends the wait.
         UIScreen.Click("Move Up");
-        UiJobsKit.Tap(KeyCode.I);
+        UiSceneKit.Tap(KeyCode.I);
         Assert.Equal("I", keys.MoveUp.Bindings[0].Name);
         UIScreen.Click("Jump");
         UIScreen.Click("Reset");
@@ -125,7 +125,7 @@ public class KeyRebindTests : EngineTest
 
         // A key another action has is refused.
         UIScreen.Click("Jump");
-        UiJobsKit.Tap(KeyCode.W);
+        UiSceneKit.Tap(KeyCode.W);
         Assert.Equal("Space", keys.Jump.Bindings[0].Name);
         Assert.Equal("W", keys.MoveUp.Bindings[0].Name);
         Assert.Empty(EngineHost.exceptions);

@@ -139,7 +139,7 @@ public abstract class LobbyTest : EngineTest
     }
 }
 
-/// <summary>J09: local players join with their Submit button, take slots, ready up together and drop out.</summary>
+/// <summary>Local players join with their Submit button, take slots, ready up together and drop out.</summary>
 public class PlayerJoinTests : LobbyTest
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J06 localized text and fonts, J07 the credits screen.</summary>
+/// <summary>Localized text and fonts, and the credits screen.</summary>
 public class LocalizationTests : EngineTest
 {
     /// <summary>The dictionary loads once, on first use; these tests make it load in their own engine.</summary>
@@ -19,12 +19,12 @@ public class LocalizationTests : EngineTest
     {
         ForgetLoadedDictionary();
         new GameObject("SteamManager").AddComponent<SteamManager>();
-        Transform canvas = UiJobsKit.Canvas();
-        LocalizeUIText title = UiJobsKit.Ui("Title", canvas).AddComponent<LocalizeUIText>();
+        Transform canvas = UiSceneKit.Canvas();
+        LocalizeUIText title = UiSceneKit.Ui("Title", canvas).AddComponent<LocalizeUIText>();
         title.targetText = title.GetComponent<Text>();
         title.key = "backToTitle";
         title.prefix = "> ";
-        LocalizeUIText unknown = UiJobsKit.Ui("Unknown", canvas).AddComponent<LocalizeUIText>();
+        LocalizeUIText unknown = UiSceneKit.Ui("Unknown", canvas).AddComponent<LocalizeUIText>();
         unknown.targetText = unknown.GetComponent<Text>();
         unknown.key = "noSuchKey";
 
@@ -104,10 +104,10 @@ public class LocalizationTests : EngineTest
     [Fact]
     public void CreditsShowTheSheetAndScrollUpAScreenPerScrollSpeedSeconds()
     {
-        Transform canvas = UiJobsKit.Canvas();
-        GameObject credits = UiJobsKit.Ui("Credits", canvas);
+        Transform canvas = UiSceneKit.Canvas();
+        GameObject credits = UiSceneKit.Ui("Credits", canvas);
         credits.SetActive(false);
-        Text text = UiJobsKit.Label("Credits Text", credits.transform);
+        Text text = UiSceneKit.Label("Credits Text", credits.transform);
         credits.AddComponent<CreditsManager>().creditsDisplay = text;
         credits.SetActive(true);
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// J27: the main menu's game mode buttons and customization, the lobby's start button and countdown, the GameFlow
+/// The main menu's game mode buttons and customization, the lobby's start button and countdown, the GameFlow
 /// states that fade and take the pause menu away, and the social links.
 /// </summary>
 public class MenuTests : CustomizationLobbyTest
@@ -126,7 +126,7 @@ public class MenuTests : CustomizationLobbyTest
     }
 }
 
-/// <summary>J27, cabinet lobby: the arcade lobby counts down and then lets the match start; map buttons slide.</summary>
+/// <summary>Cabinet lobby: the arcade lobby counts down and then lets the match start; map buttons slide.</summary>
 public class ArcadeLobbyMenuTests : EngineTest
 {
     [Fact]
@@ -171,7 +171,7 @@ public class ArcadeLobbyMenuTests : EngineTest
     }
 }
 
-/// <summary>J27, round start on a map: the Go state shows "Go", calls it, hands the players their characters and
+/// <summary>Round start on a map: the Go state shows "Go", calls it, hands the players their characters and
 /// starts the "Players" clock that the map load paused.</summary>
 public class GoStateTests : ArenaTest
 {

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J08 messages and dialogs answered with submit/cancel.</summary>
+/// <summary>Messages and dialogs answered with submit/cancel.</summary>
 public class MessageTests : EngineTest
 {
     /// <summary>The input listeners PlayerInputManager makes, and no listeners left from earlier tests.</summary>
@@ -16,22 +16,22 @@ public class MessageTests : EngineTest
         SubmitCancelSystem.AnySubmit = new UnityEvent();
         SubmitCancelSystem.AnyCancel = new UnityEvent();
         SubmitCancelSystem.OnAnyCancelHeld = null;
-        UiJobsKit.ClearStaticEvent(typeof(SubmitCancelSystem), "OnAnyInteract");
-        UiJobsKit.ClearStaticEvent(typeof(ButtonPromptDictionary), "OnDisplayTypeChanged");
+        UiSceneKit.ClearStaticEvent(typeof(SubmitCancelSystem), "OnAnyInteract");
+        UiSceneKit.ClearStaticEvent(typeof(ButtonPromptDictionary), "OnDisplayTypeChanged");
         new GameObject("_SubmitCancel").AddComponent<SubmitCancelSystem>();
     }
 
     /// <summary>A message panel: its text, a text per button, and a button prompt per button.</summary>
     internal static MessageDisplay Display(Transform canvas, string name, Message.Location location, int buttons)
     {
-        GameObject panel = UiJobsKit.Ui(name, canvas, 600f, 200f);
+        GameObject panel = UiSceneKit.Ui(name, canvas, 600f, 200f);
         panel.SetActive(false);
-        List<Text> texts = new List<Text> { UiJobsKit.Label("Text", panel.transform) };
+        List<Text> texts = new List<Text> { UiSceneKit.Label("Text", panel.transform) };
         string[] buttonNames = { "Cancel", "Submit" };
         for (int i = 0; i < buttons; i++)
         {
-            texts.Add(UiJobsKit.Label(buttonNames[i], panel.transform));
-            GameObject prompt = UiJobsKit.Ui(buttonNames[i] + " Prompt", panel.transform);
+            texts.Add(UiSceneKit.Label(buttonNames[i], panel.transform));
+            GameObject prompt = UiSceneKit.Ui(buttonNames[i] + " Prompt", panel.transform);
             prompt.AddComponent<Image>();
             ButtonPromptDisplay display = prompt.AddComponent<ButtonPromptDisplay>();
             display.keyboardPrompt = new Sprite { name = "Key" };
@@ -50,7 +50,7 @@ public class MessageTests : EngineTest
     public void CancelAsksToGoBackAndSubmitTakesTheFlowBack()
     {
         InputAsAtBoot();
-        Transform canvas = UiJobsKit.Canvas();
+        Transform canvas = UiSceneKit.Canvas();
         MessageDisplay panel = Display(canvas, "Choice", Message.Location.Middle, 2);
         RuntimeAnimatorController flow = new RuntimeAnimatorController();
         flow.AddParameter("GoBack", AnimatorControllerParameterType.Trigger);
@@ -67,7 +67,7 @@ public class MessageTests : EngineTest
         Assert.False(panel.gameObject.activeSelf);
         UIScreen.TakeChangedTexts();
 
-        UiJobsKit.Tap(KeyCode.Escape);
+        UiSceneKit.Tap(KeyCode.Escape);
         Assert.True(panel.gameObject.activeSelf);
         List<string> screen = UIScreen.TakeChangedTexts();
         Assert.Contains("Canvas/Choice/Text: Go back to the title screen?", screen);
@@ -75,7 +75,7 @@ public class MessageTests : EngineTest
         Assert.Contains("Canvas/Choice/Submit: Yes", screen);
         Message asked = MessageDisplayer.CurrentMessage;
 
-        UiJobsKit.Tap(KeyCode.Space);
+        UiSceneKit.Tap(KeyCode.Space);
         EngineHost.RunFrame();
         Assert.Equal("submit", asked.result);
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("To Choose Game Mode"));
@@ -88,7 +88,7 @@ public class MessageTests : EngineTest
     public void MessagesQueueTimeOutAndTakeTheirAnswers()
     {
         InputAsAtBoot();
-        Transform canvas = UiJobsKit.Canvas();
+        Transform canvas = UiSceneKit.Canvas();
         MessageDisplay middle = Display(canvas, "Middle", Message.Location.Middle, 0);
         MessageDisplay dismiss = Display(canvas, "Dismiss", Message.Location.Middle, 1);
         MessageDisplay top = Display(canvas, "Top", Message.Location.Top, 0);
@@ -134,7 +134,7 @@ public class MessageTests : EngineTest
         MessageDisplayer.QueueMessage(new Message("later", Message.Location.Middle, Message.Duration.One));
         EngineHost.RunFrame();
         MessageDisplayer.ClearMessages();
-        UiJobsKit.Tap(KeyCode.Space);
+        UiSceneKit.Tap(KeyCode.Space);
         Assert.Equal(Message.RESULT_NULL, choice.result);
         Assert.Null(MessageDisplayer.CurrentMessage);
         Assert.Empty(EngineHost.exceptions);
@@ -168,7 +168,7 @@ public class MessageTests : EngineTest
         pad.SetButton(InputControlType.Action1, true);
         EngineHost.RunFrames(3);
         pad.SetButton(InputControlType.Action1, false);
-        UiJobsKit.Tap(KeyCode.Backspace);
+        UiSceneKit.Tap(KeyCode.Backspace);
         Assert.Equal(1, submits);
         Assert.Equal(1, cancels);
         Assert.Equal(2, interacts);

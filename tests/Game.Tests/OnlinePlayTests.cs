@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J10: the game starts in an offline room; going online fails (no Photon servers) through the code's own messages.</summary>
+/// <summary>The game starts in an offline room; going online fails (no Photon servers) through the code's own messages.</summary>
 public class OnlinePlayTests : EngineTest
 {
     Text middleText;

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J04 the options menu: rows built from option assets, changed, applied, confirmed, reverted, discarded.</summary>
+/// <summary>The options menu: rows built from option assets, changed, applied, confirmed, reverted, discarded.</summary>
 public class OptionsMenuTests : EngineTest
 {
     OptionsMenuManager menu;
@@ -16,35 +16,35 @@ public class OptionsMenuTests : EngineTest
     void OptionsScene(params ArrowheadsOptionType[] types)
     {
         MessageTests.InputAsAtBoot();
-        UiJobsKit.ClearStaticEvent(typeof(ArrowheadsOptionsManager), "OnSettingsDataUpdated");
+        UiSceneKit.ClearStaticEvent(typeof(ArrowheadsOptionsManager), "OnSettingsDataUpdated");
         new GameObject("_Audio").AddComponent<AudioMasterVolumeControl>();
         PersistantData.InitializeSaveData(ArrowheadsOptionsManager.LoadUserSettings);
-        Transform canvas = UiJobsKit.Canvas();
+        Transform canvas = UiSceneKit.Canvas();
 
-        GameObject toggleRow = UiJobsKit.Ui("Toggle Row", null, 400f, 60f, true);
+        GameObject toggleRow = UiSceneKit.Ui("Toggle Row", null, 400f, 60f, true);
         ToggleOption toggle = toggleRow.AddComponent<ToggleOption>();
         toggle.button = toggleRow.AddComponent<Button>();
-        toggle.label = UiJobsKit.Label("Label", toggleRow.transform, true);
-        toggle.stateDisplay = UiJobsKit.Label("State", toggleRow.transform, true);
-        GameObject sliderRow = UiJobsKit.Ui("Slider Row", null, 400f, 60f, true);
+        toggle.label = UiSceneKit.Label("Label", toggleRow.transform, true);
+        toggle.stateDisplay = UiSceneKit.Label("State", toggleRow.transform, true);
+        GameObject sliderRow = UiSceneKit.Ui("Slider Row", null, 400f, 60f, true);
         SliderOption slider = sliderRow.AddComponent<SliderOption>();
         slider.scrollbar = sliderRow.AddComponent<Scrollbar>();
-        slider.label = UiJobsKit.Label("Label", sliderRow.transform, true);
-        GameObject dropDownRow = UiJobsKit.Ui("DropDown Row", null, 400f, 60f, true);
+        slider.label = UiSceneKit.Label("Label", sliderRow.transform, true);
+        GameObject dropDownRow = UiSceneKit.Ui("DropDown Row", null, 400f, 60f, true);
         DropDownOption dropDown = dropDownRow.AddComponent<DropDownOption>();
         dropDown.dropdown = dropDownRow.AddComponent<Dropdown>();
-        dropDown.label = UiJobsKit.Label("Label", dropDownRow.transform, true);
+        dropDown.label = UiSceneKit.Label("Label", dropDownRow.transform, true);
 
-        GameObject page = UiJobsKit.Ui("Options", canvas, 800f, 600f);
+        GameObject page = UiSceneKit.Ui("Options", canvas, 800f, 600f);
         page.SetActive(false);
         menu = page.AddComponent<OptionsMenuManager>();
         menu.togglePrefab = toggle;
         menu.sliderPrefab = slider;
         menu.dropDownPrefab = dropDown;
-        menu.menuParent = UiJobsKit.Ui("Rows", page.transform, 400f, 600f).GetComponent<RectTransform>();
-        menu.menuTitleDisplay = UiJobsKit.Label("Title", page.transform);
-        menu.aboutTitleDisplay = UiJobsKit.Label("About Title", page.transform);
-        menu.aboutDescriptionDisplay = UiJobsKit.Label("About", page.transform);
+        menu.menuParent = UiSceneKit.Ui("Rows", page.transform, 400f, 600f).GetComponent<RectTransform>();
+        menu.menuTitleDisplay = UiSceneKit.Label("Title", page.transform);
+        menu.aboutTitleDisplay = UiSceneKit.Label("About Title", page.transform);
+        menu.aboutDescriptionDisplay = UiSceneKit.Label("About", page.transform);
         menu.menuTitleLocKey = "options";
         menu.optionsInMenu = types.Select(t =>
         {
@@ -53,8 +53,8 @@ public class OptionsMenuTests : EngineTest
             asset.descriptionLocalizationKey = t + "Description";
             return asset;
         }).ToArray();
-        UiJobsKit.Ui("Apply", page.transform).AddComponent<Button>().onClick.AddListener(menu.ApplySettings);
-        UiJobsKit.Ui("Back", page.transform).AddComponent<Button>().onClick.AddListener(menu.DiscardChanges);
+        UiSceneKit.Ui("Apply", page.transform).AddComponent<Button>().onClick.AddListener(menu.ApplySettings);
+        UiSceneKit.Ui("Back", page.transform).AddComponent<Button>().onClick.AddListener(menu.DiscardChanges);
         page.SetActive(true);
         EngineHost.RunFrames(2);
     }
@@ -62,8 +62,8 @@ public class OptionsMenuTests : EngineTest
     /// <summary>The rows and prompts of this test stay subscribed to static events; later tests start without them.</summary>
     public override void Dispose()
     {
-        UiJobsKit.ClearStaticEvent(typeof(ArrowheadsOptionsManager), "OnSettingsDataUpdated");
-        UiJobsKit.ClearStaticEvent(typeof(ButtonPromptDictionary), "OnDisplayTypeChanged");
+        UiSceneKit.ClearStaticEvent(typeof(ArrowheadsOptionsManager), "OnSettingsDataUpdated");
+        UiSceneKit.ClearStaticEvent(typeof(ButtonPromptDictionary), "OnDisplayTypeChanged");
         base.Dispose();
     }
 
@@ -110,7 +110,7 @@ public class OptionsMenuTests : EngineTest
         Assert.Null(EventSystem.current);
         Assert.StartsWith("The resolution has changed.", MessageDisplayer.CurrentMessage.message);
 
-        UiJobsKit.Tap(KeyCode.Space);
+        UiSceneKit.Tap(KeyCode.Space);
         EngineHost.RunFrame();
         Assert.NotNull(EventSystem.current);
         ArrowheadsOptionsData saved = Saved();
@@ -126,7 +126,7 @@ public class OptionsMenuTests : EngineTest
     {
         OptionsScene(ArrowheadsOptionType.ScreenResolution, ArrowheadsOptionType.MusicVolume, ArrowheadsOptionType.ControllerDisplayType);
         ButtonPromptDictionary.SetDisplayTypeToController();
-        GameObject promptObject = UiJobsKit.Ui("Prompt", null);
+        GameObject promptObject = UiSceneKit.Ui("Prompt", null);
         promptObject.SetActive(false);
         Image prompt = promptObject.AddComponent<Image>();
         ButtonPromptDisplay display = promptObject.AddComponent<ButtonPromptDisplay>();
@@ -144,7 +144,7 @@ public class OptionsMenuTests : EngineTest
         UIScreen.Click("Apply");
         EngineHost.RunFrame();
         Assert.Equal(1024, Screen.height);
-        UiJobsKit.Tap(KeyCode.Escape);
+        UiSceneKit.Tap(KeyCode.Escape);
         EngineHost.RunFrame();
         Assert.Equal(1920, Screen.width);
         Assert.True(Screen.fullScreen);

@@ -2,7 +2,7 @@ using InControl;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J13-J15: players move, jump, aim and shoot; dash, deflect and stun; die, ragdoll and flop.
+/// <summary>Players move, jump, aim and shoot; dash, deflect and stun; die, ragdoll and flop.
 /// An arena map in Photon's offline room, as NetworkingConnector makes it, with the scene's managers
 /// and player characters built as the game's prefab is.</summary>
 public class PlayerTests : EngineTest
@@ -482,7 +482,7 @@ public class PlayerTests : EngineTest
         Assert.Empty(EngineHost.exceptions);
     }
 
-    /// <summary>J28: a two-round match on the start's managers; each load of the map brings its own JuiceEffects.</summary>
+    /// <summary>A two-round match on the start's managers; each load of the map brings its own JuiceEffects.</summary>
     [Fact]
     public void EachMapHoldsItsOwnJuiceEffectsSoAfterALastKillTheNextRoundRunsAtNormalSpeedAndTakesTheKillPunch()
     {

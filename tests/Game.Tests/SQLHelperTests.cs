@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>J26: the SQLite coin table written and read back through SQLHelper.</summary>
+/// <summary>The SQLite coin table written and read back through SQLHelper.</summary>
 public class SQLHelperTests : EngineTest
 {
     [Fact]

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>J03: the game data and settings files kept on disk by PersistantData.</summary>
+/// <summary>The game data and settings files kept on disk by PersistantData.</summary>
 public class SaveDataTests : EngineTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J11: the match start loads the map for everyone in the room behind the loading screen, then places the players.</summary>
+/// <summary>The match start loads the map for everyone in the room behind the loading screen, then places the players.</summary>
 public class SceneChangeTests : EngineTest
 {
     [Fact]
