@@ -1,6 +1,6 @@
 // Stand-in for FMODUnity's RuntimeManager: creates event instances, plays one-shots, and hands out buses
 // and VCAs (the same object for the same path). No banks are loaded and no sound is made: every event path
-// exists. startedEvents and IsPlaying (no FMOD counterpart) let the game's sound jobs be observed.
+// exists. startedEvents and IsPlaying (no FMOD counterpart) let the game's sounds be observed.
 using System.Collections.Generic;
 using FMOD.Studio;
 using UnityEngine;
