@@ -84,6 +84,9 @@ public class TeslaCoil : ChronosEffectedBehaviour, IClaimable
 
       Vector3 lightningLerp;
 
+      // A coil without a timeline shakes on the game's time.
+      float shakeTime = (timeline != null ? timeline.time : Time.time) * lightingShakeSpeed;
+
       for (int i = 0; i < lineSegments; i++)
       {
          // Spreads the points evenly from this coil to the target; lineSegments must be at least
@@ -91,7 +94,7 @@ public class TeslaCoil : ChronosEffectedBehaviour, IClaimable
          lineLerpPosition = transform.position + targetDirection * (targetDistance / (lineSegments - 1)) * i;
          // Each axis samples Perlin noise at a different row, so the three offsets do not move in
          // step; remapped from 0..1 to -1..1 and scaled by distorion.
-         lightningLerp = new Vector3(Mathf.Lerp(-1, 1, Mathf.PerlinNoise(i + 1, (timeline != null ? timeline.time : Time.time) * lightingShakeSpeed)), Mathf.Lerp(-1, 1, Mathf.PerlinNoise(i + 2, (timeline != null ? timeline.time : Time.time) * lightingShakeSpeed)), Mathf.Lerp(-1, 1, Mathf.PerlinNoise(i + 3, (timeline != null ? timeline.time : Time.time) * lightingShakeSpeed))) * distorion;
+         lightningLerp = new Vector3(Mathf.Lerp(-1, 1, Mathf.PerlinNoise(i + 1, shakeTime)), Mathf.Lerp(-1, 1, Mathf.PerlinNoise(i + 2, shakeTime)), Mathf.Lerp(-1, 1, Mathf.PerlinNoise(i + 3, shakeTime))) * distorion;
 
          // Tapers the jitter towards both ends so the line stays pinned to the coils. With 7
          // segments the factors for i = 0..6 are 0, 1/6, 2/6, 3/6, 0.5, 0.2, 0, giving 0 at both
