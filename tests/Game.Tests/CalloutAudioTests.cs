@@ -53,6 +53,16 @@ public class CalloutAudioTests : EngineTest
         return RuntimeManager.startedEvents.Count(e => e == path);
     }
 
+    /// <summary>Loads each scene in turn, a frame apiece.</summary>
+    static void LoadScenes(params string[] scenes)
+    {
+        foreach (string scene in scenes)
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            EngineHost.RunFrame();
+        }
+    }
+
     [Fact]
     public void AnimatorStateShowsCalloutAndPlaysItsLine()
     {
@@ -167,15 +177,11 @@ public class CalloutAudioTests : EngineTest
         const string post = "event:/Music/AH - Post-Match Lobby";
         Assert.True(RuntimeManager.IsPlaying(title));
 
-        UnityEngine.SceneManagement.SceneManager.LoadScene("PlayerLobby-Console");
-        EngineHost.RunFrame();
+        LoadScenes("PlayerLobby-Console");
         Assert.False(RuntimeManager.IsPlaying(title));
         Assert.True(RuntimeManager.IsPlaying(lobby));
 
-        UnityEngine.SceneManagement.SceneManager.LoadScene("RuinMap");
-        EngineHost.RunFrame();
-        UnityEngine.SceneManagement.SceneManager.LoadScene("RuinMap");
-        EngineHost.RunFrame();
+        LoadScenes("RuinMap", "RuinMap");
         Assert.False(RuntimeManager.IsPlaying(lobby));
         Assert.True(RuntimeManager.IsPlaying(ruins));
         Assert.Equal(1, Started(ruins));
@@ -190,25 +196,18 @@ public class CalloutAudioTests : EngineTest
         score.getValue(out value);
         Assert.InRange(value, 0.015f, 0.025f);
 
-        UnityEngine.SceneManagement.SceneManager.LoadScene("PostMatchLobby-inDev-Arena");
-        EngineHost.RunFrame();
+        LoadScenes("PostMatchLobby-inDev-Arena");
         Assert.False(RuntimeManager.IsPlaying(ruins));
         Assert.True(RuntimeManager.IsPlaying(post));
-        UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
-        EngineHost.RunFrame();
+        LoadScenes("MainMenu");
         Assert.False(RuntimeManager.IsPlaying(post));
         Assert.True(RuntimeManager.IsPlaying(title));
 
         // Post-match back to a player lobby, then on to game mode select: each leaves one track playing.
-        foreach (string scene in new[] { "PostMatchLobby-inDev-Arena", "PlayerLobby" })
-        {
-            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-            EngineHost.RunFrame();
-        }
+        LoadScenes("PostMatchLobby-inDev-Arena", "PlayerLobby");
         Assert.False(RuntimeManager.IsPlaying(post));
         Assert.True(RuntimeManager.IsPlaying(lobby));
-        UnityEngine.SceneManagement.SceneManager.LoadScene("GameModeSelect");
-        EngineHost.RunFrame();
+        LoadScenes("GameModeSelect");
         Assert.False(RuntimeManager.IsPlaying(lobby));
         Assert.True(RuntimeManager.IsPlaying(title));
         Assert.Empty(EngineHost.exceptions);
@@ -229,8 +228,7 @@ public class CalloutAudioTests : EngineTest
         string[] scenes = { "PlayerLobby-Console", "SkyMap", "PostMatchLobby-inDev-Arena-AM", "TitleScreen" };
         foreach (string scene in scenes)
         {
-            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-            EngineHost.RunFrame();
+            LoadScenes(scene);
             if (scene == "SkyMap")
                 Assert.False(RuntimeManager.IsPlaying(title) || RuntimeManager.IsPlaying(lobby));
         }
@@ -239,11 +237,7 @@ public class CalloutAudioTests : EngineTest
         Assert.Equal(2, Started(title));
 
         // From the lobby to the main menu only the title track plays.
-        foreach (string scene in new[] { "PlayerLobby-Console", "MainMenu" })
-        {
-            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-            EngineHost.RunFrame();
-        }
+        LoadScenes("PlayerLobby-Console", "MainMenu");
         Assert.False(RuntimeManager.IsPlaying(lobby));
         Assert.True(RuntimeManager.IsPlaying(title));
         Assert.Empty(EngineHost.exceptions);
