@@ -11,6 +11,8 @@ public class ArcadeCurrencyRewards : MonoBehaviour
 
     public static float[] GetCurencyRewards(int numberOfPlayersPlaying)
     {
+        if (ArcadeBackendSettings.payoutSettings.payoutOptionsType == ArcadeMachinePayoutOptionsType.FixedPayout)
+            return FixedPayout(numberOfPlayersPlaying);
         return CustomSettings();
     }
 

@@ -676,7 +676,9 @@ public class ArcadeTests : EngineTest
         PlayerArcadePerformanceProfile p1 = ArcadeScoreKeeper.playerPerformanceProfiles[0];
         Assert.Equal(500, p1.bonusTickets);
         Assert.Equal(3, p1.pebblesCollected);
+        ArcadeBackendSettings.payoutSettings.payoutOptionsType = ArcadeMachinePayoutOptionsType.Custom;
         Assert.Equal((int)(p1.BaseScore * ArcadeScoreKeeper.ticketConversionRate) + 500, (int)ArcadeCurrencyRewards.GetCurencyRewards(1)[0]);
+        ArcadeBackendSettings.payoutSettings.payoutOptionsType = ArcadeMachinePayoutOptionsType.FixedPayout;
         Assert.Empty(EngineHost.exceptions);
     }
 
@@ -984,8 +986,9 @@ public class ArcadeTests : EngineTest
         ClearTheFirstWave();
         ArcadeMachineCommunication amc = ArcadeMachineCommunication.instance;
 
-        // The results panels: player 1's kills and the time bonus make 529, player 2 has the bonus (29); at the
-        // cabinet's 0.05 a point their Currency rows show 26 and 1. The dispensers report busy until the panels are up.
+        // The results panels: player 1's kills and the time bonus make 529, player 2 has the bonus (29). The cabinet's
+        // fixed payout, 30 tickets a player less the 10 % bonus reserve (54 for two), is split by score: their
+        // Currency rows show 51 and 2. The dispensers report busy until the panels are up.
         UnityUSBPanel.Set(12, 0);
         UI_PostMatch_Manager_Arcade manager = LoadPostMatch(true);
         pad.SetButton(InControl.InputControlType.Action1, true);   // the name entry; then the table and the team score
@@ -993,10 +996,10 @@ public class ArcadeTests : EngineTest
         pad.SetButton(InControl.InputControlType.Action1, false);
         EngineHost.RunSeconds(9.1f);
         Assert.True(manager.Displays[1].gameObject.activeSelf);
-        Assert.Equal(new[] { 26, 1, 0, 0 }, amc.ticketsToBePayedOut);
+        Assert.Equal(new[] { 51, 2, 0, 0 }, amc.ticketsToBePayedOut);
         UnityUSBPanel.Set(12, 0x22);
         EngineHost.RunFrame();
-        Assert.Equal(0xF1, UnityUSBPanel.LastRequest()[5]);   // first batch: 15 in P1's nibble, 1 in P2's
+        Assert.Equal(0xF2, UnityUSBPanel.LastRequest()[5]);   // first batch: 15 in P1's nibble, 2 in P2's
 
         // The same game's stats screen: three lives treble each total, 1587 and 87 points make 79 and 4 tickets.
         LoadStatsScreen();
