@@ -38,7 +38,8 @@ public static class CustomizationProfileManager
         int[] ownedArrows = new int[1];
         PersistantData.GetIntArray(ID, SaveDataStorageType.GameData, "owned arrows", ref ownedArrows);
 
-        int money = 0;
+        // A player with no saved balance starts with 300, as a new profile does.
+        int money = 300;
         PersistantData.GetInt(ID, SaveDataStorageType.GameData, "customization money", ref money);
 
         int lastLoadout = 0;

@@ -157,6 +157,8 @@ public class CustomizationTests : CustomizationLobbyTest
         Assert.True(UIScreen.Click("Customize"));
         EngineHost.RunFrames(2);
         Assert.Equal(1, panels[0].characterPreview.previewCharacter.customizationCode);
+        // No balance was saved: the player starts with 300 seeds.
+        Assert.Equal("300", panels[0].playerMoneyDisplay.text);
         Assert.Empty(EngineHost.exceptions);
     }
 }
