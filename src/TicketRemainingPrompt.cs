@@ -37,8 +37,8 @@ public class TicketRemainingPrompt : MonoBehaviour
 	/// </summary>
 	void ConfirmTicketsInCache()
 	{
-		// Marks a payout as pending; InputCheck dispenses it on the next frame it runs while not
-		// already dispensing.
+		// Marks a payout as pending; InputCheck dispenses it when the repair button is pressed
+		// while not already dispensing.
 		ticketsInCache = true;
 		dispensingTickets = false;		// whenever we run the machine on a new session, we will want to confirm that it has nothing cached and nothing to print out
 	}
@@ -88,9 +88,8 @@ public class TicketRemainingPrompt : MonoBehaviour
 			    }
 
 
-		    // Runs outside the repair check, so a cache found at startup is dispensed without
-		    // waiting for a press.
-		    if (ticketsInCache == true) 
+		    // A cache found at startup waits for the repair button before it is dispensed.
+		    if (ticketsInCache == true && ArcadeMachineCommunication.instance.RepairButton == true) 
 			    {
 					DispenseTickets();
 				}

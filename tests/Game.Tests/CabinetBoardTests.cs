@@ -148,14 +148,16 @@ public class CabinetBoardTests : EngineTest
         Assert.Equal("19", panels.displayTicketsToBeGivenOutText[0].text);
         Assert.Equal(0, amc.ticketsToBePayedOut[0]);
 
-        // The cabinet restarts: the cached tickets are handed to the dispenser 2 s after start.
+        // The cabinet restarts: the cached tickets wait for the repair button (K), then go to the dispenser.
         EngineHost.Reset();
         EngineHost.SetPaths(Path.Combine(RepoRoot, "Assets", "StreamingAssets"), dataDir);
         BuildCabinet();
         new GameObject("Ticket Prompt").AddComponent<TicketRemainingPrompt>();
-        EngineHost.RunSeconds(1.5f);
+        EngineHost.RunSeconds(2.5f);
         Assert.Equal(new[] { 19, 0, 0, 0 }, ArcadeBackendSettings.GetTicketsToBeGivenOut());
-        EngineHost.RunSeconds(1f);
+        Assert.Equal(0, ArcadeMachineCommunication.instance.ticketsToBePayedOut[0]);
+        EngineHost.SetKey(KeyCode.K, true);
+        EngineHost.RunFrames(2);
         Assert.Equal(19, ArcadeMachineCommunication.instance.ticketsToBePayedOut[0]);
         Assert.Equal(new[] { 0, 0, 0, 0 }, ArcadeBackendSettings.GetTicketsToBeGivenOut());
         Assert.Empty(EngineHost.exceptions);
