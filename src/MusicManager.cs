@@ -116,6 +116,7 @@ public class MusicManager : MonoBehaviour
                 {
                     PlayTitleScreen.start();
                 }
+                CheckInComingFromAttractMode();
 
                 break;
 

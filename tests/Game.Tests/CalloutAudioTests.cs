@@ -235,6 +235,8 @@ public class CalloutAudioTests : EngineTest
         Assert.False(RuntimeManager.IsPlaying(skyFall));
         Assert.True(RuntimeManager.IsPlaying(title));
         Assert.Equal(2, Started(title));
+        // The attract track (the post-match event), started at launch beside the title, is stopped too.
+        Assert.False(RuntimeManager.IsPlaying("event:/Music/AH - Post-Match Lobby"));
 
         // From the lobby to the main menu only the title track plays.
         LoadScenes("PlayerLobby-Console", "MainMenu");
