@@ -84,10 +84,10 @@ public class IniConfig
     {
         if (str.Contains("=") )
         {
-            // Splitting on both '=' and ';' cuts a value at its first ';' and puts the rest in
-            // slot 2 as the remark. A second '=' in a value moves the rest of the value into the
-            // remark slot.
-            return str.Split(new char[] { '=', ';' });
+            // The key ends at the first '=', so a value keeps any later '='. The value ends at its
+            // first ';' and the rest goes in slot 2 as the remark.
+            int iEquals = str.IndexOf('=');
+            return (str.Substring(0, iEquals) + ";" + str.Substring(iEquals + 1)).Split(new char[] { ';' }, 3);
         }
         return null;
     }

@@ -14,11 +14,13 @@ public class IniConfigTests : EngineTest
         IniConfig.Write("Game", "Volume", 7, file);
         IniConfig.Write("Game", "Spawn", "(1.5,2,3)", file);
         IniConfig.Write("Coins", "Rate", "2.5", file);
+        IniConfig.Write("Coins", "Label", "1 coin=2 credits", file);
 
         Assert.Equal(7, IniConfig.ReadInt("Game", "Volume", 0, file));
         Assert.Equal(new Vector3(1.5f, 2f, 3f), IniConfig.ReadVector3("Game", "Spawn", file));
         Assert.Equal(2.5f, IniConfig.ReadFloat("Coins", "Rate", 0f, file));
         Assert.Equal("none", IniConfig.ReadString("Coins", "Missing", "none", file));
+        Assert.Equal("1 coin=2 credits", IniConfig.ReadString("Coins", "Label", "", file));
         string text = File.ReadAllText(file);
         Assert.Contains("; cabinet", text);
         Assert.Contains(";loud", text);
